@@ -1,0 +1,7 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+
+namespace RevitApiDLL
+{
+}

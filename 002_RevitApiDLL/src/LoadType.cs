@@ -1,0 +1,11 @@
+using Autodesk.Revit.DB;
+
+namespace RevitApiDLL
+{
+	public enum LoadType
+	{
+	   eltAction,
+	   eltLoadCase,
+	   eltLoadCombination
+	}
+}
