@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Microsoft.VisualBasic;
 using System;
-using static RevitApiDLL.REXWriter_Extension;
 using System.IO;
 
 namespace RevitApiDLL
@@ -205,7 +204,7 @@ namespace RevitApiDLL
 
             // The line along the lowest contour point where the sloped plane meets the horizontal
             // plane becomes the slope axis.
-            plane = planeInSlopeDirection.IntersectWith(planeHorizontal);
+            plane = RevitPlaneExtension.IntersectWith(planeInSlopeDirection, planeHorizontal);
 
             // A vertical normal (Z near 0) has no finite slope, so positive infinity is returned
             // rather than dividing by zero.

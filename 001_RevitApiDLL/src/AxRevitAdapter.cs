@@ -72,7 +72,7 @@ namespace RevitApiDLL
                 {
                     // All parameter writes happen in the same transaction as the creation, so a
                     // failure in any of them rolls back the new material too.
-                    wDoc.InTransaction((trans) =>
+                    Action<Transaction> create = (trans) =>
                     {
                         wMat = FActiveDocument.GetElement(Autodesk.Revit.DB.Material.Create(wDoc, wName)) as Autodesk.Revit.DB.Material;
                         wMat.ElroLia_ModifyParameter(BuiltInParameter.ALL_MODEL_TYPE_COMMENTS, "Material is created based on imported data from ElroLia");
@@ -112,7 +112,8 @@ namespace RevitApiDLL
                                 break;
                         }
 
-                    }, "TR", null);
+                    };
+                    if (wDoc.IsModifiable) create(null); else wDoc.InTransaction(create, "TR", null);
                 }
                 catch (Exception ex)
                 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Autodesk.Revit.DB;
 using axData;
-using RevitExtenstionClassLibrary;
 using REX.ContentGeneratorLT;
 using System.IO;
 

@@ -31,17 +31,17 @@ namespace RevitApiDLL {
         public static void WriteDouble(this BinaryWriter bw, double value, string name = null) {
             WriteDouble(bw,value,"",name);
         }
-        public static void WriteDouble(this BinaryWriter bw, double value, string prefix, string name) {
-            if( name != null)
-                Log.Debug(string.Format("{0}.WriteDouble({1})=>{2}", prefix, name, value));
+        public static void WriteDouble(this BinaryWriter bw, double value, string pref, string source) {
+            if( source != null)
+                Log.Debug(string.Format("{0}.WriteDouble({1})=>{2}", pref, source, value));
             bw.Write(value);
         }
         public static void WriteInt32(this BinaryWriter bw, int value, string name = null) {
             WriteInt32(bw,value,"",name);
         }
-        public static void WriteInt32(this BinaryWriter bw, int value, string prefix, string name) {
-            if( name != null)
-                Log.Debug(string.Format("{0}.WriteInt32({1})=>{2}",prefix,name,value));
+        public static void WriteInt32(this BinaryWriter bw, int value, string pref, string source) {
+            if( source != null)
+                Log.Debug(string.Format("{0}.WriteInt32({1})=>{2}",pref,source,value));
             bw.Write(value);
         }     
         /// <summary>

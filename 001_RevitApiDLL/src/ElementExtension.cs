@@ -98,12 +98,12 @@ namespace RevitApiDLL
         var el = item.Document.GetElement(id);
         if (el is FamilyInstance && (el as FamilyInstance).StructuralType == StructuralType.Footing)
         {
-          var cf = new ContFootingWrapper(item.UniqueId, el as WallFoundation);
+          var cf = new ContFootingWrapper(item.UniqueId, item as Wall, el as WallFoundation);
           res.Add(cf);
         }
         else if (el is WallFoundation)
         {
-          var cf = new ContFootingWrapper(item.UniqueId, el as WallFoundation);
+          var cf = new ContFootingWrapper(item.UniqueId, item as Wall, el as WallFoundation);
           res.Add(cf);
         }
       }

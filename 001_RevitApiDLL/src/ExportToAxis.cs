@@ -9,8 +9,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using REX.ContentGenerator.Converters;
-using W.Log;
-using Logger = W.Log.Logger;
+using Logger = RevitApiDLL.Logger;
 
 namespace RevitApiDLL
 {
@@ -180,6 +179,7 @@ namespace RevitApiDLL
     private void GetProjectData()
     {
       var pinfo = ActiveDocument.Document.ProjectInformation;
+      ProjectData.WorkFlowCompatible = WorkFlowCompatible;
       var units = ActiveDocument.Document.GetUnits();
       FormatOptions formatOptions = units.GetFormatOptions(SpecTypeId.Length);
       ForgeTypeId unitTypeId = formatOptions.GetUnitTypeId();
@@ -541,7 +541,7 @@ namespace RevitApiDLL
       var contFoots = new List<ContFootingWrapper>();
       foreach (var item in _walls)
       {
-        var cfdataList = item.GetConnectingFoundations();
+        var cfdataList = RevitElementExtension.GetConnectingFoundations(item);
         if (cfdataList == null)
           continue;
         contFoots.AddRange(cfdataList);

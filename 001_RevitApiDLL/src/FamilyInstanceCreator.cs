@@ -355,7 +355,7 @@ namespace RevitApiDLL
             string wallFilename = Path.Combine(_path, c_Family_Template_Name_Wall + c_Family_Template_Ext);
             Document fdoc = fImportObject.FCommandData.Application.Application.NewFamilyDocument(wallFilename);   
 
-            CurveArrArray curves = fRegioAdat.FGlobContours.Multiply(MathUtils.ConvMToFoot(1), true);
+            CurveArrArray curves = RevitCurveArrArrayExtension.Multiply(fRegioAdat.FGlobContours, MathUtils.ConvMToFoot(1), true);
             if (curves == null || curves.Size == 0) return "";
 
             fdoc.InTransaction((t) =>
@@ -385,7 +385,7 @@ namespace RevitApiDLL
                 // metres to feet.
                 fdoc.FamilyCreate.NewExtrusionForm(true, refArray, normXYZ.Multiply(height));
 
-            }, "Create Mass Wall", new WarningSwallower());
+            }, "Create Mass Wall", new WarningSwallowerImport());
 
             string wallpath = Path.Combine(System.IO.Path.GetTempPath(), _family_name + c_Rfa_Ext);
             fdoc.SaveAs(wallpath, new SaveAsOptions { OverwriteExistingFile = true });
@@ -1071,7 +1071,7 @@ namespace RevitApiDLL
                 {
                     // Reinforcement is imported only for rod-type records belonging to this
                     // member, and only when the framing node is checked in the tree.
-                    var mindenvasalas = fImportObject.FAxVasalasok.Where((v) => v.ElementType == VasalasElementType.et_Rod && v.ElementID == szerkelemAdat.FSzerkelemId);
+                    var mindenvasalas = fImportObject.FAxVasalasok.Where((v) => v.ElementType == eElementType.Linear && v.ElementID == szerkelemAdat.FSzerkelemId);
                     foreach (var vasrec in mindenvasalas)
                     {
                         fImportObject.ImportRebar_InSzerkelem(vasrec, true);

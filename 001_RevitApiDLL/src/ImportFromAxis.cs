@@ -1031,7 +1031,7 @@ namespace RevitApiDLL
 			// less means there are no openings.
 			if (kontur2.Size > 1)
 			{
-				CurveArrArray kontur = kontur2.Multiply(MathUtils.ConvMToFoot(1.0), true);
+				CurveArrArray kontur = RevitCurveArrArrayExtension.Multiply(kontur2, MathUtils.ConvMToFoot(1.0), true);
 
 				var ugyanrajzsik = regioAdat.Representation as Element;
 				var ugyanfal = ugyanrajzsik as Wall;
@@ -1461,7 +1461,7 @@ namespace RevitApiDLL
 
             // Only the outer contour drives Wall.Create; openings are cut later by
             // CreateRegioOpening.
-            CurveArrArray kontur = regioAdat.FGlobContours.Multiply(MathUtils.ConvMToFoot(1.0), true);
+            CurveArrArray kontur = RevitCurveArrArrayExtension.Multiply(regioAdat.FGlobContours, MathUtils.ConvMToFoot(1.0), true);
 			if (kontur.Size == 0)
 			{
 				return;
@@ -1690,7 +1690,7 @@ namespace RevitApiDLL
 
 						Level level = FAxLevels.FindByIndex(regioAdat.FSzintIndex).Level;
 
-						CurveArrArray kontur = regioAdat.FGlobContours.ProjectOnXY(MathUtils.ConvMToFoot(1.0), !regioAdat.IsHorizontal(), level.Elevation);
+						CurveArrArray kontur = RevitCurveArrArrayExtension.ProjectOnXY(regioAdat.FGlobContours, MathUtils.ConvMToFoot(1.0), !regioAdat.IsHorizontal(), level.Elevation);
 						if (kontur.Size == 0) continue;
 
 						CurveArray csucs = kontur[0];
@@ -1753,7 +1753,7 @@ namespace RevitApiDLL
 							regioAdat.AnalyticalRepresentation = analyticalPanel;
 						}, $"Creating AnalyticalPanel for FoundationSlab.RegioId:{regioAdat.FRegioId}");
 
-						kontur = regioAdat.FGlobContours.Multiply(MathUtils.ConvMToFoot(1.0), true);
+						kontur = RevitCurveArrArrayExtension.Multiply(regioAdat.FGlobContours, MathUtils.ConvMToFoot(1.0), true);
 
 						for (int i = 1; i < kontur.Size; i++)
 						{

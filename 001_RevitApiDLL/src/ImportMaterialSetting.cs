@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Linq;
 using RevitApiDLL.Properties;
 using RevitApiDLL.Resources;
+using Color = System.Drawing.Color;
 
 namespace RevitApiDLL
 {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.REX.Framework;
+using Section = RevitApiDLL.AxSection;
 
 namespace RevitApiDLL
 {
@@ -143,7 +144,7 @@ namespace RevitApiDLL
             Plane plane2 = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, lowestPoint);
             // The axis is the line where the region plane meets the horizontal plane through the
             // lowest point.
-            plane = plane1.IntersectWith(plane2);
+            plane = RevitPlaneExtension.IntersectWith(plane1, plane2);
             // A normal with no vertical part means a vertical region, reported as infinite slope.
             if (Math.Abs(normal.Z) < 1e-5)
             {
@@ -178,7 +179,7 @@ namespace RevitApiDLL
                 if (!string.IsNullOrEmpty(moduleGuid)) AxisRevitWorkFlowGuid = moduleGuid;
             }
             FKontur = new Section();
-            FKontur.LoadFromStream(reader, version, false);
+            FKontur.LoadFromStream(reader, "", version, false);
 
             FKulpontos = reader.ReadBoolean();
             FValtVast = reader.ReadBoolean();
@@ -190,27 +191,27 @@ namespace RevitApiDLL
             if (FKulpontos)
             {
                 FExcRec = new TartomanyExcRec();
-                FExcRec.LoadFromStream(reader, version);
+                FExcRec.LoadFromStream(reader, "", version);
             }
             if (FValtVast)
             {
                 FVastRec = new TartomanyVastagsagRec();
-                FVastRec.LoadFromStream(reader, version);
+                FVastRec.LoadFromStream(reader, "", version);
             }
             if (FBordas)
             {
                 FBordaRec = new BordasRegioRec();
-                FBordaRec.LoadFromStream(reader, version);
+                FBordaRec.LoadFromStream(reader, "", version);
             }
             if (FUreges)
             {
                 FUregRec = new UregesRegioRec();
-                FUregRec.LoadFromStream(reader, version);
+                FUregRec.LoadFromStream(reader, "", version);
             }
             if (FKompozit)
             {
                 FKompozitRec = new KompozitBordasRegioRec();
-                FKompozitRec.LoadFromStream(reader, version);
+                FKompozitRec.LoadFromStream(reader, "", version);
             }
             FAgyazott = reader.ReadBoolean();
             // The support guid follows the embedded flag only from version 6 on and only when that
@@ -330,9 +331,9 @@ namespace RevitApiDLL
                 }
             }
             AsszocGeom = new AsszocGeomRec();
-            AsszocGeom.LoadFromStream(reader, version);
+            AsszocGeom.LoadFromStream(reader, "", version);
             Alapozas = new TalajParam();
-            Alapozas.LoadFromStream(reader, version);
+            Alapozas.LoadFromStream(reader, "", version);
         }
 
         internal bool PontSzeru() =>
@@ -360,11 +361,11 @@ namespace RevitApiDLL
 
                 // The array grows by exactly one slot, so the new foot point is always the last
                 // vertex and its index is Length - 1, which R2 picks up below.
-                System.Array.Resize(ref FOwner.FVertices, FOwner.FVertices.Length + 1);
+                FOwner.FVertices.Add(pt2);
                 FOwner.FVertices[FOwner.FVertices.Length - 1] = pt2;
                 var vonalRec = new VonalGeomRec(FOwner);
                 vonalRec.R1 = CspIndex;
-                vonalRec.RVonalGeomTip = VonalGeomTip.VgtEgyenes;
+                vonalRec.RVonalGeomTip = eVonalGeomTip.VgtEgyenes;
                 vonalRec.R2 = FOwner.FVertices.Length - 1;
 
                 var szerkel = new SzerkelemAdat(FOwner);

@@ -121,7 +121,7 @@ namespace RevitApiDLL
             var pts = polygons.ToArray();
             for (var i = 0; i < pts.Length; i++)
             {
-                var t = pts[i].ToVector3A();
+                var t = RevitCurveExtension.ToVector3A(pts[i]);
                 // The curves must be given in order, end to start. A curve that yields no points
                 // makes t.Last() throw.
                 for (var j = 0; j < t.Length - 1; j++)

@@ -7,7 +7,7 @@ using REX.Common.Revit.Geometry;
 
 namespace RevitApiDLL
 {
-    internal class MathUtils
+    internal static class MathUtils
     {
         /// <summary>
         /// Conversion factors are applied by multiplication, so a length in millimetres times
@@ -28,14 +28,15 @@ namespace RevitApiDLL
         /// </summary>
         private const double c_MaxSmooth = 1000;
 
-        internal static double ConvMmToFoot(double lengthInMm) { return c_MmToFoot * lengthInMm; }
-        internal static double ConvMToFoot(double lengthInMm) { return c_MToFoot * lengthInMm; }
+        internal static double ConvMmToFoot(this double lengthInMm) { return c_MmToFoot * lengthInMm; }
+        internal static double ConvMToFoot(this double lengthInMm) { return c_MToFoot * lengthInMm; }
         internal static XYZ ConvMmToFootPoint(XYZ p) { return p == null ? null : p.Multiply(c_MmToFoot); }
         internal static XYZ ConvMToFootPoint(XYZ p) { return p == null ? null : p.Multiply(c_MToFoot); }
+        internal static XYZ Clone(this XYZ p) { return new XYZ(p.X, p.Y, p.Z); }
 
         //************************* FEET - METRE *********************************
         // konvertál feet -ben megadott méretet métre -be
-        internal static double ConvFeetToMetres(double lengthInFeet) { return lengthInFeet * c_FeetToM; }
+        internal static double ConvFeetToMetres(this double lengthInFeet) { return lengthInFeet * c_FeetToM; }
 
         // feet3 -ben megadott köbméret konvertálása  métre3-ba
         internal static double ConvCubicFeetToCubicMetres(double VolumeInCubicFeet) { return VolumeInCubicFeet * c_FeetToM * c_FeetToM * c_FeetToM; }
@@ -43,7 +44,7 @@ namespace RevitApiDLL
         // konvertálja a m3-ben megadott köbméretet feetekbe 
         internal static double ConvCubicMetresToCubicFeet(double VolumenInM3) { return VolumenInM3 / 0.028316846592000004; }
 
-        internal static double ConvsquareFeetTosquareMetres(double areainsqfeet) { return areainsqfeet * c_FeetToM * c_FeetToM; }
+        internal static double ConvsquareFeetTosquareMetres(this double areainsqfeet) { return areainsqfeet * c_FeetToM * c_FeetToM; }
 
         internal static bool IsEqualVector(Vector3 a, Vector3 b, double eps)
         {
@@ -150,7 +151,7 @@ namespace RevitApiDLL
             return DeltaAlpha(center.x, center.y, v1.x, v1.y, v2.x, v2.y);
         }
 
-        internal static double ArcDeltaAlpha(Autodesk.Revit.DB.Arc arc)
+        internal static double ArcDeltaAlpha(this Autodesk.Revit.DB.Arc arc)
         {
             var center = arc.Center;
             var normal = arc.Normal;

@@ -81,7 +81,7 @@ namespace RevitApiDLL {
         [DataMember] public AxisMaterial AxisMaterial;
         [DataMember] public MaterialRecognitionType Type;
 
-        public MaterialRecognition(long revitId, string revitName, AxisMaterial axisMaterial) {
+        public MaterialRecognition(long revitId, string revitName, AxisMaterial axisMaterial = null) {
             RevitId = revitId;
             RevitName = revitName;
             AxisMaterial = axisMaterial;

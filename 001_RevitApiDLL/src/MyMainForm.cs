@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
+using Color = System.Drawing.Color;
 
 namespace RevitApiDLL
 {

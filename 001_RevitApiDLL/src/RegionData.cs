@@ -143,7 +143,7 @@ namespace RevitApiDLL
                                             if (arc != null)
                                             {
                                                 lr.IsCylindrical = true;
-                                                lr.Radius_Cyl = arc.Radius;
+                                                lr.Radius_Cyl = AsMeter(arc.Radius);
                                                 lr.Axis = transForm.OfVector(arc.Normal);
                                                 lr.Origin = transForm.OfPoint(arc.Center);
                                                 // The first arc found fixes the cylinder radius,

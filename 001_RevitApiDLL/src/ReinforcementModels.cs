@@ -64,15 +64,15 @@ namespace RevitApiDLL
             // The section length is read only to advance the stream; nothing here uses it.
             long nextpos = reader.ReadInt64();
             isBottomReinforcement = reader.ReadBoolean();
-            // Only region and wall layers carry a contour block, so other element types must not
+            // Only region layers carry a contour block, so other element types must not
             // attempt to read it.
-            if (ElementType == eElementType.Region || ElementType == eElementType.Wall)
+            if (ElementType == eElementType.Region)
             {
                 int Contours_count = reader.ReadInt32();
                 for (int i = 0; i < Contours_count; i++)
                 {
                     TContour Contour = new TContour();
-                    Contour.LoadFromStream(reader, version);
+                    Contour.LoadFromStream(reader, "", version);
                 }
             }
             ;
@@ -100,7 +100,7 @@ namespace RevitApiDLL
             double length = reader.ReadDouble();
             if (reader.ReadBoolean())
             {
-                TStirrup stirrup = new()
+                TStirrupRepresentation stirrup = new()
                 {
                     ID = id,
                     Diameter = diameter,
@@ -218,10 +218,10 @@ namespace RevitApiDLL
         /// </summary>
         private void LoadReinforcementParams(BinaryReader reader, int version)
         {
-            FMatrix = reader.ReadMatrix3x3(0);
+            FMatrix = reader.ReadMatrix3x3();
             rRegioVastagsag = reader.ReadDouble();
-            reader.ReadList(ContourReinforcementIds, (_reader, _version) => _reader.ReadInt32(), version);
-            reader.ReadList(ExtraReinforcementIds, (_reader, _version) => _reader.ReadInt32(), version);
+            reader.ReadList(ContourReinforcementIds, (_reader, _prefix, _version) => _reader.ReadInt32(), "", version);
+            reader.ReadList(ExtraReinforcementIds, (_reader, _prefix, _version) => _reader.ReadInt32(), "", version);
 
             rKellSzeges = reader.ReadBoolean();
             rKellLyukerosites = reader.ReadBoolean();
@@ -241,7 +241,7 @@ namespace RevitApiDLL
 
             // Each record is read field by field in this exact order; the XYZ values come from the
             // ReadXYZ extension.
-            reader.ReadList(rLeszegesek, (_reader, _version) => new RLeszegesRec()
+            reader.ReadList(rLeszegesek, (_reader, _prefix, _version) => new RLeszegesRec()
             {
                 rVonalIndex = _reader.ReadInt32(),
                 rKulsoPerem = _reader.ReadBoolean(),
@@ -256,7 +256,7 @@ namespace RevitApiDLL
                 rMasikVastagsaga = _reader.ReadDouble(),
                 rMasikNorm = _reader.ReadXYZ(),
                 rAnyagIrany = _reader.ReadXYZ(),
-            }, version);
+            }, "", version);
             rFal = reader.ReadBoolean();
             rKengyelTipus = (eKengyelKialakitas)reader.ReadByte();
             rKengyelMindenkepp = reader.ReadBoolean();
@@ -315,7 +315,7 @@ namespace RevitApiDLL
             double length = reader.ReadDouble();
             if (reader.ReadBoolean())
             {
-                TStirrup stirrup = new TStirrup()
+                var stirrup = new TStirrupRepresentation()
                 {
                     ID = id,
                     Diameter = diameter,
@@ -337,6 +337,16 @@ namespace RevitApiDLL
             }
         }
     }
+    /// <summary>
+    /// Stirrup representation of this layer model; the stirrup itself is read as TStirrup reads it.
+    /// </summary>
+    public class TStirrupRepresentation : TReinforcementRepesentation
+    {
+        public readonly TStirrup Stirrup = new TStirrup();
+
+        public void LoadFromStream(BinaryReader reader, int version) => Stirrup.LoadFromStream(reader, "", version);
+    }
+
     public class THairpin : TReinforcementRepesentation
     {
         private enum eCurveType

@@ -222,7 +222,11 @@ public enum ImportResult
         /// <summary>
         /// Domain support. Not used
         /// </summary>
-        DomainSupport
+        DomainSupport,
+        /// <summary>
+        /// Surface element (wall, floor, roof): compared like a member
+        /// </summary>
+        PlanarElement
     }
 
     /// <summary>
@@ -232,6 +236,13 @@ public enum ImportResult
     {
         Geometry, GeometryAndMaterial
     }
+
+    /// <summary>
+    /// For pre-command restore, denotes which version of the element is retained. The numbers
+    /// match SelectAfter (Ambiguous = 16). UnchangedWithOldAxisObject keeps the model's element and
+    /// skips the imported one; AmbiguousData leaves the choice to the user.
+    /// </summary>
+    public enum WorkFlowType { Unchanged = 1, New = 2, Modify = 4, Delete = 8, AmbiguousData = 16, UnchangedWithOldAxisObject = 32 }
 
     public struct Vector3I
     {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.IO;
 
-using ErrorHandler;
 
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;

@@ -33,9 +33,7 @@ namespace RevitApiDLL
             writer.WriteString(par_levelElementId, prefix,"fElementId");
             writer.WriteString(par_name, prefix,"name");
             
-            // par_Elevation has already been converted once, so the value written is converted to
-            // meters twice.
-            writer.WriteDouble(ExportData.AsMeter(par_Elevation), prefix, "elev");
+            writer.WriteDouble(par_Elevation, prefix, "elev");
             
         }
     }

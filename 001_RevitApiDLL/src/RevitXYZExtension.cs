@@ -75,6 +75,7 @@ namespace RevitApiDLL
         }
         public static  void WriteXYZ(this BinaryWriter bw, XYZ value, string name = null)
        => bw.WriteXYZ( value, "", name);
+        public static void WriteXYZ(this XYZ value, BinaryWriter bw, string prefix, string name) => bw.WriteXYZ(value, prefix, name);
 
         public static void WriteXYZ(this BinaryWriter bw, XYZ value, string prefix, string name )
         {

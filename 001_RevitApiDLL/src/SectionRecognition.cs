@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.IO;
 using REX.ContentGenerator.Families;
 using System;
-using RevitApiDLL.ParameterAdjustor;
 using REX.Common;
 using REX.Common.Versions;
 

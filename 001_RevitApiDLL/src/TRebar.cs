@@ -57,7 +57,7 @@ namespace RevitApiDLL
                 {
                     // An inline stirrup has no ID in the stream, so it gets a fresh unused one and
                     // inherits this bar's diameter and length.
-                    TStirrup stirrup = new()
+                    TStirrupRepresentation stirrup = new()
                     {
                         ID = Reinforcement.GetRandomId(),
                         Diameter = Diameter,

@@ -63,6 +63,11 @@ namespace RevitApiDLL
             return (new Matrix3x3(x, y, regionormal));
         }
 
+        /// <summary>
+        /// Normal of the offset plane, the Z axis of CalcTransform.
+        /// </summary>
+        internal Vector3 CalcNormal(Matrix3x3 regioMatrix) => CalcTransform(regioMatrix).dirZ();
+
     }
 
 }

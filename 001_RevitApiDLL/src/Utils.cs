@@ -33,7 +33,7 @@ namespace RevitApiDLL
 		/// one of the classes matched to a requested category; an empty bics array leaves the
 		/// category filter with no members.
 		/// </summary>
-		public static FilteredElementCollector GetStructuralElements(in Document doc, BuiltInCategory[] bics)
+		public static FilteredElementCollector GetStructuralElements(in Document doc, params BuiltInCategory[] bics)
 		{
 			// prepare categories (Column, Wall, Beam, Floor, Spaces)
 			IList<ElementFilter> filterCategories = new List<ElementFilter>(bics.Count());
@@ -105,6 +105,9 @@ namespace RevitApiDLL
 			textfile.Flush();
 		}
 
+		/// <summary>Reads what WriteStreamStr writes: an Int32 character count, then the characters.</summary>
+		public static string ReadStreamStr(BinaryReader reader) => new string(reader.ReadChars(reader.ReadInt32()));
+
 		public static void Unpin(IEnumerable<ElementId> ids, Document doc)
 		{
 			// Every id must resolve to an element in doc; a null from GetElement would throw on
@@ -121,7 +124,7 @@ namespace RevitApiDLL
 		/// that transform even for another document; a null doc only returns Identity when nothing
 		/// is cached yet.
 		/// </summary>
-		public static Transform GetProjectLocationTransform(Document doc)
+		public static Transform GetProjectLocationTransform(this Document doc)
 		{
 			if (Trafo != null)
 				return Trafo;

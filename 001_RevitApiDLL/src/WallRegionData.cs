@@ -99,7 +99,7 @@ namespace RevitApiDLL
                         LocationPoint lc = (FElem.Location as LocationPoint);
                         wStartp = lc.Point;
                         wEndp = XYZ.BasisX;
-                        wEndp = wEndp.Rotate(XYZ.Zero, XYZ.BasisZ, lc.Rotation);
+                        wEndp = RevitXYZExtension.Rotate(wEndp, XYZ.Zero, XYZ.BasisZ, lc.Rotation);
                         wEndp = wStartp.Add(wEndp);
                     }
                 }

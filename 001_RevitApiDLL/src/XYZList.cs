@@ -4,11 +4,11 @@ using axData;
 namespace RevitApiDLL
 {
 	/// <summary>
-	/// Typed list wrappers with no members of their own.
+	/// Typed list wrappers; XYZList adds Length, the name older callers use for Count.
 	/// </summary>
 	public class XYZList : DataList<XYZ>
 	{
-
+		public int Length => Count;
 	}
 
 	public class LineList : DataList<VonalGeomRec>

@@ -6,9 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using RevitApiDLL.Resources;
-using RevitApiDLL.SectionAnalysis.Data;
-using RevitApiDLL.SectionAnalysis.Geometry;
-using RevitApiDLL.SectionAnalysis.Utilities;
 
 using Autodesk.Revit.DB.Structure.StructuralSections;
 
@@ -245,7 +242,7 @@ namespace RevitApiDLL
                 // "Automatic" is offered for a row only when its first element was recognised
                 // automatically (esrRex); EnableMethod greys the radio button otherwise.
                 ld.CanUseAutomatic = le.SectionData.RecognitionType ==
-                                     SectionAnalysis.Utilities.Enums.SectionAnalysisResultType.esrRex;
+                                     SectionAnalysisResultType.esrRex;
                 ld.Tapered = le.SectionData.Tapered;
                 li.SubItems.Add(s);
                 SetListItemImage(le.SectionData, li);
@@ -281,16 +278,16 @@ namespace RevitApiDLL
       // SetCombosBasedOnRecognitionResult switches on it.
       switch (elem.RecognitionType)
       {
-        case SectionAnalysis.Utilities.Enums.SectionAnalysisResultType.esrRex:
+        case SectionAnalysisResultType.esrRex:
           li.ImageIndex = 0;
           break;
-        case SectionAnalysis.Utilities.Enums.SectionAnalysisResultType.esrUserSelect:
+        case SectionAnalysisResultType.esrUserSelect:
           li.ImageIndex = 1;
           break;
-        case SectionAnalysis.Utilities.Enums.SectionAnalysisResultType.esrFile:
+        case SectionAnalysisResultType.esrFile:
           li.ImageIndex = 2;
           break;
-        case SectionAnalysis.Utilities.Enums.SectionAnalysisResultType.esrFailure:
+        case SectionAnalysisResultType.esrFailure:
           li.ImageIndex = 3;
           break;
       }
@@ -387,13 +384,13 @@ namespace RevitApiDLL
           // The radio index is cast straight to SectionAnalysisResultType, so the order Automatic,
           // Library, Mapping, Skip must match that enum's esrRex, esrUserSelect, esrFile,
           // esrFailure order.
-          _recognitionData.List[(int)selLi.Tag].RecognitionType = (SectionAnalysis.Utilities.Enums.SectionAnalysisResultType)index;
+          _recognitionData.List[(int)selLi.Tag].RecognitionType = (SectionAnalysisResultType)index;
           tapered = _recognitionData.List[(int)selLi.Tag].Tapered;
           break;
         case FormType.ExportTime:
           foreach (var lid in _selectedElements)
           {
-            lid.SectionData.RecognitionType = (SectionAnalysis.Utilities.Enums.SectionAnalysisResultType)index;
+            lid.SectionData.RecognitionType = (SectionAnalysisResultType)index;
             // A group counts as tapered if any of its elements is tapered.
             tapered = tapered || lid.SectionData.Tapered;
           }
@@ -1131,7 +1128,7 @@ namespace RevitApiDLL
             if(sl == null || sl.Elements.Count <= 0)
               continue;
             SectionRecognitionResult data = sl.Elements[0].SectionData;
-            if(data.RecognitionType == SectionAnalysis.Utilities.Enums.SectionAnalysisResultType.esrFile)
+            if(data.RecognitionType == SectionAnalysisResultType.esrFile)
             {// fill in selected values
               // For mapped sections the shape combo is moved to the stored shape so the parameter
               // order edited in this dialog, cached in _sectionTypes, is copied into the result;

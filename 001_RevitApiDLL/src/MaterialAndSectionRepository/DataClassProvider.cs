@@ -43,4 +43,18 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
 
   }
 
+  /// <summary>
+  /// A cross-section row: Type is the section family, SubType the series within it.
+  /// </summary>
+  public class SectionDataClass : BaseDataClass {
+  }
+
+  /// <summary>
+  /// A material row: Type is the design standard (its AxisStandard value), SubType the material
+  /// kind.
+  /// </summary>
+  public class MaterialDataClass : BaseDataClass {
+    public AxisMaterial ToAxisMaterial() => new() { Name = Name, TypeCode = SubType, Standard = (AxisStandard)Type };
+  }
+
 }

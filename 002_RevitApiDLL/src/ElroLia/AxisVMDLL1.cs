@@ -21,6 +21,16 @@ public interface IElroLiaModel
     int ImportRAE([In][MarshalAs(UnmanagedType.BStr)] string raeFileName, [In][MarshalAs(UnmanagedType.BStr)] string jsonFileName);
 }
 
+/// <summary>
+/// The model object the collection hands out: the model interface under its class name.
+/// </summary>
+[ComImport]
+[Guid("D61961EB-F4C0-422B-AA3F-4910AD88E57D")]
+[TypeIdentifier]
+public interface ElroLiaModel : IElroLiaModel
+{
+}
+
 [ComImport]
 [Guid("F8902B66-A601-48D8-B168-7F5E8D6F4E99")]
 [TypeIdentifier]
