@@ -736,10 +736,10 @@ namespace RevitApiDLL
             SetCaptions();
             // Persists the choice so the next run starts in the same language.
             Command.WritePrefLanguage(_revitCommandIntf.PrefLanguage);
-            _revitCommandIntf.Languages.ResetBindings();
-            // Guards the reselect loop below, because ResetBindings and setting SelectedItem raise
-            // this same handler again and would otherwise recurse.
+            // Guards ResetBindings and the reselect loop below, because both raise this same handler
+            // again and would otherwise recurse.
             _creating = true;
+            _revitCommandIntf.Languages.ResetBindings();
             foreach (var item in cbLanguage.Items)
             {
                 var lngData1 = item as LanguageData;
