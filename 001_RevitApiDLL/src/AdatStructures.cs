@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using Autodesk.Revit.DB;
 using axData;
+using axDrawingDLL;
 using Autodesk.Revit.DB.Structure;
 
 namespace RevitApiDLL

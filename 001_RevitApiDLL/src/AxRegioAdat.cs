@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Microsoft.VisualBasic;
 using System;
+using static RevitApiDLL.REXWriter_Extension;
 using System.IO;
 
 namespace RevitApiDLL

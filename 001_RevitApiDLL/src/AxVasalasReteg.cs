@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Autodesk.Revit.DB;
 using axData;
+using RevitExtenstionClassLibrary;
 using REX.ContentGeneratorLT;
 using System.IO;
 

@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using static RevitApiDLL.REXWriter_Extension;
 
 
 namespace RevitApiDLL

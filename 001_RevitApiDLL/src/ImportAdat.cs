@@ -1,9 +1,12 @@
 using System.CodeDom;
 using System.Windows.Forms;
+using axDrawingDLL;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 
+using Area = axBaseDll.Area;
+using BaseReference = axDrawingDLL.BaseReference;
 using Line = Autodesk.Revit.DB.Line;
 using REX.ContentGeneratorLT;
 

@@ -29,6 +29,7 @@ namespace REX.ContentGenerator.Converters
             ESectionType type;
             switch (family.StructuralSectionShape)
             {
+                case StructuralSectionShape.RectangleParameterized:
                 case StructuralSectionShape.RectangularBar: type = ESectionType.ERectangular_Solid; break;
                 case StructuralSectionShape.RoundBar: type = ESectionType.ECircular_Solid; break;
                 case StructuralSectionShape.RectangleHSS: type = ESectionType.ERectangular_Hollow; break;

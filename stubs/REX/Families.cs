@@ -7,7 +7,7 @@ using REX.ContentGenerator.Geometry;
 
 namespace REX.ContentGenerator.Families
 {
-    public enum ECategoryType { etCOLUMN, StructuralFraming }
+    public enum ECategoryType { etCOLUMN }
 
     public enum ESectionType
     {

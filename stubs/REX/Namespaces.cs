@@ -9,3 +9,8 @@ namespace REX.Common.Versions { internal static class Placeholder { } }
 namespace REX.Common.Geometry { internal static class Placeholder { } }
 namespace REX.Common.Revit.Geometry { internal static class Placeholder { } }
 namespace REX.ContentGeneratorLT { internal static class Placeholder { } }
+// Other libraries that ship beside REX and that the add-in imports without calling: the two using-aliases need their type.
+namespace axBaseDll { public class Area { } }
+namespace axDrawingDLL { public class BaseReference { } }
+namespace ErrorHandler { internal static class Placeholder { } }
+namespace RevitExtenstionClassLibrary { internal static class Placeholder { } }
