@@ -14,6 +14,7 @@ namespace RevitHost
         {
             int save = Array.IndexOf(args, "--save");
             string model = args.Length > 0 && save != 0 ? args[0] : null;
+            Environment.SetEnvironmentVariable("TEMP", Environment.GetEnvironmentVariable("TEMP") ?? System.IO.Path.GetTempPath());   // set on the host's Windows
             var app = new Autodesk.Revit.ApplicationServices.Application();
             var data = new ExternalCommandData(model == null ? null : app.OpenDocumentFile(model));
             string message = "";

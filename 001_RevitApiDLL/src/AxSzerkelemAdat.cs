@@ -72,7 +72,8 @@ namespace RevitApiDLL
       IndexInImport = _importIndex;
       if (version >= 5)
       {
-        FSzerkelemId = reader.ReadInt32(prefix, "FSzerkelemId");
+        // The workflow records of the file name a member by its id, the key it is stored under.
+        IndexInImport = FSzerkelemId = reader.ReadInt32(prefix, "FSzerkelemId");
       }
       FIsColumn = reader.ReadBoolean(prefix, "FIsColumn");
       FSzintIndex = reader.ReadInt32(prefix, "FSzintIndex");

@@ -126,7 +126,7 @@ public class AxisMaterials
             ss.Add(AxisStandard.easEC_UNE);
         }
 
-        return ss.ToArray();
+        return supportedStandards = ss.ToArray();
     }
 
     public List<AxisMaterial> materials = new List<AxisMaterial>();

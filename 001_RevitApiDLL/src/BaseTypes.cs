@@ -155,7 +155,7 @@ namespace RevitApiDLL
                 Document doc = FElem.Document;
                 // With analytical lines switched on, the member's associated analytical element
                 // supplies the axis curve ahead of the swept profile's driving curve.
-                ElementId analyticalMemberId = exportObj.UseRevitAnalyticalLines
+                ElementId analyticalMemberId = exportObj != null && exportObj.UseRevitAnalyticalLines
                     ? AnalyticalToPhysicalAssociationManager
                         .GetAnalyticalToPhysicalAssociationManager(doc)
                         .GetAssociatedElementId(FElem.Id)
@@ -165,7 +165,7 @@ namespace RevitApiDLL
                     AnalyticalRepresentation = doc.GetElement(analyticalMemberId) as Autodesk.Revit.DB.Structure.AnalyticalMember;
                 }
 
-                if (exportObj.UseRevitAnalyticalLines && AnalyticalRepresentation is AnalyticalMember analyticalMember1)
+                if (exportObj != null && exportObj.UseRevitAnalyticalLines && AnalyticalRepresentation is AnalyticalMember analyticalMember1)
                 {
                     FCurves.Add(analyticalMember1.GetCurve());
                 }

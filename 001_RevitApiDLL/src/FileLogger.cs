@@ -66,7 +66,9 @@ namespace RevitApiDLL {
                 // Capped at 100 passes, so events added during a pass are picked up by a later
                 // pass or by the next worker.
                 for (var i = 0; i < 100 && EventList.Count > 0; i++) {
-                    var arr = EventList.ToArray();
+                    // Copied under the lock AddEvent and RemoveEvent hold, so an event added meanwhile
+                    // cannot break the copy.
+                    LogEvent[] arr; lock (this) arr = EventList.ToArray();
                     using (TextWriter tw = new StreamWriter(FileName, true)) {
                         foreach (var ev in arr)
                             if (ev != null) {

@@ -825,7 +825,7 @@ namespace RevitApiDLL
                             if (FImportObj.Comment != "")
                                 lbAnnotationValue.Text = FImportObj.Comment;
                         } else {
-                            ImportState = ImportResult.erPreReadError;
+                            // PreRead has set ImportState: erVersionError for a newer file, erPreReadError otherwise.
                         }
                     }
                     catch (Exception wExp) {

@@ -37,7 +37,7 @@ namespace RevitApiDLL
                 Loops = new List<LoopRec>();
                 // When no analytical panel is associated, Loops stays empty here and the sketch
                 // path below runs instead.
-                if (ExportObj.UseRevitAnalyticalLines)
+                if (ExportObj != null && ExportObj.UseRevitAnalyticalLines)
                 {
                     if (AnalyticalRepresentation == null)
                     {

@@ -14,7 +14,7 @@ namespace RevitApiDLL
     /// RecognitionType.
     /// </summary>
     [DataContract]
-    public class SectionRecognitionResult
+    public class SectionRecognitionResult : IWriterReader
     {
         [DataMember]
         public string RevitSectionName = "";

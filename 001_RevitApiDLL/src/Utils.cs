@@ -64,9 +64,9 @@ namespace RevitApiDLL
 			if (bics.Contains(BuiltInCategory.OST_AreaLoads))
 				filterElementClasses.Add(new ElementClassFilter(typeof(AreaLoad)));
 			if (bics.Contains(BuiltInCategory.OST_LoadCases))
-				filterElementClasses.Add(new ElementClassFilter(typeof(LoadCase)));
+				filterElementClasses.Add(new ElementClassFilter(typeof(Autodesk.Revit.DB.Structure.LoadCase)));
 			if (bics.Contains(BuiltInCategory.OST_Loads))
-				filterElementClasses.Add(new ElementClassFilter(typeof(LoadCombination)));
+				filterElementClasses.Add(new ElementClassFilter(typeof(Autodesk.Revit.DB.Structure.LoadCombination)));
 
 			// Family instances are always admitted, but only within the requested categories
 			// because instancesFilter is an AND with bicFilter.

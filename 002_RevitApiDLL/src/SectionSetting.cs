@@ -26,6 +26,12 @@ namespace RevitApiDLL
       ExportTime
     }
 
+    /// <summary>The text of a combo item, "" for none (Mono's ListControl throws on null).</summary>
+    private class ItemTextComboBox : ComboBox
+    {
+      public new string GetItemText(object item) => item == null ? "" : base.GetItemText(item);
+    }
+
     private readonly SavedSectionRecognitionData _recognitionData;
     private readonly FormType _formType;
     private List<LinearElementData> _selectedElements;
@@ -58,8 +64,8 @@ namespace RevitApiDLL
     private RadioButton rbFromAxis;
     private RadioButton rbAutomatic;
     private ComboBox cbSectionTypes;
-    private ComboBox cbSubTypes;
-    private ComboBox cbSections;
+    private ItemTextComboBox cbSubTypes;
+    private ItemTextComboBox cbSections;
     private Label lbSectionType;
     private Label label1;
     private Label label2;
@@ -82,7 +88,7 @@ namespace RevitApiDLL
     private ColumnHeader columnHeader4;
     private ColumnHeader columnHeader3;
     private ToolTip toolTip1;
-    private ComboBox cbEndSection;
+    private ItemTextComboBox cbEndSection;
     private Label lbEndSection;
     private Button btnDeleteAll;
 
@@ -208,16 +214,15 @@ namespace RevitApiDLL
             foreach (SectionRecognitionResult elem in _recognitionData.List)
             {
               string s = elem.RevitSectionName;
-              // Rows are grouped by name, so only the first record with a given name gets a row.
-              // Its running number is used as the list index even after later duplicates are
-              // skipped, so indices line up only while names are unique.
+              // Rows are grouped by name, so only the first record with a given name gets a row;
+              // its Tag is that record's position in the list, duplicates skipped or not.
               int index = addedsections.IndexOf(s);
               if (index == -1)
               {
                 ListViewItem li = lvSections.Items.Add(i.ToString());
                 // Preference-mode Tag is a boxed int used as the index into _recognitionData.List;
                 // the click and change handlers cast it back with (int).
-                li.Tag = i++;
+                li.Tag = _recognitionData.List.IndexOf(elem); i++;
                 li.SubItems.Add(s);
                 SetListItemImage(elem, li);
                 li.ForeColor = elem.Unset() ? Color.Red : Color.Black;
@@ -670,7 +675,8 @@ namespace RevitApiDLL
         }
 
         List<SectionShapeRec> list = new List<SectionShapeRec>();
-        foreach(var shape in (StructuralSectionShape[])Enum.GetValues(typeof(StructuralSectionShape)))
+        // Short shape names (CParallel …) are aliases, so GetValues repeats their values.
+        foreach(var shape in ((StructuralSectionShape[])Enum.GetValues(typeof(StructuralSectionShape))).Distinct())
         {
           SectionShapeRec td = new SectionShapeRec(){Value=shape};
           // Shapes whose display name is empty have no entry in the combo.
@@ -1083,7 +1089,18 @@ namespace RevitApiDLL
           // Only OK persists preference edits; any other close reloads the snapshot taken on
           // Shown, undoing changes made directly on the records.
           if(DialogResult == DialogResult.OK)
+          {
+            // Mapped records take the parameter order edited here, as at export time; the shape
+            // combo moves with _fLoading set so its handlers write nothing.
+            _fLoading = true;
+            foreach(var data in _recognitionData.List.Where(d => d.RecognitionType == SectionAnalysisResultType.esrFile && d.SectionType != -1))
+            {
+              SelectSectionShape((StructuralSectionShape)data.SectionType);
+              data.ParamNamesOrdered = _sectionTypes[cbSectionShapes.SelectedIndex]?.ParamNamesOrdered ?? data.ParamNamesOrdered
+                ?? CreateSection((StructuralSectionShape)data.SectionType)?.ParamNamesOrdered;
+            }
             _recognitionData.SaveData();
+          }
           else
             _recognitionData.LoadFromTemp();
           break;
@@ -1374,13 +1391,13 @@ namespace RevitApiDLL
       this.rbFromAxis = new RadioButton();
       this.rbAutomatic = new RadioButton();
       this.cbSectionTypes = new ComboBox();
-      this.cbSubTypes = new ComboBox();
-      this.cbSections = new ComboBox();
+      this.cbSubTypes = new ItemTextComboBox();
+      this.cbSections = new ItemTextComboBox();
       this.lbSectionType = new Label();
       this.label1 = new Label();
       this.label2 = new Label();
       this.gbAxisLibrary = new GroupBox();
-      this.cbEndSection = new ComboBox();
+      this.cbEndSection = new ItemTextComboBox();
       this.lbEndSection = new Label();
       this.gbMapping = new GroupBox();
       this.btnDown = new Button();

@@ -44,6 +44,7 @@ namespace REX.ContentGenerator.Converters
             }
             double Dim(string name) => (symbol.LookupParameter(name)?.AsDouble() ?? 0) * FeetToMeters;
             var dims = new REXSectionParamDimensions { b = Dim("b"), d = Dim("d"), h = Dim("h"), tf = Dim("tf"), tw = Dim("tw"), t = Dim("t") };
+            if (dims.b <= 0 && dims.d <= 0 && dims.h <= 0) return new REXFamilyType();   // a type without sizes: no parametric section
             // The content generator gives an I section's height between the flanges.
             if (type == ESectionType.EI_IPE || type == ESectionType.EI_HEA)
                 dims.h -= 2 * (dims.tf > 0 ? dims.tf : dims.t);

@@ -20,8 +20,8 @@ namespace Autodesk.Revit.ApplicationServices
         internal Document active;
 
         public Creation.Application Create { get; } = new Creation.Application();
-        /// <summary>A model file used as the start of new projects; none means an empty project.</summary>
-        public string DefaultProjectTemplate { get; set; } = "";
+        /// <summary>A model file used as the start of new projects (DefaultTemplate.model beside this assembly); none means an empty project.</summary>
+        public string DefaultProjectTemplate { get; set; } = Path.Combine(Path.GetDirectoryName(typeof(Application).Assembly.Location), "DefaultTemplate.model");
         public string SharedParametersFilename { get; set; } = "";
 
         public Document OpenDocumentFile(string modelPathName)

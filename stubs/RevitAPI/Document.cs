@@ -115,6 +115,7 @@ namespace Autodesk.Revit.DB
             family.Name = name;
             family.FileName = filename;
             family.InstanceParameters = familyDoc.FamilyManager.Parameters.Where(p => p.IsInstance).ToList();
+            family.Profile = familyDoc.Elements.OfType<GenericForm>().FirstOrDefault(f => f is Sweep || f is SweptBlend)?.Loops.FirstOrDefault();
             Add(family);
             var symbols = familyDoc.Elements.OfType<FamilySymbol>().ToList();
             if (symbols.Count == 0) symbols.Add(new FamilySymbol { Name = name });
@@ -131,7 +132,7 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        /// <summary>The family's document: read again from the file it was loaded from, or a new one holding its types.</summary>
+        /// <summary>The family's document: read again from the file it was loaded from, or a new one holding its types (named by that file).</summary>
         public Document EditFamily(Family family)
         {
             if (family.FileName != null && File.Exists(family.FileName))
@@ -140,7 +141,7 @@ namespace Autodesk.Revit.DB
                 read.PathName = family.FileName;
                 return read;
             }
-            var doc = new Document(Application, true);
+            var doc = new Document(Application, true) { PathName = family.FileName ?? "" };
             doc.OwnerFamily = doc.Add((Family)family.Copy());
             foreach (var symbol in family.GetFamilySymbolIds().Select(GetElement)) doc.Add(symbol.Copy());
             return doc;

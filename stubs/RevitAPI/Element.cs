@@ -183,11 +183,13 @@ namespace Autodesk.Revit.DB
         public string AsString() => Value as string;
         public ElementId AsElementId() => Value as ElementId ?? ElementId.InvalidElementId;
 
+        /// <summary>The value as the user sees it; a double (the stand-in's are lengths) in the document's length unit.</summary>
         public string AsValueString()
         {
+            var units = Element?.Document?.GetUnits().GetFormatOptions(SpecTypeId.Length).GetUnitTypeId();
             switch (Value)
             {
-                case double d: return d.ToString("0.###", CultureInfo.InvariantCulture);
+                case double d: return (units == null ? d : UnitUtils.ConvertFromInternalUnits(d, units)).ToString("0.###", CultureInfo.InvariantCulture);
                 case ElementId id: return Element.Document?.GetElement(id)?.Name ?? id.ToString();
                 case null: return null;
                 default: return Convert.ToString(Value, CultureInfo.InvariantCulture);

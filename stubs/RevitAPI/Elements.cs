@@ -323,6 +323,8 @@ namespace Autodesk.Revit.DB
     {
         internal string FileName;
         internal List<FamilyParameter> InstanceParameters = new List<FamilyParameter>();
+        /// <summary>The section of the sweep (or blend) the family's file builds, used where its types give no b × h.</summary>
+        internal CurveLoop Profile;
         internal BuiltInCategory FamilyCategoryId = BuiltInCategory.INVALID;
         public Category FamilyCategory => FamilyCategoryId == BuiltInCategory.INVALID ? null : Document?.Settings.Categories[FamilyCategoryId];
         public bool IsEditable => true;
@@ -351,7 +353,7 @@ namespace Autodesk.Revit.DB
             var shape = Family?.StructuralSectionShape ?? StructuralSectionShape.NotDefined;
             if (d > 0 && h <= 0)
                 return CurveLoop.Create(new List<Curve> { Arc.Create(XYZ.Zero, d / 2, 0, Math.PI, XYZ.BasisX, XYZ.BasisY), Arc.Create(XYZ.Zero, d / 2, Math.PI, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY) });
-            if (b <= 0 || h <= 0) return null;
+            if (b <= 0 || h <= 0) return Family?.Profile;
             var pts = new List<XYZ>();
             if (tf > 0 && tw > 0 && (shape == StructuralSectionShape.IParallelFlange || shape == StructuralSectionShape.IWideFlange || shape == StructuralSectionShape.ISlopedFlange || shape == StructuralSectionShape.IWelded))
             {

@@ -19,6 +19,7 @@
 //   Column id= symbol= level= x= y= [top= baseoffset= topoffset= rotation=] | x1= y1= z1= x2= y2= z2= (slanted); material=
 //   Beam id= symbol= level= x1= y1= z1= x2= y2= z2= material=      Footing id= symbol= level= x= y= z=
 //   WallFoundation id= type= wall=
+//   RebarBarType id= name= diameter=    AreaReinforcementType id= name=    AreaReinforcement id= host= type= bartype= dx= dy= dz= layers=TopMajor,...
 //   LoadNature id= name=      LoadCase id= name= number= nature= category=OST_LoadCasesDead
 //   LoadCombination id= name= type=Combination state=Ultimate components=<case id>:<factor>,...
 //   PointLoad id= case= x= y= z= fx= fy= fz= mx= my= mz= host=
@@ -252,6 +253,12 @@ namespace Autodesk.Revit.DB
                         fi.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM).Set(l.D("topoffset", l.Has("top") ? 0 : 10));
                     }
                     return fi;
+                case "RebarBarType": return Add(new RebarBarType { BarNominalDiameter = l.D("diameter"), BarModelDiameter = l.D("diameter") });
+                case "AreaReinforcementType": return Add(new AreaReinforcementType());
+                case "AreaReinforcement":
+                    var ar = Add(new AreaReinforcement { TypeId = l.Id("type"), BarTypeId = l.Id("bartype"), MajorDirection = l.P("dx", "dy", "dz") });
+                    ar.ActiveLayers.IntersectWith(l.S("layers").Split(',').Where(n => n.Length > 0).Select(n => (AreaReinforcementLayerType)Enum.Parse(typeof(AreaReinforcementLayerType), n)));
+                    return ar;
                 case "WallFoundation":
                     var wf = Add(new WallFoundation { TypeId = l.Id("type"), HostId = l.Id("wall") });
                     wf.LevelId = doc.GetElement(wf.HostId)?.LevelId ?? ElementId.InvalidElementId;
@@ -327,7 +334,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The element's own line (without its parameters); null for elements the file does not keep.</summary>
         static string ElementLine(Element e)
         {
-            string head = $"id={e.Id} name={Q(e.OwnName)}" + (e.LevelId != ElementId.InvalidElementId ? $" level={e.LevelId}" : "") + (e.HostId != ElementId.InvalidElementId ? $" host={e.HostId}" : "");
+            string head = $"id={e.Id} name={Q(e.OwnName)} uid={e.UniqueId}" + (e.LevelId != ElementId.InvalidElementId ? $" level={e.LevelId}" : "") + (e.HostId != ElementId.InvalidElementId ? $" host={e.HostId}" : "");
             string Layer(HostObjAttributes t) => t.Structure == null ? "" : $" width={N(t.Thickness)} material={t.StructuralMaterialId}";
             var doc = e.Document;
             switch (e)
@@ -361,6 +368,9 @@ namespace Autodesk.Revit.DB
                         : fi.Location is LocationPoint lp ? $"{P(lp.Point)} rotation={N(lp.Rotation)}" : "";
                     return $"{kind} {head} symbol={fi.TypeId} {where}";
                 case WallFoundation wf: return $"WallFoundation {head} type={wf.TypeId} wall={wf.HostId}";
+                case RebarBarType rbt: return $"RebarBarType {head} diameter={N(rbt.BarNominalDiameter)}";
+                case AreaReinforcementType _: return $"AreaReinforcementType {head}";
+                case AreaReinforcement ar: return $"AreaReinforcement {head} type={ar.TypeId} bartype={ar.BarTypeId} {F(ar.MajorDirection, "d")} layers={string.Join(",", ar.ActiveLayers)}";
                 case LoadNature _: return $"LoadNature {head}";
                 case LoadCase lcase: return $"LoadCase {head} number={lcase.Number} nature={lcase.NatureId}" + (lcase.SubcategoryId != ElementId.InvalidElementId ? $" category={(BuiltInCategory)lcase.SubcategoryId.Value}" : "");
                 case LoadCombination comb:

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using RevitApiDLL;
+using Xunit;
+
+public class ImportTests
+{
+    /// <summary>
+    /// A 6 x 4 m hall: levels at 0 and 3 m, four 3 m high walls, a floor on them with its area
+    /// reinforcement, two columns at (2,2) and (4,2) with a beam over them, a point support under
+    /// the first column.
+    /// </summary>
+    static string WriteHall(int version = 7, double beamHeight = 0.5, bool workflow = false)
+    {
+        string path = Path.GetTempFileName();
+        using (var w = new ImportFile(path))
+        {
+            w.Head(version, workflow, new[] { 1, 2, 1, 4, 1, 0, 0 }, new[] { 11, 12, 13, 21, 22, 23, 24, 25 }
+                .Select(id => ("guid" + id, id < 20 ? EWorkFlowElementType.Member : EWorkFlowElementType.PlanarElement, id)).ToArray());
+            w.Vertices(2, 2, 0, 2, 2, 3, 4, 2, 0, 4, 2, 3);
+            w.Lines();
+            w.Levels(("Level 0", 0), ("Level 1", 3));
+            w.Sections(("R30x30", 0.3, 0.3), ($"R30x{beamHeight * 100:0}", 0.3, beamHeight));
+            w.Materials(("C30/37", AxisMaterialType.amtConcrete, 30));
+            w.Write(3); w.Member(11, true, 1, 1, 2, 1, 1); w.Member(12, true, 1, 3, 4, 1, 1); w.Member(13, false, 2, 2, 4, 2, 1);
+            double[] alongX = { 1, 0, 0, 0, 0, 1, 0, -1, 0 }, alongY = { 0, 1, 0, 0, 0, 1, 1, 0, 0 };
+            w.Write(5);
+            w.Region(21, true, alongX, 0, 0.25, 1, 1, 0, 0, 6, 0, 6, 3, 0, 3);
+            w.Region(22, true, alongY, 6, 0.25, 1, 1, 0, 0, 4, 0, 4, 3, 0, 3);
+            w.Region(23, true, alongX, -4, 0.25, 1, 1, 0, 0, 6, 0, 6, 3, 0, 3);
+            w.Region(24, true, alongY, 0, 0.25, 1, 1, 0, 0, 4, 0, 4, 3, 0, 3);
+            w.Region(25, false, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }, 3, 0.2, 1, 2, 0, 0, 6, 0, 6, 4, 0, 4);
+            // a global point support at vertex 1 with a 1 m high R30x30 column under it, no soil
+            w.I(1, 1); w.Write((byte)0); w.S(""); w.Write(true); w.Write((byte)eAsszocGeomTipus.TamasszocPont);
+            w.Write(true); w.I(1); w.D(1); w.Write(false); w.Write(false); w.I(1); w.Write(false); w.Write(false); w.Write(false); w.Write(false);
+            // the floor's reinforcement: 12 mm bars every 15 cm both ways on top (its block size is written last)
+            w.Write(1); w.Write(0L); long start = w.BaseStream.Position;
+            w.Write(0L); w.I(3, 25); w.Write((byte)eElementType.Region); w.D(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0.2);
+            w.I(1, 1, 0, 1, 1); w.Write(false); w.I(2);
+            foreach (byte dir in new byte[] { 0, 1 }) { w.Write(dir); w.Write(false); w.D(0.012, 0.15); w.Write((byte)0); }
+            w.Write(new byte[4]); w.D(0, 0, 0); w.Write(new byte[3]); w.D(0); w.Write(new byte[2]); w.I(0); w.Write(new byte[4]); w.I(0);
+            long end = w.BaseStream.Position; w.Seek((int)start, SeekOrigin.Begin); w.Write(end - start); w.Seek(0, SeekOrigin.End);
+            w.I(0, 0);                                                                 // hinges, rebar steels
+        }
+        return path;
+    }
+
+    /// <summary>
+    /// Runs the command as the host does (doc null: no open document), picks the file on the Import tab
+    /// and imports it as the radio button named says (null: closes the window); each dialog of the run
+    /// is answered by its OK.
+    /// </summary>
+    static (Document doc, MyMainForm form) Import(string file, Document doc, string importType = "rbCreateNew")
+    {
+        Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath());   // the host's (Windows) temp folder
+        var data = new ExternalCommandData(doc);
+        var command = new Command();
+        var handled = new HashSet<Form>();
+        void Answer()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && handled.Add(f)).ToList())
+            {
+                Control C(string name) => f.Controls.Find(name, true)[0];
+                if (f is MyMainForm main)
+                {
+                    ((TabControl)C("tabControl1")).SelectedIndex = 1;
+                    ((OpenFileDialog)typeof(MyMainForm).GetField("openFileDialog1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).FileName = file;
+                    ((Button)C("btnImportFile")).PerformClick();
+                    if (importType == null) { main.Close(); continue; }
+                    ((RadioButton)C(importType)).Checked = true;
+                    ((Button)C("button1")).PerformClick();
+                }
+                else if (f is ImportMaterialSetting)
+                {
+                    var imported = (TreeView)C("tvImportedMaterials"); var revit = (TreeView)C("tvRevitMaterials");
+                    imported.SelectedNode = imported.Nodes[0];
+                    revit.SelectedNode = revit.Nodes.Cast<TreeNode>().Last();
+                    ((Button)C("btnApply")).PerformClick();
+                    ((Button)C("button1")).PerformClick();
+                }
+                else
+                {
+                    IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => All(x).Prepend(x));
+                    if (f is WorkFlowParams) All(f).OfType<RadioButton>().First(r => r.Text == RevitApiDLL.Resources.strings.OnlyGeom).Checked = true;
+                    f.AcceptButton?.PerformClick();
+                }
+            }
+        }
+        EventHandler idle = (s, e) => Answer();
+        Application.Idle += idle;
+        string message = "";
+        command.Execute(data, ref message, new ElementSet());
+        Application.Idle -= idle;
+        return (data.Application.ActiveUIDocument?.Document, command.MainForm);
+    }
+
+    static Element[] Of(Document doc, BuiltInCategory category) =>
+        new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().ToArray();
+
+    [Fact]
+    public void PreReadShowsProjectDataPictureAndQuantities()
+    {
+        var (_, form) = Import(WriteHall(), null, null);
+
+        string Text(string name) => form.Controls.Find(name, true)[0].Text;
+        Assert.Equal(("Hall", "Designer", "Remark"), (Text("lbProjectValue"), Text("lbDesignerValue"), Text("lbAnnotationValue")));
+        Assert.Equal(4, ((PictureBox)form.Controls.Find("pbImp", true)[0]).Image.Width);
+        var nodes = new List<TreeNode>();
+        MyMainForm.GetAllNodes(form.ImportTreeView.Nodes[0], nodes);
+        Assert.Equal(new[] { BuiltInCategory.OST_StructuralColumns, BuiltInCategory.OST_StructuralFraming, BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors,
+            (BuiltInCategory)eEffTag.Support, (BuiltInCategory)(-2009016) }, nodes.Where(n => n.Checked && n.Tag != null).Select(n => (BuiltInCategory)n.Tag).ToArray());
+    }
+
+    [Fact]
+    public void FileNewerThanTheReaderIsRefused()
+    {
+        var (_, form) = Import(WriteHall(version: 8), null, null);
+
+        Assert.Equal(ImportResult.erVersionError, form.ImportState);
+        Assert.Null(form.FImportObj.FProjectInfo);
+    }
+
+    [Fact]
+    public void ImportAsNewProjectCreatesTheHall()
+    {
+        var (doc, form) = Import(WriteHall(), null);
+
+        Assert.Equal(ImportResult.erOK, form.ImportState);
+        Assert.Equal(new[] { 0.0, 3.0 }, new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().Select(l => Math.Round(l.Elevation * 0.3048, 6)).OrderBy(z => z));
+        Assert.Equal(4, Of(doc, BuiltInCategory.OST_Walls).Length);
+        Assert.Equal(0.25, ((HostObjAttributes)doc.GetElement(Of(doc, BuiltInCategory.OST_Walls)[0].GetTypeId())).GetCompoundStructure().GetLayers()[0].Width * 0.3048, 6);
+        Assert.Single(Of(doc, BuiltInCategory.OST_Floors));
+        var beam = Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming));
+        Assert.Equal(0.5, beam.LookupParameter("H").AsDouble() * 0.3048, 6);
+        Assert.Equal("C30/37", doc.GetElement(beam.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM).AsElementId()).Name);
+        Assert.Equal(3, Of(doc, BuiltInCategory.OST_StructuralColumns).Length);   // two, and one under the point support
+        Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFoundation));
+        Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AreaReinforcement)));
+    }
+
+    [Fact]
+    public void OverwriteDeletesWhatWasThereFirst()
+    {
+        var sample = new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../host/sample.model"));
+        var (doc, _) = Import(WriteHall(), sample, "rbOverWriteImp");
+
+        Assert.Same(sample, doc);
+        Assert.All(new[] { 40, 41, 42, 43, 44 }, id => Assert.Null(doc.GetElement(new ElementId(id))));   // wall, footing, slab, column, beam
+        Assert.Equal(4, Of(doc, BuiltInCategory.OST_Walls).Length);
+        Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming));
+        Assert.All(new[] { 1, 2, 20, 31 }, id => Assert.NotNull(doc.GetElement(new ElementId(id))));     // levels and types stay
+    }
+
+    [Fact]
+    public void RefreshKeepsUnchangedElementsAndReplacesModifiedOnes()
+    {
+        var (doc, _) = Import(WriteHall(workflow: true), null);
+        var walls = Of(doc, BuiltInCategory.OST_Walls).Select(w => w.Id).ToArray();
+        var beam = Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming));
+
+        var (_, form) = Import(WriteHall(beamHeight: 0.6, workflow: true), doc, "rbRefreshImp");
+
+        var jobs = form.FImportObj.WorkFlow.JobsAfterImport;
+        Assert.Equal(7, jobs.Values.Count(j => j.Jobtype == WorkFlowType.Unchanged));
+        Assert.Equal(walls, Of(doc, BuiltInCategory.OST_Walls).Select(w => w.Id));
+        var modified = Assert.Single(jobs, j => j.Value.Jobtype == WorkFlowType.Modify).Key;
+        Assert.Equal(modified, Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming)));   // in place of the old beam
+        Assert.Null(doc.GetElement(beam.Id));
+        Assert.Equal(0.6, modified.LookupParameter("H").AsDouble() * 0.3048, 6);
+        Assert.Equal("guid13", modified.get_Parameter(new Guid("f40c8803-b270-4587-8fea-8a3388d2315f")).AsString());
+    }
+}
