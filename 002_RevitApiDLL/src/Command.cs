@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Threading;
+using System.Threading.Tasks;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -74,8 +75,9 @@ namespace RevitApiDLL
                 // With no open document only the import can run.
                 MainForm = new MyMainForm(commandData, this, ref exportState, ref importState,
                     commandData.Application.ActiveUIDocument == null);
-                // The material and section dialogs need the catalogue; it loads while the window is open.
-                var loading = MainForm.LoadSectionsAndMaterials();
+                // The material and section dialogs need the catalogue: it is loaded before the window
+                // opens, on a worker thread so that its awaits don't wait for the window's message loop.
+                Task.Run(MainForm.LoadSectionsAndMaterials).Wait();
                 MainForm.ShowDialog();
 
                 if (ResExp == ExportResult.erCOMserver)
