@@ -2,13 +2,13 @@
 namespace Autodesk.Revit.DB.Structure.StructuralSections
 {
     /// <summary>
-    /// The numbers are those the add-in casts to (2 rectangle, 5 pipe, 6 I, 10 sloped C, 11 angle, 13 round,
+    /// The numbers are those the add-in casts to (-1 none, 2 rectangle, 5 pipe, 6 I, 10 sloped C, 11 angle, 13 round,
     /// 14 rectangular tube, 15 round tube, 19 tee, 20 C, 25 Z); the short names are the same shapes under
     /// the names the section settings use.
     /// </summary>
     public enum StructuralSectionShape
     {
-        NotDefined = 0,
+        NotDefined = -1,
         RectangleParameterized = 2,
         Rect = RectangleParameterized,
         PipeStandard = 5,
