@@ -39,6 +39,6 @@ public class CommandTests
             RunClosedAtOnce(out _);
             Assert.Equal("hu-HU", Thread.CurrentThread.CurrentUICulture.Name);
         }
-        finally { Command.WritePrefLanguage("en-GB"); }
+        finally { Command.WritePrefLanguage("en-GB"); Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-GB"); }
     }
 }

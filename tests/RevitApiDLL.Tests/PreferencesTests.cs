@@ -35,8 +35,8 @@ public class PreferencesTests : IDisposable
     }
 
     /// <summary>
-    /// Runs the command on the host example's model. Each window that shows (the main window once the
-    /// catalogue, materials last, is loaded) is handed to <paramref name="answer"/> until it returns true.
+    /// Runs the command on the host example's model. Each window that shows is handed to
+    /// <paramref name="answer"/> until it returns true.
     /// </summary>
     static MyMainForm Run(Func<Form, bool> answer)
     {
@@ -47,7 +47,7 @@ public class PreferencesTests : IDisposable
         EventHandler idle = (s, e) =>
         {
             foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !done.Contains(f)).ToList())
-                if (!(f is MyMainForm m && m.ElroLiaOnlineDatabase.AxisMaterialsProvider.Data == null) && answer(f))
+                if (answer(f))
                     done.Add(f);
         };
         Application.Idle += idle;
