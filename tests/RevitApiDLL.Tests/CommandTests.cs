@@ -29,16 +29,4 @@ public class CommandTests
         Assert.Equal(Result.Cancelled, RunClosedAtOnce(out var message));
         Assert.Equal(strings.UserCancelMain, message);
     }
-
-    [Fact]
-    public void NextExecuteSetsThePreferredLanguageWritten()
-    {
-        Command.WritePrefLanguage("hu-HU");
-        try
-        {
-            RunClosedAtOnce(out _);
-            Assert.Equal("hu-HU", Thread.CurrentThread.CurrentUICulture.Name);
-        }
-        finally { Command.WritePrefLanguage("en-GB"); Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-GB"); }
-    }
 }

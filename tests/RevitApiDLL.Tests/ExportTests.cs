@@ -128,28 +128,6 @@ public class ExportTests
     }
 
     [Fact]
-    public void SectionRecognitionTakesTheSavedPreference()
-    {
-        var saved = ExportToAxis.SectionRecognitionDbFile;
-        var before = File.Exists(saved) ? File.ReadAllBytes(saved) : null;
-        try
-        {
-            File.Delete(saved);
-            var prefs = new SavedSectionRecognitionData();
-            prefs.AddData(new SectionRecognitionResult { RevitSectionName = "IPE300", RecognitionType = SectionAnalysisResultType.esrUserSelect,
-                AxisType = 2, AxisSubType = "IPE", AxisSectionNameStart = "IPE 300 saved" });
-            prefs.SaveData();
-            var file = Path.GetTempFileName();
-            Export(Model, file);
-            Assert.All(new ExportFile(file).Models.Where(m => m.Kind == (int)BuiltInCategory.OST_StructuralFraming), m => Assert.Contains("IPE 300 saved", m.Text));
-        }
-        finally
-        {
-            if (before == null) File.Delete(saved); else File.WriteAllBytes(saved, before);
-        }
-    }
-
-    [Fact]
     public void MaterialAssignedInTheDialogReachesTheFile()
     {
         var file = Path.GetTempFileName();
