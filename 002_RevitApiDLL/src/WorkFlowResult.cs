@@ -83,8 +83,12 @@ public class WorkFlowResult : System.Windows.Forms.Form {
                 case WorkFlowType.Unchanged:
                     this._unchangedCount++;
                     break;
+                case WorkFlowType.AmbiguousData:
+                case WorkFlowType.UnchangedWithOldAxisObject:
+                    // Curved walls: WorkFlow lists them in AmbiguousElements, which gives the ambiguous count.
+                    break;
                 default:
-                    // A job type outside these four means the counts would be incomplete, so it
+                    // A job type outside these means the counts would be incomplete, so it
                     // fails loudly.
                     throw new InvalidOperationException();
             }
