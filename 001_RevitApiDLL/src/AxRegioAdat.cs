@@ -246,8 +246,7 @@ namespace RevitApiDLL
             FVastagsag = reader.ReadDouble(prefix, "FVastagsag");
             FAnyagIndex = reader.ReadInt32(prefix, "FAnyagIndex");
             FSzintIndex = reader.ReadInt32(prefix, "FSzintIndex");
-            // The workflow records of the file name a region by its id, the key it is stored under.
-            IndexInImport = FRegioId = reader.ReadInt32(prefix, "FRegioId");
+            FRegioId = reader.ReadInt32(prefix, "FRegioId");
 
             // The guid field exists only from version 3; older files go straight on to the
             // contour.

@@ -72,8 +72,7 @@ namespace RevitApiDLL
       IndexInImport = _importIndex;
       if (version >= 5)
       {
-        // The workflow records of the file name a member by its id, the key it is stored under.
-        IndexInImport = FSzerkelemId = reader.ReadInt32(prefix, "FSzerkelemId");
+        FSzerkelemId = reader.ReadInt32(prefix, "FSzerkelemId");
       }
       FIsColumn = reader.ReadBoolean(prefix, "FIsColumn");
       FSzintIndex = reader.ReadInt32(prefix, "FSzintIndex");

@@ -359,7 +359,7 @@ namespace RevitApiDLL
                 // Z = 3.0 with RMagassag 3.0 gives a column foot at Z = 0.
                 var pt2 = pt1.Add(new XYZ(0, 0, -scaleZ));
 
-                // The array grows by exactly one slot, so the new foot point is always the last
+                // The list grows by exactly one item, so the new foot point is always the last
                 // vertex and its index is Length - 1, which R2 picks up below.
                 FOwner.FVertices.Add(pt2);
                 FOwner.FVertices[FOwner.FVertices.Length - 1] = pt2;

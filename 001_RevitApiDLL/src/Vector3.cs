@@ -1,8 +1,5 @@
 using System;
-using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
-
-[assembly: InternalsVisibleTo("RevitApiDLL.Tests")]
 
 namespace RevitApiDLL
 {

@@ -301,14 +301,6 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit() => DoCommit(null);
     }
 
-    public class TransactionGroup : TransactionBase
-    {
-        public TransactionGroup(Document document) : base(document) { }
-        public TransactionGroup(Document document, string name) : base(document) { }
-        public TransactionStatus Start() => DoStart();
-        public TransactionStatus Commit() => DoCommit(null);
-    }
-
     // ---- failures ----
 
     public interface IFailuresPreprocessor
@@ -418,7 +410,6 @@ namespace Autodesk.Revit.DB
         FilteredElementCollector Where(Func<Element, bool> filter) { filters.Add(filter); return this; }
         public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
         public FilteredElementCollector OfCategory(BuiltInCategory category) => Where(e => e.Bic == category);
-        public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
         public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesFilter);
 

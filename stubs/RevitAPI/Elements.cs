@@ -301,7 +301,6 @@ namespace Autodesk.Revit.DB
     public class WallFoundation : Element
     {
         public WallFoundation() { Bic = BuiltInCategory.OST_StructuralFoundation; }
-        public ElementId WallId => HostId;
 
         public static WallFoundation Create(Document document, ElementId typeId, ElementId wallId) =>
             document.Add(new WallFoundation { TypeId = typeId ?? document.GetDefaultElementTypeId(ElementTypeGroup.WallFoundationType), HostId = wallId,

@@ -157,9 +157,8 @@ namespace Autodesk.Revit.DB.Structure
 
     public class RebarHookType : ElementType
     {
-        public double HookAngle { get; internal set; }
         public static RebarHookType Create(Document document, double angle, int multiplier) =>
-            document.Add(new RebarHookType { HookAngle = angle, Name = "Hook " + Math.Round(angle * 180 / Math.PI) + " x" + multiplier });
+            document.Add(new RebarHookType { Name = "Hook " + Math.Round(angle * 180 / Math.PI) + " x" + multiplier });
     }
 
     public class RebarShapeDrivenAccessor

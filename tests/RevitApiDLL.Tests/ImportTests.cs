@@ -23,26 +23,27 @@ public class ImportTests
         using (var w = new ImportFile(path))
         {
             w.Head(version, workflow, new[] { 1, 2, 1, 4, 1, 0, 0 }, new[] { 11, 12, 13, 21, 22, 23, 24, 25 }
-                .Select(id => ("guid" + id, id < 20 ? EWorkFlowElementType.Member : EWorkFlowElementType.PlanarElement, id)).ToArray());
+                .Select(id => ("guid" + id, id < 20 ? EWorkFlowElementType.Member : EWorkFlowElementType.PlanarElement, id % 10 - 1)).ToArray());
             w.Vertices(2, 2, 0, 2, 2, 3, 4, 2, 0, 4, 2, 3);
             w.Lines();
             w.Levels(("Level 0", 0), ("Level 1", 3));
             w.Sections(("R30x30", 0.3, 0.3), ($"R30x{beamHeight * 100:0}", 0.3, beamHeight));
             w.Materials(("C30/37", AxisMaterialType.amtConcrete, 30));
-            w.Write(3); w.Member(11, true, 1, 1, 2, 1, 1); w.Member(12, true, 1, 3, 4, 1, 1); w.Member(13, false, 2, 2, 4, 2, 1);
+            // members and regions are numbered from 0 in file order; the workflow records and the rebar name them so
+            w.Write(3); w.Member(0, true, 1, 1, 2, 1, 1); w.Member(1, true, 1, 3, 4, 1, 1); w.Member(2, false, 2, 2, 4, 2, 1);
             double[] alongX = { 1, 0, 0, 0, 0, 1, 0, -1, 0 }, alongY = { 0, 1, 0, 0, 0, 1, 1, 0, 0 };
             w.Write(5);
-            w.Region(21, true, alongX, 0, 0.25, 1, 1, 0, 0, 6, 0, 6, 3, 0, 3);
-            w.Region(22, true, alongY, 6, 0.25, 1, 1, 0, 0, 4, 0, 4, 3, 0, 3);
-            w.Region(23, true, alongX, -4, 0.25, 1, 1, 0, 0, 6, 0, 6, 3, 0, 3);
-            w.Region(24, true, alongY, 0, 0.25, 1, 1, 0, 0, 4, 0, 4, 3, 0, 3);
-            w.Region(25, false, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }, 3, 0.2, 1, 2, 0, 0, 6, 0, 6, 4, 0, 4);
+            w.Region(0, true, alongX, 0, 0.25, 1, 1, 0, 0, 6, 0, 6, 3, 0, 3);
+            w.Region(1, true, alongY, 6, 0.25, 1, 1, 0, 0, 4, 0, 4, 3, 0, 3);
+            w.Region(2, true, alongX, -4, 0.25, 1, 1, 0, 0, 6, 0, 6, 3, 0, 3);
+            w.Region(3, true, alongY, 0, 0.25, 1, 1, 0, 0, 4, 0, 4, 3, 0, 3);
+            w.Region(4, false, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }, 3, 0.2, 1, 2, 0, 0, 6, 0, 6, 4, 0, 4);
             // a global point support at vertex 1 with a 1 m high R30x30 column under it, no soil
             w.I(1, 1); w.Write((byte)0); w.S(""); w.Write(true); w.Write((byte)eAsszocGeomTipus.TamasszocPont);
             w.Write(true); w.I(1); w.D(1); w.Write(false); w.Write(false); w.I(1); w.Write(false); w.Write(false); w.Write(false); w.Write(false);
             // the floor's reinforcement: 12 mm bars every 15 cm both ways on top (its block size is written last)
             w.Write(1); w.Write(0L); long start = w.BaseStream.Position;
-            w.Write(0L); w.I(3, 25); w.Write((byte)eElementType.Region); w.D(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0.2);
+            w.Write(0L); w.I(3, 4); w.Write((byte)eElementType.Region); w.D(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0.2);
             w.I(1, 1, 0, 1, 1); w.Write(false); w.I(2);
             foreach (byte dir in new byte[] { 0, 1 }) { w.Write(dir); w.Write(false); w.D(0.012, 0.15); w.Write((byte)0); }
             w.Write(new byte[4]); w.D(0, 0, 0); w.Write(new byte[3]); w.D(0); w.Write(new byte[2]); w.I(0); w.Write(new byte[4]); w.I(0);

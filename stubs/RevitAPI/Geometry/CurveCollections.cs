@@ -73,8 +73,6 @@ namespace Autodesk.Revit.DB
             curves.Add(curve);
         }
 
-        public int NumberOfCurves() => curves.Count;
-
         public bool IsOpen() => curves.Count == 0 || (curves[0].IsBound
             && !curves[curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curves[0].GetEndPoint(0), Curve.VertexTolerance));
 
@@ -141,8 +139,6 @@ namespace Autodesk.Revit.DB
                 throw new InvalidOperationException("The curve loop is not planar.");
             return Plane.CreateByNormalAndOrigin(AreaVector().Normalize(), curves[0].GetEndPoint(0));
         }
-
-        public bool IsCounterclockwise(XYZ normal) => AreaVector().DotProduct(normal) > 0;
     }
 
     public class CurveLoopIterator : IEnumerator<Curve>

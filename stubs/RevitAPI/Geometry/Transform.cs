@@ -24,9 +24,6 @@ namespace Autodesk.Revit.DB
         public static Transform CreateTranslation(XYZ vector) =>
             new Transform(vector, XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ);
 
-        public static Transform CreateRotation(XYZ axis, double angle) =>
-            CreateRotationAtPoint(axis, angle, XYZ.Zero);
-
         /// <summary>Right-handed rotation by angle (radians) about the axis through point.</summary>
         public static Transform CreateRotationAtPoint(XYZ axis, double angle, XYZ point)
         {
