@@ -1262,8 +1262,11 @@ namespace RevitApiDLL
 
 
               // In preference mode automatic is always offered; export mode passes the group's own
-              // CanUseAutomatic flag.
+              // CanUseAutomatic flag. _blockchange keeps the combos from being written into the row
+              // just selected before its stored values are shown.
+              _blockchange = true;
               EnableMethod(li.ImageIndex, true, data.Tapered);
+              _blockchange = false;
 
               _selectedSectionParameters = data.FileAnalysisResultStart;
               FillSectionParametersList();
@@ -1287,7 +1290,9 @@ namespace RevitApiDLL
               if(sl == null)
                 return;
 
+              _blockchange = true;
               EnableMethod(li.ImageIndex, sl.CanUseAutomatic, sl.Tapered);
+              _blockchange = false;
 
               _selectedElements = sl.Elements;
 

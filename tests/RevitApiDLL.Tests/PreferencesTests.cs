@@ -70,13 +70,22 @@ public class PreferencesTests : IDisposable
         former.AddData(new SectionRecognitionResult { RevitSectionName = "IPE300", RecognitionType = SectionAnalysisResultType.esrRex, SectionType = 8 });
         former.SaveData();
 
+        int opened = 0;
+        string reopened = null;
         var main = Run(f =>
         {
             if (f is MyMainForm m)
             {
                 Press(m, "button4");
+                Press(m, "button4");                                 // reopened: the row shows the choice, OK keeps it
                 C(m, "tbExportFile").Text = Path.Combine(Path.GetDirectoryName(ExportToAxis.SectionRecognitionDbFile), "model.axs");
                 Press(m, "button1");
+            }
+            else if (f is SectionSetting r && r.SectionRecognitionData == null && opened++ > 0)
+            {
+                SelectRow(r, "lvSections");
+                reopened = $"{C(r, "cbSectionTypes").Text} {C(r, "cbSubTypes").Text} {C(r, "cbSections").Text}";
+                Press(r, "button1");
             }
             else if (f is SectionSetting s && s.SectionRecognitionData == null)   // the preferences
             {
@@ -92,6 +101,7 @@ public class PreferencesTests : IDisposable
         });
 
         var beam = main.FExportObj.StaticalModels.OfType<BeamData>().Single().SectionData;
+        Assert.Equal("I shapes HEA HEA 200", reopened);
         Assert.Equal((SectionAnalysisResultType.esrUserSelect, "HEA", "HEA 200"), (beam.RecognitionType, beam.AxisSubType, beam.AxisSectionNameStart));
     }
 

@@ -126,10 +126,10 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
         res = await LoadFromLocalFile();
 
       if (!res) return false;
-      // Subtypes are loaded after types; the continuation's inner task is not awaited, so subtype
-      // maps may still be filling when this returns.
+      // Subtypes are loaded after types; the continuation's inner task is awaited too, so the
+      // subtype maps are filled when this returns.
       await Task.Run(LoadTypes)
-        .ContinueWith(antecedent => LoadSubTypes());
+        .ContinueWith(antecedent => LoadSubTypes()).Unwrap();
       return true;
     }
 
@@ -465,9 +465,10 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
           // s contains the Section name
           string s = attrCollProp["TypeName"]!.Value;
 
-          // A name missing from the type dictionary yields id 0 from the default pair.
-          int id = Owner.AxisSectionTypesProvider.TypeIdByName(s);
-          // In the legacy format the combo index is the XML child position.
+          // The legacy names are not those of the type dictionary (every one would yield id 0 from
+          // the default pair, and the second Add below would throw), so the id is the XML child
+          // position, as the combo index is.
+          int id = i;
           this.TypeToComboIndexMap.Add(i, id);
 
           IEnumerable<string> st = GetSectionStringList(i);
