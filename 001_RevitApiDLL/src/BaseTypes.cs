@@ -741,8 +741,8 @@ namespace RevitApiDLL
             AType = ActionType.eatPoint;
             _force = ConvertValue(load.ForceVector, ActionType.eatPoint, true);
             _moment = ConvertValue(load.MomentVector, ActionType.eatPoint, false);
-            // The point stays in internal units, unlike the force and moment, which are converted.
-            _point = load.Point;
+            // The point goes into project coordinates and meters, as the other positions of the file.
+            _point = Utils.GetProjectLocationTransform(FElem.Document).OfPoint(load.Point).AsMeter();
         }
 
         public override void WriteData(BinaryWriter writer, VersionRec fileVersion, string prefix)

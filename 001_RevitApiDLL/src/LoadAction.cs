@@ -33,11 +33,11 @@ public class LoadActionLine : LoadAction
         _moment2 = ConvertValue(load.MomentVector2, ActionType.eatLine, false);
         _sp = load.StartPoint;
         _ep = load.EndPoint;
-        // Start and end points are transformed by the project location transform; the force
-        // vectors are not.
+        // Start and end points are transformed by the project location transform and converted to
+        // meters; the force vectors are not transformed.
         Transform trf = Utils.GetProjectLocationTransform(FElem.Document);
-        _sp = trf.OfPoint(_sp);
-        _ep = trf.OfPoint(_ep);
+        _sp = trf.OfPoint(_sp).AsMeter();
+        _ep = trf.OfPoint(_ep).AsMeter();
         _projected = load.IsProjected;
     }
     /// <summary>
@@ -135,13 +135,13 @@ public class LoadActionArea : LoadAction
             GC.WriteToStream(writer, $"{prefix}.Loop[{loopIndex++}]");
         }
 
-        // Reference points are written as stored, without the project transform applied to line
-        // loads.
+        // Reference points get the project transform and meters, as the line loads' points.
+        Transform trf = Utils.GetProjectLocationTransform(FElem.Document);
         int numberPoints = areaLoad.NumRefPoints;
         writer.WriteInt32(numberPoints, prefix, "pointCount");
         for (int pointIndex = 0; pointIndex < numberPoints; pointIndex++)
         {
-            writer.WriteXYZ(areaLoad.GetRefPoint(pointIndex), prefix, $"P[{pointIndex}]");
+            writer.WriteXYZ(trf.OfPoint(areaLoad.GetRefPoint(pointIndex)).AsMeter(), prefix, $"P[{pointIndex}]");
         }
     }
 }

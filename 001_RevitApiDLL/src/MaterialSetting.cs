@@ -143,10 +143,8 @@ namespace RevitApiDLL
                 
                 FillMaterialStandards();
                 FillMaterialTypes();
-                // Both filters start at "no filter", which is index 0 in each combo, but
-                // FillMaterialsOf(0, 0) filters by standard 0 and type 0. The list is refilled
-                // correctly once a filter selection changes.
-                FillMaterialsOf(0, 0);
+                // Both filters start at "no filter", which is index 0 in each combo and -1 here.
+                FillMaterialsOf(-1, -1);
             }
             finally
             {

@@ -16,9 +16,8 @@ namespace RevitApiDLL
             if (loc is LocationPoint)
             {
                 writer.WriteInt32((int)LocationType.eltPoint, prefix, "LocationType.eltPoint");
-                // Point locations are written in meters in internal coordinates, without the
-                // project location transform that curves receive.
-                writer.WriteXYZ((loc as LocationPoint).Point.AsMeter(), "Location.Point");
+                // Point locations are moved into project-location coordinates and written in meters.
+                writer.WriteXYZ(Utils.GetProjectLocationTransform(doc).OfPoint((loc as LocationPoint).Point).AsMeter(), "Location.Point");
             }
             else
             if (loc is LocationCurve)
@@ -27,8 +26,7 @@ namespace RevitApiDLL
                 writer.WriteInt32((int)LocationType.eltCurve, prefix, "LocationType.eltCurve");
 
                 Curve curve = (loc as LocationCurve).Curve;
-                // Curves are moved into project-location coordinates before they are written,
-                // unlike points.
+                // Curves are moved into project-location coordinates before they are written.
                 Transform tr = Utils.GetProjectLocationTransform(doc);
                 Curve newC = curve.CreateTransformed((tr));
                 newC.WriteToStream(writer, prefix + ".newC");

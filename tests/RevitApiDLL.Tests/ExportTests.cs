@@ -128,6 +128,19 @@ public class ExportTests
     }
 
     [Fact]
+    public void LoadPositionsAreWrittenInMetresAndProjectCoordinates()
+    {
+        var file = Path.GetTempFileName();
+        Utils.Trafo = null;                                        // the transform of another test's document is kept
+        try { Export(Model + "Location ew=32.80839895013123 ns=0 elevation=0 angle=0\n", file, options: form => Find<CheckBox>(form, "cbLogDetail").Checked = true); }
+        finally { Utils.Trafo = null; }
+        var log = File.ReadAllText(file + ".log");
+        string Written(string name) => System.Text.RegularExpressions.Regex.Match(log, $@"WriteXYZ\({System.Text.RegularExpressions.Regex.Escape(name)}\)=>\(([^)]*)\)").Groups[1].Value;
+        Assert.All(new[] { ("Location.Point", "13,5,3"), ("_point", "13,5,3"), ("_sp", "16,0,3"), ("_ep", "16,5,3"), ("P[0]", "10,0,3") }, p =>
+            Assert.Equal(p.Item2, string.Join(",", Written(p.Item1).Split(',').Select(v => Math.Round(double.Parse(v, System.Globalization.CultureInfo.InvariantCulture), 3)))));
+    }
+
+    [Fact]
     public void MaterialAssignedInTheDialogReachesTheFile()
     {
         var file = Path.GetTempFileName();
