@@ -154,9 +154,8 @@ namespace RevitApiDLL {
             var aNormv = PolyNormV(apoly[0]);
             var bNormv = PolyNormV(bpoly[0]);
             var dot = aNormv.ScalarX(bNormv);
-            // Compares against magnitude above 1 rather than below, so the check differs from a
-            // parallel-normals test.
-            if (Math.Abs(dot) - 1 > 0.001) return false;
+            // Regions whose normals are not parallel are different.
+            if (1 - Math.Abs(dot) > 0.001) return false;
 
             //Check if different
             if (dot < 0) {

@@ -1010,12 +1010,9 @@ namespace RevitApiDLL
                     localTransformMat.GlobToLoc(ref localUnitZ);
 
                     // Bend angle is set only when both of the bar's own y and z axes lie in the
-                    // section plane, with no component along the member axis. Otherwise the loop
-                    // moves on to the next member and leaves the later steps of this one undone.
-                    if (Math.Abs(localUnitY.x) >= FTOL || Math.Abs(localUnitZ.x) >= FTOL)
-                    {
-                        continue;
-                    }
+                    // section plane, with no component along the member axis. Otherwise only the
+                    // bend angle is skipped; the later steps of this member still run.
+                    bool inSectionPlane = Math.Abs(localUnitY.x) < FTOL && Math.Abs(localUnitZ.x) < FTOL;
 
                     // Now we have how it appears when looking at +x from the cross section local system
                     double angle = 0;
@@ -1032,7 +1029,7 @@ namespace RevitApiDLL
 
                     // Angles within FTOL of zero are not written, so the parameter keeps its
                     // family default. Arc members never get a bend angle.
-                    if (Math.Abs(angle) > FTOL && curveIpar is Line)
+                    if (inSectionPlane && Math.Abs(angle) > FTOL && curveIpar is Line)
                     {
                         // Written with the opposite sign to the angle computed above.
                         famIpar.ElroLia_ModifyParameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE, -angle);

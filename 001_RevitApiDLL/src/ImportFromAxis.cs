@@ -554,9 +554,6 @@ namespace RevitApiDLL
 						Log.Exception("Import WorkFlow", e);
 					}
 
-					if (importType == eImportType.EimpRefresh && FProjectInfo.WorkFlowCompatible)
-						WorkFlow.ShowWorkFlowResults();
-					
 					// Végül az oszlopok eltolásainak nullázása
 					try
 					{
@@ -1098,13 +1095,12 @@ namespace RevitApiDLL
 										CurveArray holeCurves = kontur[hole];
 
 										// Wall openings are made from two diagonal corners, so
-										// only four-sided holes are handled. Return leaves the
-										// whole loop, which means the holes after a
-										// non-rectangular one are skipped as well.
+										// only four-sided holes are handled; another hole is
+										// skipped.
 										if (holeCurves.Size != 4)
 										{
 											Log.Warning($"Revit2024 supports rectangle hole in wall, only (hole:{hole} size:{holeCurves.Size})");
-											return;
+											continue;
 										}
 
 										// Corners 0 and 2 of a four-edge loop are opposite each
@@ -1347,9 +1343,8 @@ namespace RevitApiDLL
 							Log.LogCurve(curveloop);
 							AnalyticalPanel analyticalPanel = AnalyticalPanel.Create(doc, curveloop);
 							analyticalPanel.StructuralRole = AnalyticalStructuralRole.StructuralRoleFloor;
-							// Set without unit conversion, unlike the wall panel, which is given
-							// its thickness in feet.
-							analyticalPanel.Thickness = regioAdat.FVastagsag;
+							// Given in feet, as the wall panel's thickness.
+							analyticalPanel.Thickness = regioAdat.FVastagsag.ConvMToFoot();
 							analyticalPanel.MaterialId = GetMaterialByAnyagindex(regioAdat.FAnyagIndex);
 
 							regioAdat.AnalyticalRepresentation = analyticalPanel;
@@ -1690,7 +1685,7 @@ namespace RevitApiDLL
 
 						Level level = FAxLevels.FindByIndex(regioAdat.FSzintIndex).Level;
 
-						CurveArrArray kontur = RevitCurveArrArrayExtension.ProjectOnXY(regioAdat.FGlobContours, MathUtils.ConvMToFoot(1.0), !regioAdat.IsHorizontal(), level.Elevation);
+						CurveArrArray kontur = RevitCurveArrArrayExtension.ProjectOnXY(regioAdat.FGlobContours, MathUtils.ConvMToFoot(1.0), !regioAdat.IsHorizontal(), level.Elevation.ConvFeetToMetres());
 						if (kontur.Size == 0) continue;
 
 						CurveArray csucs = kontur[0];
@@ -1698,13 +1693,13 @@ namespace RevitApiDLL
 						double slope = 0;
 						XYZ axis = null;
 						regioAdat.CalcSlopeAndAxis(ref refPlane, ref slope, ref axis);
-						// An infinite slope means a vertical plane, which cannot be a floor, and
-						// this aborts all remaining slabs.
+						// An infinite slope means a vertical plane, which cannot be a floor, so
+						// that region is skipped.
 						if (double.IsPositiveInfinity(slope))
-							return false;
+							continue;
 
 						Vector3 refVect = new Vector3 { x = refPlane.Normal.X, y = refPlane.Normal.Y, z = refPlane.Normal.Z };
-						Vector3 startpoint = new Vector3 { x = axis.X, y = axis.Y, z = level.Elevation }.Multiply(MathUtils.ConvMToFoot(1.0));
+						Vector3 startpoint = new Vector3 { x = axis.X, y = axis.Y, z = level.Elevation.ConvFeetToMetres() }.Multiply(MathUtils.ConvMToFoot(1.0));
 						// The slope arrow is perpendicular to the region normal and to the
 						// reference normal, is made horizontal and is given an upward-pointing z
 						// before zeroing. A zero-length result falls back to the X axis.
@@ -1747,7 +1742,7 @@ namespace RevitApiDLL
 						{
 							AnalyticalPanel analyticalPanel = AnalyticalPanel.Create(doc, curveLoop[0]);
 							analyticalPanel.StructuralRole = AnalyticalStructuralRole.StructuralRoleFloor;
-							analyticalPanel.Thickness = regioAdat.FVastagsag;
+							analyticalPanel.Thickness = regioAdat.FVastagsag.ConvMToFoot();
 							analyticalPanel.MaterialId = GetMaterialByAnyagindex(regioAdat.FAnyagIndex);
 
 							regioAdat.AnalyticalRepresentation = analyticalPanel;
@@ -1774,7 +1769,7 @@ namespace RevitApiDLL
 							}
 						}
 
-						var levelOffset = axis.Z -
+						var levelOffset = axis.Z.ConvMToFoot() -
 									  FAxLevels.FindByIndex(regioAdat.FSzintIndex).Level.Elevation;
 						//Write paramenters
 						doc.InTransaction((trans) =>
@@ -2090,7 +2085,7 @@ namespace RevitApiDLL
 
 							if (w != null)
 							{
-								double layerWidth = FDefSupportParameters.RLinearSupportWidth;
+								double layerWidth = FDefSupportParameters.RLinearSupportWidth.ConvMToFoot();
 
 								var wallFoundationType = FindOrCreateFoundationType(wallRegio.FAnyagIndex, layerWidth, true);
 								CreateFoundationUnderWall(wallFoundationType, w.Id);
@@ -2108,7 +2103,7 @@ namespace RevitApiDLL
 								AxRegioAdat regio = reg1 ?? reg2;
 
 								Curve startcurve = CurveFromGeomRec(FLines[lineIndex]);
-								WallType walltype = FindOrCreateWallType(regio.FAnyagIndex, tamasz.AsszocGeom.RAlsoGeom.RFalSzelesseg, false);
+								WallType walltype = FindOrCreateWallType(regio.FAnyagIndex, tamasz.AsszocGeom.RAlsoGeom.RFalSzelesseg.ConvMToFoot(), false);
 
 								Wall wall = CreateWallUnderCurve(startcurve, walltype, FAxLevels.FindByIndex(regio.FSzintIndex).Level.Id);
 								if (wall == null) continue;
@@ -2139,7 +2134,7 @@ namespace RevitApiDLL
 								}
 
 								//WALL FOUNDATION
-								double layerWidth = (tamasz.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension);
+								double layerWidth = (tamasz.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension).ConvMToFoot();
 								WallFoundationType wallFoundationType = FindOrCreateFoundationType(regio.FAnyagIndex, layerWidth, true);
 
 								CreateFoundationUnderWall(wallFoundationType, wall.Id);
@@ -2233,7 +2228,7 @@ namespace RevitApiDLL
 			else
 			{
 				Curve startcurve = CurveFromGeomRec(FLines[lineIndex]);
-				wallType = FindOrCreateWallType(regio.FAnyagIndex, tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg, false);
+				wallType = FindOrCreateWallType(regio.FAnyagIndex, tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg.ConvMToFoot(), false);
 				wall = CreateWallUnderCurve(startcurve, wallType, FAxLevels.FindByIndex(regio.FSzintIndex).Level.Id);
 				try
 				{
@@ -2253,7 +2248,7 @@ namespace RevitApiDLL
 
 
 			//to both case
-			double layerWidth = ((tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension));
+			double layerWidth = ((tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension)).ConvMToFoot();
 			WallFoundationType wallFoundationType = FindOrCreateFoundationType(regio.FAnyagIndex, layerWidth, true);
 
 			CreateFoundationUnderWall(wallFoundationType, wall.Id);

@@ -49,9 +49,8 @@ namespace RevitApiDLL
                             // tessellated instead.
                             if (arc.Normal.IsAlmostEqualTo(XYZ.BasisZ) || arc.Normal.IsAlmostEqualTo(XYZ.BasisZ.Negate()))
                             {
-                                // The centre and radius are used unscaled here, unlike every other
-                                // branch, so Mult is not applied to closed horizontal circles.
-                                var center = new XYZ(arc.Center.X, arc.Center.Y, Elevation);
+                                // The centre and radius are scaled by Mult, as in every other branch.
+                                var center = new XYZ(arc.Center.X, arc.Center.Y, Elevation).Multiply(Mult);
                                 // With one segment dDelta is 2π, so the loop runs once and
                                 // rebuilds the full circle from 0 to 2π.
                                 int numsegment = 1;
@@ -62,7 +61,7 @@ namespace RevitApiDLL
                                     // Clamps the last sweep to exactly 2π so floating-point
                                     // accumulation cannot push the end angle past a full turn.
                                     if (d2 > 2 * Math.PI) d2 = 2 * Math.PI;
-                                    Arc hlpLine = Arc.Create(center, arc.Radius, d, d2, arc.XDirection, arc.YDirection);
+                                    Arc hlpLine = Arc.Create(center, arc.Radius * Mult, d, d2, arc.XDirection, arc.YDirection);
                                     lastCurve.Append(hlpLine);
                                 }
                             }

@@ -24,28 +24,23 @@ namespace RevitApiDLL
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
             MinimizeBox = MaximizeBox = false;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            // Laid out by position: the auto-sized flow panels collapse under Mono.
+            ClientSize = new System.Drawing.Size(320, 325);
+            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(235, 290) };
             AcceptButton = ok;
-            Controls.Add(Flow(
-                Group(strings.ParamsToConsiderInWorkFlow, new RadioButton { Text = strings.OnlyGeom, AutoSize = true }, rbGeomAndMaterial),
-                Group("", new RadioButton { Text = strings.ImportNew, Checked = true, AutoSize = true }, rbKeepOld),
-                Group("", new RadioButton { Text = strings.KeepOriginals, Checked = true, AutoSize = true }, rbEraseThem),
-                ok));
+            Controls.AddRange(new Control[] {
+                Group(strings.ParamsToConsiderInWorkFlow, 10, new RadioButton { Text = strings.OnlyGeom, AutoSize = true }, rbGeomAndMaterial),
+                Group("", 100, new RadioButton { Text = strings.ImportNew, Checked = true, AutoSize = true }, rbKeepOld),
+                Group("", 190, new RadioButton { Text = strings.KeepOriginals, Checked = true, AutoSize = true }, rbEraseThem),
+                ok });
         }
 
-        private static FlowLayoutPanel Flow(params Control[] controls)
+        private static GroupBox Group(string caption, int top, RadioButton first, RadioButton second)
         {
-            var flow = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, Dock = DockStyle.Fill };
-            flow.Controls.AddRange(controls);
-            return flow;
-        }
-
-        private static GroupBox Group(string caption, RadioButton first, RadioButton second)
-        {
-            var box = new GroupBox { Text = caption, AutoSize = true };
-            box.Controls.Add(Flow(first, second));
+            var box = new GroupBox { Text = caption, Location = new System.Drawing.Point(10, top), Size = new System.Drawing.Size(300, 80) };
+            first.Location = new System.Drawing.Point(12, 22);
+            second.Location = new System.Drawing.Point(12, 48);
+            box.Controls.AddRange(new Control[] { first, second });
             return box;
         }
     }

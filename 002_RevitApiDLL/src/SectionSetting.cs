@@ -204,8 +204,8 @@ namespace RevitApiDLL
       lvSections.BeginUpdate();
       try
       {
-        // Export rows are numbered from 1 and preference rows from 0. In preference mode the
-        // number is also the Tag, which later indexes _recognitionData.List.
+        // Export rows are numbered from 1 and preference rows from 0. In preference mode the Tag
+        // is the record's position in _recognitionData.List, which the handlers index with.
         int i = _formType == FormType.ExportTime ? 1 : 0;
         List<string> addedsections = new List<string>();
         switch (_formType)

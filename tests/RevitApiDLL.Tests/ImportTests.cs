@@ -15,17 +15,17 @@ public class ImportTests
     /// <summary>
     /// A 6 x 4 m hall: levels at 0 and 3 m, four 3 m high walls, a floor on them with its area
     /// reinforcement, two columns at (2,2) and (4,2) with a beam over them, a point support under
-    /// the first column.
+    /// the first column, a line support with a 0.4 m wall under the first wall.
     /// </summary>
     static string WriteHall(int version = 7, double beamHeight = 0.5, bool workflow = false)
     {
         string path = Path.GetTempFileName();
         using (var w = new ImportFile(path))
         {
-            w.Head(version, workflow, new[] { 1, 2, 1, 4, 1, 0, 0 }, new[] { 11, 12, 13, 21, 22, 23, 24, 25 }
+            w.Head(version, workflow, new[] { 1, 2, 1, 4, 1, 1, 0 }, new[] { 11, 12, 13, 21, 22, 23, 24, 25 }
                 .Select(id => ("guid" + id, id < 20 ? EWorkFlowElementType.Member : EWorkFlowElementType.PlanarElement, id % 10 - 1)).ToArray());
-            w.Vertices(2, 2, 0, 2, 2, 3, 4, 2, 0, 4, 2, 3);
-            w.Lines();
+            w.Vertices(2, 2, 0, 2, 2, 3, 4, 2, 0, 4, 2, 3, 0, 0, 0, 6, 0, 0);
+            w.Lines(5, 6);
             w.Levels(("Level 0", 0), ("Level 1", 3));
             w.Sections(("R30x30", 0.3, 0.3), ($"R30x{beamHeight * 100:0}", 0.3, beamHeight));
             w.Materials(("C30/37", AxisMaterialType.amtConcrete, 30));
@@ -39,8 +39,11 @@ public class ImportTests
             w.Region(3, true, alongY, 0, 0.25, 1, 1, 0, 0, 4, 0, 4, 3, 0, 3);
             w.Region(4, false, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }, 3, 0.2, 1, 2, 0, 0, 6, 0, 6, 4, 0, 4);
             // a global point support at vertex 1 with a 1 m high R30x30 column under it, no soil
-            w.I(1, 1); w.Write((byte)0); w.S(""); w.Write(true); w.Write((byte)eAsszocGeomTipus.TamasszocPont);
+            w.I(2, 1); w.Write((byte)0); w.S(""); w.Write(true); w.Write((byte)eAsszocGeomTipus.TamasszocPont);
             w.Write(true); w.I(1); w.D(1); w.Write(false); w.Write(false); w.I(1); w.Write(false); w.Write(false); w.Write(false); w.Write(false);
+            // a global line support on line 1 under wall 0, with a 1 m high, 0.4 m wide wall under it
+            w.I(0); w.Write((byte)eTamaszTipus.ElmentiGlob); w.I(1, 0, 0, 0, -1, 0); w.S(""); w.Write(true); w.Write((byte)eAsszocGeomTipus.TamasszocVonal);
+            w.Write(true); w.I(1); w.D(1); w.Write(false); w.Write(false); w.D(0.4); w.Write(false); w.Write(false);
             // the floor's reinforcement: 12 mm bars every 15 cm both ways on top (its block size is written last)
             w.Write(1); w.Write(0L); long start = w.BaseStream.Position;
             w.Write(0L); w.I(3, 4); w.Write((byte)eElementType.Region); w.D(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0.2);
@@ -141,8 +144,12 @@ public class ImportTests
         var beam = Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming));
         Assert.Equal(0.5, beam.LookupParameter("H").AsDouble() * 0.3048, 6);
         Assert.Equal("C30/37", doc.GetElement(beam.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM).AsElementId()).Name);
-        Assert.Equal(3, Of(doc, BuiltInCategory.OST_StructuralColumns).Length);   // two, and one under the point support
-        Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFoundation));
+        Assert.Equal(new[] { 1.0, 3, 3 }, Of(doc, BuiltInCategory.OST_StructuralColumns).Select(c => Math.Round((c.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM).AsDouble()
+            - c.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM).AsDouble()) * 0.3048, 6)).OrderBy(h => h));   // two, and one under the point support
+        Assert.Contains(Of(doc, BuiltInCategory.OST_StructuralFoundation).OfType<FamilyInstance>(), f => Math.Abs(((LocationPoint)f.Location).Point.Z * 0.3048 + 1) < 1e-6);   // at that column's foot
+        var strip = Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFoundation).OfType<WallFoundation>());
+        Assert.Equal(0.6, ((HostObjAttributes)doc.GetElement(strip.GetTypeId())).GetCompoundStructure().GetLayers()[0].Width * 0.3048, 6);
+        Assert.Equal(0.2, new FilteredElementCollector(doc).OfClass(typeof(AnalyticalPanel)).Cast<AnalyticalPanel>().Single(p => p.StructuralRole == AnalyticalStructuralRole.StructuralRoleFloor).Thickness * 0.3048, 6);
         Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AreaReinforcement)));
     }
 
@@ -170,7 +177,7 @@ public class ImportTests
 
         var jobs = form.FImportObj.WorkFlow.JobsAfterImport;
         Assert.Equal(7, jobs.Values.Count(j => j.Jobtype == WorkFlowType.Unchanged));
-        Assert.Equal(walls, Of(doc, BuiltInCategory.OST_Walls).Select(w => w.Id));
+        Assert.Equal(walls, Of(doc, BuiltInCategory.OST_Walls).Select(w => w.Id).Take(walls.Length));   // the line support's wall may follow
         var modified = Assert.Single(jobs, j => j.Value.Jobtype == WorkFlowType.Modify).Key;
         Assert.Equal(modified, Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming)));   // in place of the old beam
         Assert.Null(doc.GetElement(beam.Id));
