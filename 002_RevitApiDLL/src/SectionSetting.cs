@@ -312,7 +312,11 @@ namespace RevitApiDLL
         case 1:
           rbFromAxis.Checked = true;
           gbAxisLibrary.Enabled = true;
-          FillSectionTypes();
+          // EnableMethod runs when a row is selected: _blockchange keeps the combos from being
+          // written into that row before its stored values are shown.
+          _blockchange = true;
+          try { FillSectionTypes(); }
+          finally { _blockchange = false; }
           break;
         case 2:
           rbMapping.Checked = true;
@@ -1262,11 +1266,8 @@ namespace RevitApiDLL
 
 
               // In preference mode automatic is always offered; export mode passes the group's own
-              // CanUseAutomatic flag. _blockchange keeps the combos from being written into the row
-              // just selected before its stored values are shown.
-              _blockchange = true;
+              // CanUseAutomatic flag.
               EnableMethod(li.ImageIndex, true, data.Tapered);
-              _blockchange = false;
 
               _selectedSectionParameters = data.FileAnalysisResultStart;
               FillSectionParametersList();
@@ -1290,9 +1291,7 @@ namespace RevitApiDLL
               if(sl == null)
                 return;
 
-              _blockchange = true;
               EnableMethod(li.ImageIndex, sl.CanUseAutomatic, sl.Tapered);
-              _blockchange = false;
 
               _selectedElements = sl.Elements;
 

@@ -468,11 +468,10 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
           // The legacy names are not those of the type dictionary (every one would yield id 0 from
           // the default pair, and the second Add below would throw), so the id is the XML child
           // position, as the combo index is.
-          int id = i;
-          this.TypeToComboIndexMap.Add(i, id);
+          this.TypeToComboIndexMap.Add(i, i);
 
           IEnumerable<string> st = GetSectionStringList(i);
-          this.SectionSubTypes.Add(id, [.. st]);
+          this.SectionSubTypes.Add(i, [.. st]);
         }
       });
     }
