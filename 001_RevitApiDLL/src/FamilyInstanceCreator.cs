@@ -1000,6 +1000,7 @@ namespace RevitApiDLL
                 }
 
                 // Rotation, get global unit z-vector (later y) as viewed from local system and rotate it according to atan2 argument
+                bool inSectionPlane;
                 {
                     // Unit vectors of the bar
                     Vector3 localUnitY = transMat.dirY();
@@ -1010,9 +1011,9 @@ namespace RevitApiDLL
                     localTransformMat.GlobToLoc(ref localUnitZ);
 
                     // Bend angle is set only when both of the bar's own y and z axes lie in the
-                    // section plane, with no component along the member axis. Otherwise only the
-                    // bend angle is skipped; the later steps of this member still run.
-                    bool inSectionPlane = Math.Abs(localUnitY.x) < FTOL && Math.Abs(localUnitZ.x) < FTOL;
+                    // section plane, with no component along the member axis. Otherwise the bend
+                    // angle and the support footing are skipped; the later steps of this member still run.
+                    inSectionPlane = Math.Abs(localUnitY.x) < FTOL && Math.Abs(localUnitZ.x) < FTOL;
 
                     // Now we have how it appears when looking at +x from the cross section local system
                     double angle = 0;
@@ -1040,8 +1041,9 @@ namespace RevitApiDLL
 
                 #region Handle bottom elevation problems 
 
-                // A support footing is created under the lower end of the member.
-                if (szerkelemAdat.FKellTamaszAla)
+                // A support footing is created under the lower end of the member, in the same
+                // in-section-plane case as the bend angle.
+                if (inSectionPlane && szerkelemAdat.FKellTamaszAla)
                 {
                     fImportObject.DefAlaptestPontAlap(PointA.Z <= PointB.Z ? PointA : PointB, this, szerkelemAdat.FAnyagSz, false);
                 }

@@ -2049,10 +2049,11 @@ namespace RevitApiDLL
 					if (tamasz.isPontSzeruTamasz)
 					{
 						// A point support gets a footing only when it has associated geometry and
-						// a real node index above 0.
+						// a real node index above 0; it sits under the support column, at the node
+						// lowered by the lower geometry's height (the vertex is still in metres).
 						if (tamasz.AsszocGeom.RDef && tamasz.CspIndex > 0)
 						{
-							DefAlaptestPontAlap(FVertices[tamasz.CspIndex], itemCreator, 1, true);
+							DefAlaptestPontAlap(FVertices[tamasz.CspIndex] + new XYZ(0, 0, -tamasz.AsszocGeom.RAlsoGeom.RMagassag), itemCreator, 1, true);
 						}
 						else
 						{

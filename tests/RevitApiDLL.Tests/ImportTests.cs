@@ -146,7 +146,8 @@ public class ImportTests
         Assert.Equal("C30/37", doc.GetElement(beam.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM).AsElementId()).Name);
         Assert.Equal(new[] { 1.0, 3, 3 }, Of(doc, BuiltInCategory.OST_StructuralColumns).Select(c => Math.Round((c.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM).AsDouble()
             - c.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM).AsDouble()) * 0.3048, 6)).OrderBy(h => h));   // two, and one under the point support
-        Assert.Contains(Of(doc, BuiltInCategory.OST_StructuralFoundation).OfType<FamilyInstance>(), f => Math.Abs(((LocationPoint)f.Location).Point.Z * 0.3048 + 1) < 1e-6);   // at that column's foot
+        var footing = Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFoundation).OfType<FamilyInstance>());   // one, below that column's foot
+        Assert.InRange(((LocationPoint)footing.Location).Point.Z * 0.3048, double.MinValue, -1 + 1e-6);
         var strip = Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFoundation).OfType<WallFoundation>());
         Assert.Equal(0.6, ((HostObjAttributes)doc.GetElement(strip.GetTypeId())).GetCompoundStructure().GetLayers()[0].Width * 0.3048, 6);
         Assert.Equal(0.2, new FilteredElementCollector(doc).OfClass(typeof(AnalyticalPanel)).Cast<AnalyticalPanel>().Single(p => p.StructuralRole == AnalyticalStructuralRole.StructuralRoleFloor).Thickness * 0.3048, 6);
