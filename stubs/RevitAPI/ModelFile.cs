@@ -13,7 +13,9 @@
 //   Material id= name= class= category= assetclass=Concrete behavior=Isotropic E= nu= G= alpha= density= fc= fy= fu= ...
 //   WallType|FloorType|RoofType id= name= width= material= [foundation=1]    (one structural layer)
 //   WallFoundationType id= name= width= depth= material=
-//   Family id= name= category= shape= [file=<family file>]   FamilySymbol id= name= family= b= h= d= tf= tw= t=   (section in feet)
+//   Family id= name= category= shape= [file=<family file>] [profile=<loop>]   (a loaded family: the section its sweep builds)
+//     followed by FamilyParam ... instance=1 lines: the parameters its instances get, as the family file has them
+//   FamilySymbol id= name= family= b= h= d= tf= tw= t=   (section in feet)
 //   Wall id= type= level= x1= y1= x2= y2= [xm= ym= : a point of an arc wall] height= offset= top= topoffset= flipped=1
 //   Floor|Roof id= type= level= offset= loop= [loop= ...: holes]        Extrusion|Sweep|SweptBlend id= loop= dx= dy= dz=
 //   Column id= symbol= level= x= y= [top= baseoffset= topoffset= rotation=] | x1= y1= z1= x2= y2= z2= (slanted); material=
@@ -173,8 +175,10 @@ namespace Autodesk.Revit.DB
                     return doc.OwnerFamily;
                 case "FamilyParam":
                     string spec = l.S("spec", "length");
-                    var fp = doc.FamilyManager.AddParameter(l.S("name"), GroupTypeId.General,
-                        spec == "text" ? SpecTypeId.String.Text : spec == "int" ? SpecTypeId.Int.Integer : spec == "yesno" ? SpecTypeId.Boolean.YesNo : SpecTypeId.Length, l.B("instance"));
+                    var specId = spec == "text" ? SpecTypeId.String.Text : spec == "int" ? SpecTypeId.Int.Integer : spec == "yesno" ? SpecTypeId.Boolean.YesNo : SpecTypeId.Length;
+                    var loaded = last is Family lf && lf != doc.OwnerFamily ? lf : null;   // under a loaded family's line: one of its instance parameters
+                    var fp = loaded != null ? new FamilyParameter(l.S("name"), specId, true) : doc.FamilyManager.AddParameter(l.S("name"), GroupTypeId.General, specId, l.B("instance"));
+                    loaded?.InstanceParameters.Add(fp);
                     if (l.Has("value")) fp.Value = Parse(l.S("value"), fp.StorageType);
                     return last;
                 case "Location":
@@ -202,7 +206,8 @@ namespace Autodesk.Revit.DB
                 case "ViewFamilyType": return Add(new ViewFamilyType { ViewFamily = l.E("family", ViewFamily.FloorPlan) });
                 case "SketchPlane": return Add(new SketchPlane { Plane = Plane.CreateByNormalAndOrigin(l.Has("nz") ? l.P("nx", "ny", "nz") : XYZ.BasisZ, l.P()) });
                 case "Family":
-                    return Add(new Family { FamilyCategoryId = Category(l.S("category")), StructuralSectionShape = l.E("shape", StructuralSectionShape.NotDefined), FileName = l.Has("file") ? l.S("file") : null });
+                    return Add(new Family { FamilyCategoryId = Category(l.S("category")), StructuralSectionShape = l.E("shape", StructuralSectionShape.NotDefined), FileName = l.Has("file") ? l.S("file") : null,
+                        Profile = l.Has("profile") ? Loop(l.S("profile")) : null });
                 case "FamilySymbol":
                     var family = l.Has("family") ? doc.GetElement(l.Id("family")) as Family : doc.OwnerFamily;
                     var sym = Add(new FamilySymbol { FamilyId = family?.Id ?? ElementId.InvalidElementId, Bic = family?.FamilyCategoryId ?? BuiltInCategory.INVALID });
@@ -329,7 +334,8 @@ namespace Autodesk.Revit.DB
         static string P(XYZ p, string suffix = "") => $"x{suffix}={N(p.X)} y{suffix}={N(p.Y)} z{suffix}={N(p.Z)}";
         static string V(XYZ v) => $"{N(v.X)},{N(v.Y)},{N(v.Z)}";
         static string F(XYZ v, string f, string suffix = "") => $"{f}x{suffix}={N(v.X)} {f}y{suffix}={N(v.Y)} {f}z{suffix}={N(v.Z)}";
-        static string Loops(IEnumerable<CurveLoop> loops) => string.Join(" ", loops.Select(l => "loop=" + string.Join(";", l.SelectMany(c => c.Tessellate().Take(c.Tessellate().Count - 1)).Select(V))));
+        static string Loop(CurveLoop l) => string.Join(";", l.SelectMany(c => c.Tessellate().Take(c.Tessellate().Count - 1)).Select(V));
+        static string Loops(IEnumerable<CurveLoop> loops) => string.Join(" ", loops.Select(l => "loop=" + Loop(l)));
 
         /// <summary>The element's own line (without its parameters); null for elements the file does not keep.</summary>
         static string ElementLine(Element e)
@@ -350,7 +356,7 @@ namespace Autodesk.Revit.DB
                 case WallFoundationType wft: return $"WallFoundationType {head}{Layer(wft)} depth={N(wft.Depth)}";
                 case ViewFamilyType vft: return $"ViewFamilyType {head} family={vft.ViewFamily}";
                 case SketchPlane sp when sp.Plane != null && e.Name.Length > 0 && sp.Name != "Sketch plane": return $"SketchPlane {head} {P(sp.Plane.Origin)} nx={N(sp.Plane.Normal.X)} ny={N(sp.Plane.Normal.Y)} nz={N(sp.Plane.Normal.Z)}";
-                case Family f: return $"Family {head} category={f.FamilyCategoryId} shape={f.StructuralSectionShape}" + (f.FileName != null ? $" file={Q(f.FileName)}" : "");
+                case Family f: return $"Family {head} category={f.FamilyCategoryId} shape={f.StructuralSectionShape}" + (f.FileName != null ? $" file={Q(f.FileName)}" : "") + (f.Profile != null ? " profile=" + Loop(f.Profile) : "");
                 case FamilySymbol fs: return $"FamilySymbol {head}" + (fs.FamilyId == doc.OwnerFamily?.Id ? "" : $" family={fs.FamilyId}");
                 case Wall w:
                     var wc = ((LocationCurve)w.Location).Curve;
@@ -416,9 +422,10 @@ namespace Autodesk.Revit.DB
                     + $" orgname={Q(pi.OrganizationName)} orgdesc={Q(pi.OrganizationDescription)} status={Q(pi.Status)} units={(doc.Units.GetFormatOptions(SpecTypeId.Length).GetUnitTypeId() == UnitTypeId.Feet ? "imperial" : "metric")}");
             var pos = doc.ActiveProjectLocation.Position;
             lines.Add($"Location ew={N(pos.EastWest)} ns={N(pos.NorthSouth)} elevation={N(pos.Elevation)} angle={N(pos.Angle)}");
-            foreach (var fp in doc.FamilyManager.Parameters)
-                lines.Add($"FamilyParam name={Q(fp.Definition.Name)} spec={(fp.StorageType == StorageType.String ? "text" : fp.Spec == SpecTypeId.Boolean.YesNo ? "yesno" : fp.StorageType == StorageType.Integer ? "int" : "length")} instance={(fp.IsInstance ? 1 : 0)}"
-                    + (fp.Value == null ? "" : " value=" + (fp.Value is string s ? Q(s) : fp.Value is double d ? N(d) : Convert.ToString(fp.Value, Inv))));
+            string FamilyParamLine(FamilyParameter fp) =>
+                $"FamilyParam name={Q(fp.Definition.Name)} spec={(fp.StorageType == StorageType.String ? "text" : fp.Spec == SpecTypeId.Boolean.YesNo ? "yesno" : fp.StorageType == StorageType.Integer ? "int" : "length")} instance={(fp.IsInstance ? 1 : 0)}"
+                    + (fp.Value == null ? "" : " value=" + (fp.Value is string s ? Q(s) : fp.Value is double d ? N(d) : Convert.ToString(fp.Value, Inv)));
+            lines.AddRange(doc.FamilyManager.Parameters.Select(FamilyParamLine));
             foreach (var b in doc.ParameterBindings.Items)
                 if (b.Key is ExternalDefinition def)
                     lines.Add($"Binding guid={def.GUID} name={Q(def.Name)} type={def.DataType} categories={string.Join(",", b.Value.Categories.Cast<Category>().Select(c => (BuiltInCategory)c.Id.Value))}");
@@ -429,6 +436,7 @@ namespace Autodesk.Revit.DB
                 string line = ElementLine(e);
                 if (line == null) continue;
                 lines.Add(line);
+                if (e is Family loaded && loaded != doc.OwnerFamily) lines.AddRange(loaded.InstanceParameters.Select(FamilyParamLine));
                 lines.AddRange(e.Params.Where(p => p.Getter == null && p.Value != null).Select(ParamLine));
             }
             File.WriteAllLines(path, lines);

@@ -170,7 +170,10 @@ public class ImportTests
     [Fact]
     public void RefreshKeepsUnchangedElementsAndReplacesModifiedOnes()
     {
-        var (doc, _) = Import(WriteHall(workflow: true), null);
+        var (first, _) = Import(WriteHall(workflow: true), null);
+        string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".model");
+        first.SaveAs(saved);   // saved and reopened, as a project is between two imports
+        var doc = first.Application.OpenDocumentFile(saved);
         var walls = Of(doc, BuiltInCategory.OST_Walls).Select(w => w.Id).ToArray();
         var beam = Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming));
 
