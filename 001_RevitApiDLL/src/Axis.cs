@@ -190,7 +190,7 @@ namespace RevitApiDLL
           var wallId = wrapper.Footing.GetDependentElements(wallFilter).FirstOrDefault();
           // If no dependent wall is found, the constructor returns with FCurves still null, and
           // that null list is what WriteData passes on.
-          if (!(doc.GetElement(wallId) is Wall wall)) return;
+          if (wallId == null || !(doc.GetElement(wallId) is Wall wall)) return;
           wrapper.FWall = wall;
         }
         if (wrapper.FWall != null)
