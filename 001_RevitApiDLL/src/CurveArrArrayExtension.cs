@@ -54,8 +54,8 @@ namespace RevitApiDLL
               // built with the arc's own X and Y directions.
               if (!curve.IsBound && (arc.Normal.IsAlmostEqualTo(XYZ.BasisZ) || arc.Normal.IsAlmostEqualTo(XYZ.BasisZ.Negate())))
               {
-                var centerpprim = new XYZ(arc.Center.X, arc.Center.Y, Elevation);
-                var newArc = Arc.Create(centerpprim, arc.Radius, 0, 2 * System.Math.PI, arc.XDirection, arc.YDirection);
+                var centerpprim = new XYZ(arc.Center.X, arc.Center.Y, Elevation).Multiply(Mult);
+                var newArc = Arc.Create(centerpprim, arc.Radius * System.Math.Abs(Mult), 0, 2 * System.Math.PI, arc.XDirection, arc.YDirection);
                 newArray.Append(newArc);
               }
               else if (!curve.IsBound && (!arc.Normal.IsAlmostEqualTo(XYZ.BasisZ) || !arc.Normal.IsAlmostEqualTo(XYZ.BasisZ.Negate())))
@@ -148,7 +148,7 @@ namespace RevitApiDLL
               if (!curve.IsBound && (arc.Normal.IsAlmostEqualTo(XYZ.BasisZ) || arc.Normal.IsAlmostEqualTo(XYZ.BasisZ.Negate())))
               {
                 var centerpprim = arc.Center.Multiply(Mult);
-                var newArc = Arc.Create(centerpprim, arc.Radius, 0, 2 * System.Math.PI, arc.XDirection, arc.YDirection);
+                var newArc = Arc.Create(centerpprim, arc.Radius * System.Math.Abs(Mult), 0, 2 * System.Math.PI, arc.XDirection, arc.YDirection);
                 newArray.Append(newArc);
               }
               else if (!curve.IsBound && (!arc.Normal.IsAlmostEqualTo(XYZ.BasisZ) || !arc.Normal.IsAlmostEqualTo(XYZ.BasisZ.Negate())))
