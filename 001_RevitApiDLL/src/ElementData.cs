@@ -105,7 +105,7 @@ namespace RevitApiDLL
                 writer.WriteBoolean(false, prefix, nameof(fBoundingBox));
             }
             //workflow
-            if (!ExportObj.WorkFlowCompatible)
+            if (ExportObj == null || !ExportObj.WorkFlowCompatible)
                 return;
             Guid g = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
             var param = FElem.get_Parameter(g);
