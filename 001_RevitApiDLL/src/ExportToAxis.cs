@@ -267,7 +267,14 @@ namespace RevitApiDLL
           ShadowViewsFileType = ImageFileType.PNG
         };
 
-        doc.ExportImage(exportSettings);
+        try
+        {
+          doc.ExportImage(exportSettings);
+        }
+        catch (Exception)
+        {
+          return Result.Failed;
+        }
 
         t.RollBack();
 
