@@ -336,9 +336,9 @@ namespace RevitApiDLL
 
         private void tvRevitMaterials_DoubleClick(object sender, EventArgs e)
         {
-            // Double-clicking a Revit material applies it without checking whether btnApply is
-            // enabled.
-            btnApply_Click(sender,e);
+            // Double-clicking a Revit material applies it only when btnApply is enabled.
+            if (btnApply.Enabled)
+                btnApply_Click(sender,e);
         }
 
     }
