@@ -22,7 +22,7 @@ namespace RevitApiDLL
       Utils.WriteStreamStr(uniqeId, ms);
       Utils.WriteStreamStr(id.ToString(), ms);
       Utils.WriteStreamStr(name, ms);
-      writer.Write(Elevation.AsMeter());
+      writer.Write(Elevation);
     }
   }
 
