@@ -17,7 +17,7 @@ namespace RevitApiDLL
       if (loc is LocationPoint)
       {
         writer.Write(0); // Placemark
-        var val = (((LocationPoint)loc).Point);
+        var val = Utils.GetProjectLocationTransform(doc).OfPoint(((LocationPoint)loc).Point);
         var x = val.X.AsMeter(); // Convert to meters;
         var y = val.Y.AsMeter(); // Convert to meters;
         var z = val.Z.AsMeter(); // Convert to meters;
@@ -30,8 +30,7 @@ namespace RevitApiDLL
       {
         writer.Write(1);
         var crv = (loc as LocationCurve).Curve;
-        // Only curves are moved into the project location before writing. Points are written in
-        // their own coordinates.
+        // Curves, like points, are moved into the project location before writing.
         var xForm = Utils.GetProjectLocationTransform(doc);
         var projectedCurve = crv.CreateTransformed(xForm);
         ExportData.CurvesToStream(projectedCurve, writer, ms);
