@@ -75,10 +75,14 @@ namespace RevitApiDLL
         {
             // The new Logger registers itself in LogChannels from its constructor, so the instance
             // created here is looked up on the next line.
-            if (!LogChannels.ContainsKey(name))
-                new Logger(name, level, disp , false);
+            Logger ret;
+            lock (LogChannels)
+            {
+                if (!LogChannels.ContainsKey(name))
+                    new Logger(name, level, disp , false);
 
-            Logger ret = LogChannels[name];
+                ret = LogChannels[name];
+            }
             if (disp != null)
             {
                 // A dispatcher is attached even when the channel already exists; AddListener
