@@ -25,12 +25,13 @@ namespace RevitApiDLL
         private readonly List<Vector3[]> _polygons = new List<Vector3[]>();
         /// <summary>
         /// A fixed "." decimal separator and 10 decimals keep the output independent of the machine
-        /// culture, e.g. 1.5 is written as "1.5000000000". The N format also inserts the group
-        /// separator of this NumberFormatInfo.
+        /// culture, e.g. 1.5 is written as "1.5000000000". The group separator of this
+        /// NumberFormatInfo is empty, so the N format writes no grouping.
         /// </summary>
         private readonly System.Globalization.NumberFormatInfo _nfi = new System.Globalization.NumberFormatInfo
         {
             NumberDecimalSeparator = cDecSep,
+            NumberGroupSeparator = cEmpty,
             NumberDecimalDigits = cPrec
         };
 
