@@ -86,7 +86,7 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
         JsonSerializer serializer = new ();
         // A damaged control file is ignored and the defaults from the constructor stay, with the
         // fetch date set to today.
-        this.ControlData = (ControlData)serializer.Deserialize(file, typeof(ControlData));
+        this.ControlData = (ControlData?)serializer.Deserialize(file, typeof(ControlData)) ?? this.ControlData;
       }
       catch (Exception) {
       }
