@@ -363,11 +363,11 @@ namespace RevitApiDLL
                         if (arc1 != null) { curve1 = arc1; }
                     }
                     if (curve1 == null) return null;
-                    // A change between line and arc ends the current run and emits curve0 as it
-                    // stands.
+                    // A change between line and arc ends the current run and emits the curve
+                    // merged so far.
                     if ((line0 != null && arc1 != null) || (arc0 != null && line1 != null))
                     {
-                        result.Append(curve0);
+                        result.Append(MergedCurve(ps0, pe0, arc0, c0));
                         i = j;
                         break;
                     }
@@ -410,22 +410,33 @@ namespace RevitApiDLL
                         }
                         else
                         {
-                            var dx = ps0.Subtract(c0);
-                            var dy = pe0.Subtract(c0);
-                            // The midpoint is the bisector of start and end pushed out to the
-                            // radius. It lies on the shorter side, so a merged run sweeping more
-                            // than π would come out on the wrong side.
-                            var mp = dx.Add(dy).Normalize().Multiply(r0).Add(c0);
-                            result.Append(Autodesk.Revit.DB.Arc.Create(ps0, pe0, mp));
+                            result.Append(MergedCurve(ps0, pe0, arc0, c0));
                             i = j - 1;
                             break;
                         }
                     }
-                    if (j >= caSize) break;
+                    if (j >= caSize)
+                    {
+                        result.Append(MergedCurve(ps0, pol[caSize - 1].GetEndPoint(1), arc0, c0));
+                        i = j;
+                        break;
+                    }
                     if (rn++ > 1000) return null; //a végtelenbe fut.
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// The line, or the arc about c0, from ps0 to pe0. The arc's midpoint is the start rotated
+        /// about the normal by half the sweep, so it lies on the arc for any sweep.
+        /// </summary>
+        private static Curve MergedCurve(XYZ ps0, XYZ pe0, Autodesk.Revit.DB.Arc arc0, XYZ c0)
+        {
+            if (arc0 == null) return Autodesk.Revit.DB.Line.CreateBound(ps0, pe0);
+            var sweep = ArcDeltaAlpha(c0.ToVector3(), ps0.ToVector3(), pe0.ToVector3(), arc0.Normal.ToVector3(), 1);
+            var mp = Transform.CreateRotationAtPoint(arc0.Normal, sweep / 2, c0).OfPoint(ps0);
+            return Autodesk.Revit.DB.Arc.Create(ps0, pe0, mp);
         }
 
         /// <summary>
@@ -437,7 +448,7 @@ namespace RevitApiDLL
             var xdirection = arc.XDirection;
             var ydirection = arc.YDirection;
             if (xdirection.IsAlmostEqualTo(XYZ.BasisX) && ydirection.IsAlmostEqualTo(XYZ.BasisY)) return arc;
-            var angle = xdirection.AngleTo(XYZ.BasisX);
+            var angle = xdirection.AngleOnPlaneTo(XYZ.BasisX, arc.Normal);
             if (Math.Abs(angle) < 0.00001) return arc;
 
             Transform t = Transform.CreateRotationAtPoint(arc.Normal, angle, arc.Center);
@@ -449,7 +460,7 @@ namespace RevitApiDLL
             var tempCircurveArray = new CurveArray();
             foreach (var item in polygons)
             {
-                if (item is Autodesk.Revit.DB.Arc)
+                if (item is Autodesk.Revit.DB.Arc && !((Curve)item).IsBound)
                 {
                     Autodesk.Revit.DB.Arc arc = TransformArcToGlobalLocSystem(item as Autodesk.Revit.DB.Arc);
                     tempCircurveArray.Append(arc);

@@ -54,6 +54,16 @@ namespace Autodesk.Revit.DB
         /// <summary>Angle between the two vectors, 0..π.</summary>
         public double AngleTo(XYZ source) => Math.Atan2(CrossProduct(source).GetLength(), DotProduct(source));
 
+        /// <summary>Angle from this vector to right, both projected to the plane of normal, counter-clockwise about normal, 0..2π.</summary>
+        public double AngleOnPlaneTo(XYZ right, XYZ normal)
+        {
+            XYZ n = normal.Normalize();
+            XYZ a = Subtract(n.Multiply(DotProduct(n)));
+            XYZ b = right.Subtract(n.Multiply(right.DotProduct(n)));
+            double angle = Math.Atan2(n.DotProduct(a.CrossProduct(b)), a.DotProduct(b));
+            return angle < 0 ? angle + 2 * Math.PI : angle;
+        }
+
         public bool IsAlmostEqualTo(XYZ source) => IsAlmostEqualTo(source, Tolerance);
 
         public bool IsAlmostEqualTo(XYZ source, double tolerance) =>
