@@ -52,6 +52,7 @@ namespace RevitApiDLL
             // follow continue from there.
             reader.BaseStream.Position = oldPosition + wSize;
 
+            screenShotStream.Position = 0;
             ScreenShot = new Bitmap(screenShotStream);
             // This point is reached only when a picture was stored, so otherwise
             // WorkFlowCompatible stays false even in version 3 files.
