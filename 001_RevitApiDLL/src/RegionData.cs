@@ -194,12 +194,11 @@ namespace RevitApiDLL
         {
             if (FHasData)
             {
+                // One list collects the ids of every loop, outer boundary first.
+                RevitPointIDList = new List<int>();
                 foreach (LoopRec lr in Loops)
                 {
                     List<XYZ> pts = lr.GetPoints();
-                    // The list is recreated for each loop, so with loops present only the last
-                    // loop's ids remain.
-                    RevitPointIDList = new List<int>(pts.Count());
                     foreach (XYZ xyz in pts)
                     {
                         Vector3 point = new Vector3();
@@ -239,7 +238,7 @@ namespace RevitApiDLL
         /// </summary>
         protected bool GetStructuralLayer(CompoundStructure CS)
         {
-            int N = CS.LayerCount;
+            int N = 0;
             int structuralMaterialIndex = CS.StructuralMaterialIndex;
             IList<CompoundStructureLayer> LayerList = CS.GetLayers();
             if (structuralMaterialIndex != -1)
