@@ -365,10 +365,10 @@ namespace RevitApiDLL
                 XYZ startPoint = new XYZ(0, 0, 0);
                 XYZ endPoint = new XYZ(2, 0, 0);
                 XYZ midPoint = new XYZ(1, 1, 0);
-                // Arc.Create takes angles in radians here, so 0..180 sweeps many full turns and
-                // not a half circle.
-                curveArray.Append(Arc.Create(endPoint, 1, 0, 180, XYZ.BasisX, XYZ.BasisY));
-                curveArray.Append(Arc.Create(startPoint, midPoint, endPoint));
+                // Arc.Create takes angles in radians here. This lower half circle runs from
+                // startPoint to endPoint and closes the loop with the upper arc through midPoint.
+                curveArray.Append(Arc.Create(new XYZ(1, 0, 0), 1, Math.PI, 2.0 * Math.PI, XYZ.BasisX, XYZ.BasisY));
+                curveArray.Append(Arc.Create(startPoint, endPoint, midPoint));
                 curveArrArray1.Append(curveArray);
 
                 SweepProfile sourceProfile = document.Application.Create.NewCurveLoopsProfile(curveArrArray1);
