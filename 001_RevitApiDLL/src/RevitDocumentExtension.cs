@@ -101,6 +101,7 @@ namespace RevitApiDLL
 								action(trans, sketch);
 
 						}, "Transaction of " + name, failurePreprocessor);
+						newSketchEditScope.Commit(failurePreprocessor);
 					}
 					catch (Exception  ex)
 					{

@@ -614,6 +614,7 @@ namespace Autodesk.Revit.DB
             IsActive = true;
         }
         public void Cancel() => IsActive = false;
+        public void Commit(IFailuresPreprocessor failuresPreprocessor) => IsActive = false;
         public void Dispose() => IsActive = false;
     }
 
