@@ -134,9 +134,9 @@ namespace RevitApiDLL
             // flange in from TopLeft.
             float           CX = TopLeft.X + wm * 0.5f;
             float           CY = TopLeft.Y + h * 0.5f;
-            // The outline starts at TopLeft, which is the left end of the top flange. If B2 > B1,
-            // this corner is not the left edge of the bounding box.
-            PointF      period = new PointF(TopLeft.X, TopLeft.Y);
+            // The outline starts at the left end of the top flange, half the top flange width to
+            // the left of the axis CX.
+            PointF      period = new PointF(CX - b1 * 0.5f, TopLeft.Y);
             PointF endperiod = new PointF(period.X + b1, period.Y);
             AddNextLine(ref period, ref endperiod, List);
 
@@ -198,7 +198,7 @@ namespace RevitApiDLL
             if (H > Math.Max(B1, B2))
             {
                 ratio = h1 / (float)H;
-                w1 = ratio * (float)B1;
+                w1 = ratio * (float)Math.Max(B1, B2);
             }
             else
             {
