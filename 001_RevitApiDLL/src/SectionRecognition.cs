@@ -191,7 +191,7 @@ namespace RevitApiDLL
 
             this.Parameters = new List<SectionParameter>();
             int i = 0;
-            foreach (var item in validParams.Select((b) => new SectionParameter()))
+            foreach (var item in sectionData.Select((b) => new SectionParameter()))
             {
                 var v = item;
                 if (i == 0)
