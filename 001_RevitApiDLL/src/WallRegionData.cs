@@ -81,8 +81,8 @@ namespace RevitApiDLL
             base.WriteData(writer, fileVersion, prefix);
             if (fileVersion.ToInt() >= 1601)
             {
-                XYZ wStartp = null;
-                XYZ wEndp = null;
+                XYZ wStartp = XYZ.Zero;
+                XYZ wEndp = XYZ.BasisX;
                 if (FElem.Location is LocationCurve)
                 {
                     LocationCurve lc = (FElem.Location as LocationCurve);
