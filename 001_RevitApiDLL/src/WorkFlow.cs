@@ -377,8 +377,10 @@ namespace RevitApiDLL
                 string guidValue = workFlow.AsString();
                 if (string.IsNullOrEmpty(guidValue))
                     continue;
-                // Add throws if two model elements carry the same workflow guid, for example after
-                // copying an element together with its parameter.
+                // If two model elements carry the same workflow guid, for example after copying an
+                // element together with its parameter, the first one found is kept.
+                if (_existingElements.ContainsKey(guidValue))
+                    continue;
                 _existingElements.Add(guidValue, elem);
             }
 
@@ -694,7 +696,7 @@ namespace RevitApiDLL
                 // transaction.
                 foreach (var pair in JobsAfterImport.Values)
                 {
-                    if (pair.Jobtype == WorkFlowType.Unchanged)
+                    if (pair.Jobtype == WorkFlowType.Unchanged || pair.Jobtype == WorkFlowType.Delete)
                         continue;
                     Element elem = pair.Szerkelem
                         ? _importObj.FAxSzerkelemek[pair.Importindex].Representation
