@@ -304,8 +304,8 @@ namespace RevitApiDLL
 
         /// <summary>
         /// Exports the current view as a PNG at 640 pixels wide. The transaction is only there to
-        /// satisfy the API and is rolled back, so nothing is left in the document. Revit exceptions
-        /// are not caught here and pass up to the caller.
+        /// satisfy the API and is rolled back, so nothing is left in the document. An image that
+        /// cannot be exported gives Failed, and the caller then clears the preview path.
         /// </summary>
         private static Autodesk.Revit.UI.Result ExportToImage(Document doc, ref string fileName)
         {
@@ -326,7 +326,14 @@ namespace RevitApiDLL
                     ShadowViewsFileType = ImageFileType.PNG
                 };
 
-                doc.ExportImage(imageExportOptions);
+                try
+                {
+                    doc.ExportImage(imageExportOptions);
+                }
+                catch (Exception)
+                {
+                    return Autodesk.Revit.UI.Result.Failed;
+                }
                 transaction.RollBack();
 
                 return Autodesk.Revit.UI.Result.Succeeded;
@@ -814,10 +821,9 @@ namespace RevitApiDLL
                                                 var mmValue = UnitUtils.ConvertFromInternalUnits(iValue,
                                                                     UnitTypeId.Millimeters);
                                                     
-                                                    // The compared value is in Revit internal units,
-                                                    // while the stored value is converted to
-                                                    // millimetres.
-                                                    if (Math.Abs(iValue - p.Value) >= 0.00001)
+                                                    // The compared value and the stored value are
+                                                    // both converted to millimetres.
+                                                    if (Math.Abs(mmValue - p.Value) >= 0.00001)
                                                     {
                                                         p.Value = mmValue;
                                                         analyzer.StartSectionParameters.Parameters[i] = p;
@@ -846,7 +852,7 @@ namespace RevitApiDLL
                                                     var mmValue = UnitUtils.ConvertFromInternalUnits(iValue,
                                                                         UnitTypeId.Millimeters);
                                                         
-                                                         if (Math.Abs(iValue - p.Value) >= 0.00001)
+                                                         if (Math.Abs(mmValue - p.Value) >= 0.00001)
                                                          {
                                                                 p.Value = mmValue;
                                                                 analyzer.EndSectionParameters.Parameters[i] = p;
