@@ -850,9 +850,11 @@ namespace RevitApiDLL
 				}
 				else
 				{
-					// Arc beams reach this point only after their instance exists, and here the
-					// exception stops the whole loop.
-					throw new NotSupportedException("Only LINE beams supported, yet!");
+					// Arc beams reach this point only after their instance exists; the rest of
+					// their setup is skipped and the loop goes on with the next member.
+					Log.Warning($"Only LINE beams supported, yet! SzerkelemId:{szerkelemAdat.FSzerkelemId}");
+					fImportObject.Form.IncActualProgress();
+					continue;
 				}
 				if ( ( szerkelemAdat.FBorda && szerkelemAdat.FVanBordaExc ) || (!szerkelemAdat.FBorda && szerkelemAdat.FVanRudExc ) )
 				{
@@ -892,7 +894,7 @@ namespace RevitApiDLL
 							// A rib column without a valid connected region moves on to the next
 							// member. Rotation, supports, releases, rebar and the progress step
 							// are then skipped for this one.
-							if (kapcstemplateid == 0 || kapcstemplateid >= fImportObject.FAxRegiok.Count || !fImportObject.FAxRegiok.TryGetValue(kapcstemplateid, out var regioItem)) continue;
+							if (kapcstemplateid == 0 || !fImportObject.FAxRegiok.TryGetValue(kapcstemplateid, out var regioItem)) continue;
 
 							Vector3 vz = regioItem.FMatrix.dirZ();
 							XYZ normal_bydatadim = new XYZ(vz.x, vz.y, vz.z);
@@ -946,44 +948,45 @@ namespace RevitApiDLL
 
 					if (szerkelemAdat.FKellTamaszAla)
 					{
-						// The support sits at the lower end, with no downward shift.
-						CreateNodalFoundation( sp.Z <= ep.Z ? sp : ep, false);
+						// The support sits at the lower end, with no downward shift; sp and ep are in feet,
+						// CreateNodalFoundation takes metres.
+						CreateNodalFoundation((sp.Z <= ep.Z ? sp : ep).Divide(MathUtils.ConvMToFoot(1)), false);
 					}
-
-					CsukloRec z1_RK; // CsukloZ1RK
-					CsukloRec z2_RK; // CsukloZ2RK
-					if (structuralType == StructuralType.Column)
-					{
-						// For columns, the lower end's release goes to stiffness slot 4 and the
-						// upper end's to slot 6, whichever end is the start. Beams use slots 0 and
-						// 1 in start and end order.
-						z1_RK = sp.Z <= ep.Z ? szerkelemAdat.KezdoCsuklo : szerkelemAdat.VegCsuklo;
-						z2_RK = sp.Z <= ep.Z ? szerkelemAdat.VegCsuklo : szerkelemAdat.KezdoCsuklo;
-
-						z1_RK.ImportStiffByType(newInstance, 4);
-						z2_RK.ImportStiffByType(newInstance, 6);
-					}
-					else
-					{
-						z1_RK = szerkelemAdat.KezdoCsuklo;
-						z2_RK = szerkelemAdat.VegCsuklo;
-
-						z1_RK.ImportStiffByType(newInstance, 0);
-						z2_RK.ImportStiffByType(newInstance, 1);
-					}
-
-					// Rebar is imported only when the rebar node exists and is checked. Otherwise
-					// the loop moves on, without the progress step.
-					TreeNode vasalasitem = fImportObject.FindNodeOfType(BuiltInCategory.OST_Rebar);
-					if (vasalasitem == null) continue;
-					if (!vasalasitem.Checked) continue;
-
-					foreach (var vasalo in fImportObject.FAxVasalasok.Where(v => v.ElementType == VasalasAdat.eElementType.Szerkelem && v.ElementID == szerkelemAdat.FSzerkelemId))
-					{
-						fImportObject.ImportRebar_InSzerkelem(vasalo, true);
-					}
-					fImportObject.Form.IncActualProgress();
 				}
+
+				CsukloRec z1_RK; // CsukloZ1RK
+				CsukloRec z2_RK; // CsukloZ2RK
+				if (structuralType == StructuralType.Column)
+				{
+					// For columns, the lower end's release goes to stiffness slot 4 and the
+					// upper end's to slot 6, whichever end is the start. Beams use slots 0 and
+					// 1 in start and end order.
+					z1_RK = sp.Z <= ep.Z ? szerkelemAdat.KezdoCsuklo : szerkelemAdat.VegCsuklo;
+					z2_RK = sp.Z <= ep.Z ? szerkelemAdat.VegCsuklo : szerkelemAdat.KezdoCsuklo;
+
+					z1_RK.ImportStiffByType(newInstance, 4);
+					z2_RK.ImportStiffByType(newInstance, 6);
+				}
+				else
+				{
+					z1_RK = szerkelemAdat.KezdoCsuklo;
+					z2_RK = szerkelemAdat.VegCsuklo;
+
+					z1_RK.ImportStiffByType(newInstance, 0);
+					z2_RK.ImportStiffByType(newInstance, 1);
+				}
+
+				// Rebar is imported only when the rebar node exists and is checked. Otherwise
+				// the loop moves on, without the progress step.
+				TreeNode vasalasitem = fImportObject.FindNodeOfType(BuiltInCategory.OST_Rebar);
+				if (vasalasitem == null) continue;
+				if (!vasalasitem.Checked) continue;
+
+				foreach (var vasalo in fImportObject.FAxVasalasok.Where(v => v.ElementType == VasalasAdat.eElementType.Szerkelem && v.ElementID == szerkelemAdat.FSzerkelemId))
+				{
+					fImportObject.ImportRebar_InSzerkelem(vasalo, true);
+				}
+				fImportObject.Form.IncActualProgress();
 			}
 		}
 
