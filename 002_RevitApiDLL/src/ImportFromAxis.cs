@@ -486,6 +486,7 @@ namespace RevitApiDLL
             var uiapp = new UIApplication(app);
             uiapp.OpenAndActivateDocument(generatedname);
             FActiveDocument = FCommandData.Application.ActiveUIDocument.Document;
+            _levelsInProject = null;
             Families = new FilteredElementCollector(FActiveDocument).OfClass(typeof(Family));
         }
 
@@ -747,8 +748,7 @@ namespace RevitApiDLL
 
         /// <summary>
         /// Floor types are cached by material id, thickness and foundation flag. A cached type that
-        /// was deleted or invalidated is dropped and recreated. On failure, whatever floorType
-        /// holds at that point is returned, which may be null.
+        /// was deleted or invalidated is dropped and recreated. On failure, null is returned.
         /// </summary>
         private FloorType FindOrCreateFloorType(int anyagIndex, double layerWidth, bool isFoundation)
         {
@@ -788,7 +788,7 @@ namespace RevitApiDLL
                 catch (Exception ex)
                 {
                     Log.Critical($"Problem at creating floortype. Detail:{ex}");
-                    return floorType;
+                    return null;
                 }
             }
 
@@ -1030,6 +1030,8 @@ namespace RevitApiDLL
 
                             compound_structure.VariableLayerIndex = 0;
 
+                            floorType.SetCompoundStructure(compound_structure);
+
                         }, "TR");
                     }
                     catch (Exception ex)
@@ -1137,9 +1139,9 @@ namespace RevitApiDLL
                         AnalyticalPanel analyticalPanel = AnalyticalPanel.Create(doc, contour0Kontur);
 
                         analyticalPanel.StructuralRole = AnalyticalStructuralRole.Slab;
-                        // The thickness is written in the file's metre value, unlike the floor
-                        // type, which is built from the value converted to feet.
-                        analyticalPanel.Thickness = regioAdat.FVastagsag;
+                        // The thickness is written in feet, like the floor type, which is built
+                        // from the value converted to feet.
+                        analyticalPanel.Thickness = fVastagsag;
                         analyticalPanel.MaterialId = GetMaterialByAnyagindex(regioAdat.FAnyagIndex);
                         regioAdat.AnalyticalRepresentation = analyticalPanel;
                         AnalyticalToPhysicalAssociationManager analyticalToPhysical =
@@ -1259,7 +1261,7 @@ namespace RevitApiDLL
             Level level = FAxLevels.FindByIndex(regioAdat.FSzintIndex).Level;
 
             // Converts the metre thickness to feet; it is also used as the analytical thickness,
-            // whereas ImportSlab uses the metre value there.
+            // as in ImportSlab.
             var layerWidth = RevitExtensionClass.Convert_MeterToFeet(regioAdat.FVastagsag);
             var materialId = GetMaterialByAnyagindex(regioAdat.FAnyagIndex);
             WallType wallType = FindOrCreateWallType(regioAdat.FAnyagIndex, layerWidth, false);
@@ -1572,7 +1574,7 @@ namespace RevitApiDLL
                         // Create analytical floor
                         AnalyticalPanel analyticalPanel = AnalyticalPanel.Create(doc, newCurveLoops[0]);
                         analyticalPanel.StructuralRole = AnalyticalStructuralRole.Slab;
-                        analyticalPanel.Thickness = regioAdat2.FVastagsag;
+                        analyticalPanel.Thickness = fVastagsag;
                         analyticalPanel.MaterialId = GetMaterialByAnyagindex(regioAdat2.FAnyagIndex);
                         regioAdat2.AnalyticalRepresentation = analyticalPanel;
                     }, $"Creating AnalyticalPanel for FoundationSlab.RegioId:{regioAdat2.FRegioId}");
@@ -1581,9 +1583,19 @@ namespace RevitApiDLL
                     for (int i = 1; i < curvesarray.Size; i++)
                     {
                         CurveArray hole = curvesarray[i];
-                        // This call runs outside a transaction wrapper, unlike the analytical
+                        // The opening is cut in its own transaction, like the analytical
                         // opening that follows it.
-                        doc.Create.NewOpening(floor, hole, true);
+                        try
+                        {
+                            doc.InTransaction(trans =>
+                            {
+                                doc.Create.NewOpening(floor, hole, true);
+                            }, "FoundationSlab opening");
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Critical($"Problem at creating opening for FoundationSlab. Detail:{ex}");
+                        }
 
                         try
                         {
@@ -1598,7 +1610,7 @@ namespace RevitApiDLL
                         }
                     }
 
-                    double levelOffset = lowest.Z - FAxLevels.FindByIndex(regioAdat2.FSzintIndex).Level.Elevation;
+                    double levelOffset = MathUtils.ConvMToFoot(lowest.Z) - FAxLevels.FindByIndex(regioAdat2.FSzintIndex).Level.Elevation;
 
                     doc.InTransaction(trans =>
                     {
@@ -1902,7 +1914,7 @@ namespace RevitApiDLL
                             continue;
 
                         // create under wall foundation
-                        double width = FDefSupportParameters.RLinearSupportWidth;
+                        double width = MathUtils.ConvMToFoot(FDefSupportParameters.RLinearSupportWidth);
 
                         WallFoundationType foundationType = FindOrCreateFoundationType(regio.FAnyagIndex, width, true);
                         CreateFoundationUnderWall(foundationType, under);
@@ -1918,7 +1930,7 @@ namespace RevitApiDLL
 
                         Curve startcurve = CurveFromGeomRec(FLines[lineid]);
                         WallType wallType = FindOrCreateWallType(regio.FAnyagIndex,
-                            support.AsszocGeom.RAlsoGeom.RFalSzelesseg,
+                            MathUtils.ConvMToFoot(support.AsszocGeom.RAlsoGeom.RFalSzelesseg),
                             false);
                         Wall wall = CreateWallUnderCurve(wallType, startcurve,
                             FAxLevels.FindByIndex(regio.FSzintIndex).Level.Id);
@@ -1958,7 +1970,7 @@ namespace RevitApiDLL
                         // Example: a 0.3 m wall with a 0.2 m extension gives 0.7 m.
                         double fwidth = support.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension;
 
-                        WallFoundationType foundationType = FindOrCreateFoundationType(regio.FAnyagIndex, fwidth, true);
+                        WallFoundationType foundationType = FindOrCreateFoundationType(regio.FAnyagIndex, MathUtils.ConvMToFoot(fwidth), true);
                         CreateFoundationUnderWall(foundationType, wall);
                     }
                 }
@@ -2007,10 +2019,12 @@ namespace RevitApiDLL
                 Curve startcurve = CurveFromGeomRec(FLines[lineid]);
 
                 wallType = FindOrCreateWallType(regio.FAnyagIndex,
-                    tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg,
+                    MathUtils.ConvMToFoot(tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg),
                     false);
                 under = CreateWallUnderCurve(wallType, startcurve,
                     FAxLevels.FindByIndex(regio.FSzintIndex).Level.Id);
+                if (under == null)
+                    return;
                 try
                 {
                     doc.InTransaction(trans =>
@@ -2033,7 +2047,7 @@ namespace RevitApiDLL
                 }
             }
 
-            double width = tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension;
+            double width = MathUtils.ConvMToFoot(tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension);
 
             WallFoundationType foundationType = FindOrCreateFoundationType(regio.FAnyagIndex, width, true);
             CreateFoundationUnderWall(foundationType, under);
@@ -2269,8 +2283,7 @@ namespace RevitApiDLL
                 ElroLia_Clear_BarTypeList();
 
                 // doc was taken before PrepareProject, which can replace the active document.
-                if (doc == null)
-                    doc = FActiveDocument;
+                doc = FActiveDocument;
 
                 try
                 {
@@ -2504,9 +2517,8 @@ namespace RevitApiDLL
                         if (vasAdat.ContourReinforcementIds.Contains(bounds.RebarDescriptorID))
                         {
                             Log.Debug($"AreaReinforcement skip contour reinforcement items. ContourId:{item.ContourId} RebarDescriptorID:{bounds.RebarDescriptorID}");
-                            // The first item whose contour was already imported as area
-                            // reinforcement ends the whole layer, not just that item.
-                            break;
+                            // Only this item is skipped; the rest of the layer goes on.
+                            continue;
                         }
                     }
 
@@ -2747,9 +2759,8 @@ namespace RevitApiDLL
                                 if (vasAdat.ContourReinforcementIds.Contains(bounds.RebarDescriptorID))
                                 {
                                     Log.Debug($"AreaReinforcement skip contour reinforcement items. ContourId:{item.ContourId} RebarDescriptorID:{bounds.RebarDescriptorID}");
-                                    // Returning from the lambda ends the whole layer, not just
-                                    // this item.
-                                    return;
+                                    // Only this item is skipped; the rest of the layer goes on.
+                                    continue;
                                 }
                             }
 
