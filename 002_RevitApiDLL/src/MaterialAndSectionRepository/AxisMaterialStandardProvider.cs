@@ -19,7 +19,9 @@ public class AxisMaterialStandardProvider : AxisDataProvider
     /// </summary>
     public override async Task<bool> Load()
     {
-        return HasToUpdate() || !HasLocalFile() ? await LoadFromWeb() : await LoadFromLocalFile();
+        return HasToUpdate() || !HasLocalFile()
+            ? (await LoadFromWeb() || (HasLocalFile() && await LoadFromLocalFile()))
+            : await LoadFromLocalFile();
     }
 
     protected override async Task<bool> LoadFromLocalFile()
