@@ -19,7 +19,9 @@ public class AxisMaterialSubTypesProvider : AxisDataProvider
     {
         // Refreshes whenever the copy is stale or missing, the same rule the standards provider
         // uses.
-        return HasToUpdate() || !HasLocalFile() ? await LoadFromWeb() : await LoadFromLocalFile();
+        return HasToUpdate() || !HasLocalFile()
+            ? await LoadFromWeb() || (HasLocalFile() && await LoadFromLocalFile())
+            : await LoadFromLocalFile();
     }
 
     protected override async Task<bool> LoadFromLocalFile()
