@@ -185,10 +185,13 @@ public class AxisMaterialsProvider : AxisDataProvider
                 return _storedStandardNames;
             }
             System.Threading.Thread.Sleep(100);
-            // Throws inside the loop if the standards dictionary is still null; that exception is
-            // not caught here.
-            var n = Owner.AxisMaterialStandardProvider.MaterialStandardDictionary.Values;
-            _storedStandardNames = n.ToArray();
+            // A standards dictionary that is still null means another attempt on the next pass.
+            var dict = Owner.AxisMaterialStandardProvider.MaterialStandardDictionary;
+            if (dict == null)
+            {
+                continue;
+            }
+            _storedStandardNames = dict.Values.ToArray();
         }
         throw new NullReferenceException("Missing Standard database");
     }
