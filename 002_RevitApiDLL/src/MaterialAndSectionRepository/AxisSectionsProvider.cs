@@ -154,7 +154,7 @@ public class AxisSectionsProvider : AxisDataProvider
     // Subtypes are built only after types finish, because both paths depend on type data being in
     // place.
     var task = Task.Run(LoadTypes);
-    await task.ContinueWith(antecedent => LoadSubTypes());
+    await task.ContinueWith(antecedent => LoadSubTypes()).Unwrap();
 
     return true;
   }
@@ -376,7 +376,7 @@ public class AxisSectionsProvider : AxisDataProvider
   {
     list.Clear();
     // Conversion throws on an unknown type name, so one unlisted name blocks the entire list.
-    list.AddRange(SectionTypes.Select(x => ConvertSectionName(x)).ToList());
+    list.AddRange(AxisDataSourceType == AxisDataSourceType.OldXmlFormat ? SectionTypes : SectionTypes.Select(x => ConvertSectionName(x)).ToList());
 
     return list.Any();
   }
@@ -396,10 +396,10 @@ public class AxisSectionsProvider : AxisDataProvider
     SubTypeToComboIndexMap.Clear ();
 
     int indexer = 0;
-    // The indexer throws if subtype ids were never filled for this type, as in the XML path.
-    var subTypeIds = SectionSubTypeIds[localTypeIndex];
-    foreach (AxisMaterialType axisMaterialType in subTypeIds)
-      SubTypeToComboIndexMap.Add(indexer++, axisMaterialType);
+    // Subtype ids may be missing for this type, as in the XML path; the map then stays empty.
+    if (SectionSubTypeIds.TryGetValue(localTypeIndex, out List<AxisMaterialType>? subTypeIds))
+      foreach (AxisMaterialType axisMaterialType in subTypeIds)
+        SubTypeToComboIndexMap.Add(indexer++, axisMaterialType);
 
     return list.Any();
   }
