@@ -979,9 +979,8 @@ public class MyMainForm : Form
 
 	private void cbAxisVersion_SelectedIndexChanged(object sender, EventArgs e)
 	{
-		// Standards refresh on version change only once an export object exists; initial fill is
-		// done in FillVersionCombo.
-		if (FExportObj == null)
+		// Standards refresh on every version change; initial fill is done in FillVersionCombo.
+		if (this.cbAxisVersion.SelectedValue == null)
 			return;
 			
 		int selectedValue = (int) this.cbAxisVersion.SelectedValue;
