@@ -45,12 +45,14 @@ namespace RevitApiDLL.SectionAnalysis.Analyzers
 
                 // Get the file path directly from the Document.PathName property
                 string filePath = familyDoc.PathName;
+                familyDoc.Close(false);
 
                 // Get the family instance name
                 string instanceName = instance.Name;
 
                 // Skip if no file path available (unsaved family) or if path is on a network drive
-                if (string.IsNullOrEmpty(filePath) || IsNetworkPath(filePath))
+                if ((string.IsNullOrEmpty(filePath) || IsNetworkPath(filePath)) &&
+                    instance.LookupParameter("ImportedFromAxis") == null)
                 {
                     return null;
                 }
