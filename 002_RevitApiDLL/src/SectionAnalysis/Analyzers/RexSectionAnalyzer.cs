@@ -143,9 +143,9 @@ namespace RevitApiDLL.SectionAnalysis.Analyzers
                 case ESectionType.Channel: return StructuralSectionShape.Channel;
                 case ESectionType.Channel2: return StructuralSectionShape.TaperedFlangeChannel;
                 case ESectionType.Channel1: return StructuralSectionShape.ChannelAmerican;
-                // This kind is reported as Round, so its parameters are built from d alone by the
-                // Round branch.
-                case ESectionType.ColdFormedChannel1: return StructuralSectionShape.Round;
+                // This kind is reported as Channel, so its parameters are built by the Channel
+                // branch.
+                case ESectionType.ColdFormedChannel1: return StructuralSectionShape.Channel;
                 // Any other kind maps to Unknown, and CreateSectionParameters then returns null,
                 // so Analyze returns null for it.
                 default: return StructuralSectionShape.Unknown;
