@@ -60,9 +60,9 @@ namespace RevitApiDLL.SectionAnalysis.Data
             Parameters = new List<SectionParameter>();
 
             int i = 0;
-            // Yields validParams.Count entries, so the last data field is never read; with 3 flags
-            // and 4 fields, fields 0 to 2 are used.
-            foreach (var item in validParams.Select(b => new SectionParameter()))
+            // Yields one entry per data field; with 3 flags
+            // and 4 fields, fields 0 to 3 are used.
+            foreach (var item in parameterValues.Select(b => new SectionParameter()))
             {
                 var par = item;
                 if (i == 0)
