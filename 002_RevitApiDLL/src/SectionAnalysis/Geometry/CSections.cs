@@ -438,11 +438,11 @@ namespace RevitApiDLL.SectionAnalysis.Geometry
             B = ConvertFromInternalUnits(cSloped.Width, Autodesk.Revit.DB.UnitTypeId.Millimeters);
             tf = ConvertFromInternalUnits(cSloped.FlangeThickness, Autodesk.Revit.DB.UnitTypeId.Millimeters);
             tw = ConvertFromInternalUnits(cSloped.WebThickness, Autodesk.Revit.DB.UnitTypeId.Millimeters);
-            // r1 is the flange fillet and r2 is the web fillet as read from Revit. The drawing
+            // r1 is the web fillet and r2 is the flange fillet as read from Revit. The drawing
             // code places r2 at the flange tip and r1 next to the web, in line with its own
             // labels.
-            r1 = ConvertFromInternalUnits(cSloped.FlangeFillet, Autodesk.Revit.DB.UnitTypeId.Millimeters);
-            r2 = ConvertFromInternalUnits(cSloped.WebFillet, Autodesk.Revit.DB.UnitTypeId.Millimeters);
+            r1 = ConvertFromInternalUnits(cSloped.WebFillet, Autodesk.Revit.DB.UnitTypeId.Millimeters);
+            r2 = ConvertFromInternalUnits(cSloped.FlangeFillet, Autodesk.Revit.DB.UnitTypeId.Millimeters);
         }
 
         public SectionData_CSloped() : base(StructuralSectionShape.CSloped)
