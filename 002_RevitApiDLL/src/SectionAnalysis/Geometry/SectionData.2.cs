@@ -295,8 +295,8 @@ namespace RevitApiDLL.SectionAnalysis.Geometry
             B = UnitUtils.ConvertFromInternalUnits(((StructuralSectionRectangular)iSloped).Width, UnitTypeId.Millimeters);
             tf = UnitUtils.ConvertFromInternalUnits(((StructuralSectionHotRolled)iSloped).FlangeThickness, UnitTypeId.Millimeters);
             tw = UnitUtils.ConvertFromInternalUnits(((StructuralSectionHotRolled)iSloped).WebThickness, UnitTypeId.Millimeters);
-            r1 = UnitUtils.ConvertFromInternalUnits(((StructuralSectionGeneralI)iSloped).FlangeFillet, UnitTypeId.Millimeters);
-            r2 = UnitUtils.ConvertFromInternalUnits(((StructuralSectionHotRolled)iSloped).WebFillet, UnitTypeId.Millimeters);
+            r1 = UnitUtils.ConvertFromInternalUnits(((StructuralSectionHotRolled)iSloped).WebFillet, UnitTypeId.Millimeters);
+            r2 = UnitUtils.ConvertFromInternalUnits(((StructuralSectionGeneralI)iSloped).FlangeFillet, UnitTypeId.Millimeters);
         }
 
         public SectionData_ISloped() : base(StructuralSectionShape.ISlopedFlange)
