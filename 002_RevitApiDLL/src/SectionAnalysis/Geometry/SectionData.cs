@@ -409,7 +409,7 @@ namespace RevitApiDLL.SectionAnalysis.Geometry
             TextCP.Create(EP.X, EP.Y, 0);
             if (DimMeasureLineLength >= TextSize.Width)
             {
-                TextCP.AddToMe(DimVector.Multiply(-0.5 * Radius));
+                TextCP.AddToMe(DimVector.Multiply(0.5 * Radius));
                 TextCP.AddToMe(DimDirVector.Multiply(TextSize.Height * 1.2));
                 TextCP.AddToMe(DimVector.Multiply(0.5 * TextSize.Width));
                 // Text placed along the line overrides the alignment chosen for the compass
