@@ -84,12 +84,11 @@ namespace RevitApiDLL.SectionAnalysis.Utilities
                                     if (fi.Location is not LocationCurve locationCurve) break;
                                     var opts = new Options
                                     {
-                                        View = document.ActiveView,
                                         DetailLevel = ViewDetailLevel.Fine
 
                                     };
-                                    // Geometry is read in the active view at fine detail, so the
-                                    // cut depends on what that view shows.
+                                    // Geometry is read at fine detail, independent of any view (Revit
+                                    // refuses a view beside a detail level), so the solid is whole.
                                     GeometryElement geoElement = element.get_Geometry(opts);
 
 
@@ -110,17 +109,17 @@ namespace RevitApiDLL.SectionAnalysis.Utilities
                                     if (locationCurve.Curve is Line line)
                                     {
                                         dir = line.Direction.Normalize();
-                                        origin = line.GetEndPoint(0);
+                                        origin = line.Evaluate(0.5, true);
                                     }
                                     else
                                     {
                                         // általános görbe esetén
-                                        dir = locationCurve.Curve.ComputeDerivatives(0, true).BasisX.Normalize();
-                                        origin = locationCurve.Curve.GetEndPoint(0);
+                                        dir = locationCurve.Curve.ComputeDerivatives(0.5, true).BasisX.Normalize();
+                                        origin = locationCurve.Curve.Evaluate(0.5, true);
                                     }
 
-                                    // The plane sits at the start point with its normal along the
-                                    // axis, so it lies across the member at that end.
+                                    // The plane sits at the mid point with its normal along the
+                                    // axis, so it lies across the member at its middle.
                                     Plane plane = Plane.CreateByNormalAndOrigin(dir, origin);
                                     profile = GetIntersectionCurves(solid, plane);
                                     break;
