@@ -97,8 +97,9 @@ namespace axData
             }
             internal set
             {
-                // Assigning Head never replaces the cached head. It only writes the current FHead
-                // back through Owner, and does nothing if the head was never loaded.
+                // Assigning Head replaces the cached head and writes it back through Owner. A null
+                // value only clears the cache.
+                FHead = value;
                 if (FHead != null)
                 {
                     Owner.SaveHead(this);
