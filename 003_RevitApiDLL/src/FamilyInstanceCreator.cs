@@ -862,9 +862,11 @@ namespace RevitApiDLL
 					}
 					else
 					{
-						// Arc beams stop the whole import here, after the instance and its
-						// analytical member are already created.
-						throw new NotSupportedException("Only LINE beams supported, yet!");
+						// Arc beams reach this point only after their instance exists; the rest of
+						// their setup is skipped and the loop goes on with the next member.
+						Log.Warning($"Only LINE beams supported, yet! SzerkelemId:{SzerkelemAdat.FSzerkelemId}");
+						fImportObject.Form.IncActualProgress();
+						continue;
 					}
 				}
 
@@ -905,7 +907,7 @@ namespace RevitApiDLL
 							// A rib is moved along the normal of its connected region. When that
 							// region is not found, the rest of this member's processing is
 							// skipped, including rotation, foundation and rebar.
-							if (regioToUse != 0 && regioToUse < fImportObject.FAxRegiok.Count && fImportObject.FAxRegiok.TryGetValue(regioToUse, out var aggAREgio))
+							if (regioToUse != 0 && fImportObject.FAxRegiok.TryGetValue(regioToUse, out var aggAREgio))
 							{
 								var dirXX = aggAREgio.FMatrix.dirZ();
 								var augNormXYZose = new XYZ(dirXX.x, dirXX.y, dirXX.z);
@@ -963,33 +965,35 @@ namespace RevitApiDLL
 
 					// Ha van talapzat...
 					if (SzerkelemAdat.FKellTamaszAla)
-						CreateNodalFoundation(sp.Z <= ep.Z ? sp : ep, false);
-
-					if (structuralType == StructuralType.Column)
-					{
-						var csuklo1Rec = sp.Z <= ep.Z ? SzerkelemAdat.KezdoCsuklo : SzerkelemAdat.VegCsuklo;
-						var csuklo2Rec = sp.Z <= ep.Z ? SzerkelemAdat.VegCsuklo : SzerkelemAdat.KezdoCsuklo;
-					}
-					else
-					{
-						var csuklo1Rec = SzerkelemAdat.KezdoCsuklo;
-						var csuklo2Rec = SzerkelemAdat.VegCsuklo;
-					}
-
-					var node = fImportObject.FindNodeOfType(BuiltInCategory.OST_PathRein);
-					// Without a reinforcement node in the tree, the member loop ends here. An
-					// unchecked node returns from the whole method, so the remaining members are
-					// not placed.
-					if (node == null) break;
-					if (!node.Checked) return;
-
-					// Acél hozzáadása a szerkezeti elemhez
-					foreach (var rebar in fImportObject.FAxVasalasok.Where(v => v.ElementType == AxVasalasAdat.eElementType.RETEG && v.ElementID == SzerkelemAdat.FSzerkelemId))
-					{
-						fImportObject.ImportRebar_InSzerkelem(rebar, true);
-					}
-					fImportObject.Form.IncActualProgress();
+						CreateNodalFoundation((sp.Z <= ep.Z ? sp : ep).Divide(MathUtils.ConvMToFoot(1)), false);
 				}
+
+				if (structuralType == StructuralType.Column)
+				{
+					var csuklo1Rec = sp.Z <= ep.Z ? SzerkelemAdat.KezdoCsuklo : SzerkelemAdat.VegCsuklo;
+					var csuklo2Rec = sp.Z <= ep.Z ? SzerkelemAdat.VegCsuklo : SzerkelemAdat.KezdoCsuklo;
+				}
+				else
+				{
+					var csuklo1Rec = SzerkelemAdat.KezdoCsuklo;
+					var csuklo2Rec = SzerkelemAdat.VegCsuklo;
+				}
+
+				var node = fImportObject.FindNodeOfType(BuiltInCategory.OST_PathRein);
+				// Without a checked reinforcement node in the tree, this member's rebar import
+				// is skipped and the loop goes on with the next member.
+				if (node == null || !node.Checked)
+				{
+					fImportObject.Form.IncActualProgress();
+					continue;
+				}
+
+				// Acél hozzáadása a szerkezeti elemhez
+				foreach (var rebar in fImportObject.FAxVasalasok.Where(v => v.ElementType == AxVasalasAdat.eElementType.RETEG && v.ElementID == SzerkelemAdat.FSzerkelemId))
+				{
+					fImportObject.ImportRebar_InSzerkelem(rebar, true);
+				}
+				fImportObject.Form.IncActualProgress();
 			}
 		}
 
