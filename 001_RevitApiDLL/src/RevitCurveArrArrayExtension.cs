@@ -181,8 +181,7 @@ namespace RevitApiDLL
 
                         if (arc.IsClosed)
                         {
-                            // Only the centre is scaled; the radius passes through unchanged, so a
-                            // closed arc keeps its size when Mult is not 1.
+                            // The centre and radius are scaled by Mult, as in every other branch.
                             var center = arc.Center.Multiply(Mult);
                             int numsegment = 1;
                             var dDelta = 2 * Math.PI / numsegment;
@@ -190,7 +189,7 @@ namespace RevitApiDLL
                             {
                                 double d2 = d + dDelta;
                                 if (d2 > 2 * Math.PI) d2 = 2 * Math.PI;
-                                Arc newArc = Arc.Create(center, arc.Radius, d, d2, arc.XDirection, arc.YDirection);
+                                Arc newArc = Arc.Create(center, arc.Radius * Mult, d, d2, arc.XDirection, arc.YDirection);
                                 lastCurve.Append(newArc);
                             }
                         }
