@@ -82,9 +82,9 @@ public class ElroLiaOnlineDatabase
     {
       using StreamReader file = File.OpenText(ControlFileName);
       JsonSerializer serializer = new();
-      // A corrupt file leaves the default ControlData dated today, so no refresh happens on that
-      // run.
-      ControlData = (ControlData)serializer.Deserialize(file, typeof(ControlData));
+      // A corrupt or empty file leaves the default ControlData dated today, so no refresh happens
+      // on that run.
+      ControlData = (ControlData?)serializer.Deserialize(file, typeof(ControlData)) ?? ControlData;
     }
     catch (Exception)
     {
