@@ -418,7 +418,8 @@ namespace RevitApiDLL
 					// have swapped the active document.
 					ElroLia_Clear_BarTypeList();
 
-					doc = doc ?? FActiveDocument;
+					// doc was taken before PrepareProject, which can replace the active document.
+					doc = FActiveDocument;
 					try
 					{
 						// Supports are turned into linear items before the loop, so they receive
@@ -717,6 +718,7 @@ namespace RevitApiDLL
 			currentUiApp.OpenAndActivateDocument(projectTempName);
 
 			FActiveDocument = FCommandData.Application.ActiveUIDocument.Document;
+			_levelsInProject = null;
 			Families = new FilteredElementCollector(FActiveDocument).OfClass(typeof(Family));
 		}
 
@@ -1005,6 +1007,7 @@ namespace RevitApiDLL
 				catch (Exception e)
 				{
 					Log.Critical($"Problem at creating floortype. Detail:{e}");
+					return null;
 				}
 			}
 
@@ -1247,6 +1250,7 @@ namespace RevitApiDLL
 								var floorTypeCompStruct = (floorType as HostObjAttributes).GetCompoundStructure();
 								floorTypeCompStruct.EndCap = EndCapCondition.NoEndCap;
 								floorTypeCompStruct.VariableLayerIndex = 0;
+								(floorType as HostObjAttributes).SetCompoundStructure(floorTypeCompStruct);
 							}, "TR");
 						}
 						catch (Exception e)
@@ -1753,9 +1757,19 @@ namespace RevitApiDLL
 						for (int i = 1; i < kontur.Size; i++)
 						{
 							CurveArray hole = kontur[i];
-							// Runs outside its own transaction; it relies on the caller's context
-							// allowing changes to the document.
-							doc.Create.NewOpening(floor, hole, true);
+							// The opening is cut in its own transaction, like the analytical
+							// opening below.
+							try
+							{
+								doc.InTransaction((trans) =>
+								{
+									doc.Create.NewOpening(floor, hole, true);
+								}, "FoundationSlab opening");
+							}
+							catch (Exception e)
+							{
+								Log.Critical($"Problem at creating opening for FoundationSlab. Detail:{e}");
+							}
 							try
 							{
 								doc.InTransaction((trans) =>
@@ -2231,6 +2245,7 @@ namespace RevitApiDLL
 				Curve startcurve = CurveFromGeomRec(FLines[lineIndex]);
 				wallType = FindOrCreateWallType(regio.FAnyagIndex, tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg.ConvMToFoot(), false);
 				wall = CreateWallUnderCurve(startcurve, wallType, FAxLevels.FindByIndex(regio.FSzintIndex).Level.Id);
+				if (wall == null) return;
 				try
 				{
 					doc.InTransaction((trans) =>
@@ -2461,9 +2476,8 @@ namespace RevitApiDLL
 						if (vasAdat.ContourReinforcementIds.Contains(cont.RebarDescriptorID))
 						{
 							Log.Debug($"AreaReinforcement skip contour reinforcement items. ContourId:{item.ContourId} RebarDescriptorID:{cont.RebarDescriptorID}");
-							// Once an item's contour is covered by area reinforcement, break skips
-							// every later item in the layer, not just this one.
-							break;
+							// Only this item is skipped; the rest of the layer goes on.
+							continue;
 						}
 					}
 
@@ -2691,7 +2705,7 @@ namespace RevitApiDLL
                                 if (vasAdat.ContourReinforcementIds.Contains(cont.RebarDescriptorID))
                                 {
                                     Log.Debug($"AreaReinforcement skip contour reinforcement items. ContourId:{item.ContourId} RebarDescriptorID:{cont.RebarDescriptorID}");
-                                    break;
+                                    continue;
                                 }
                             }
 

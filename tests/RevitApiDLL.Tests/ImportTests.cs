@@ -131,14 +131,19 @@ public class ImportTests
         Assert.Null(form.FImportObj.FProjectInfo);
     }
 
-    [Fact]
-    public void ImportAsNewProjectCreatesTheHall()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]    // a project open, which is saved and then replaced by the new one
+    public void ImportAsNewProjectCreatesTheHall(bool projectOpen)
     {
-        var (doc, form) = Import(WriteHall(), null);
+        string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".model");
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../host/sample.model"), copy);
+        var (doc, form) = Import(WriteHall(), projectOpen ? new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(copy) : null);
 
         Assert.Equal(ImportResult.erOK, form.ImportState);
         Assert.Equal(new[] { 0.0, 3.0 }, new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().Select(l => Math.Round(l.Elevation * 0.3048, 6)).OrderBy(z => z));
         Assert.Equal(4, Of(doc, BuiltInCategory.OST_Walls).Length);
+        Assert.All(Of(doc, BuiltInCategory.OST_Walls), w => Assert.IsType<Level>(doc.GetElement(w.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId())));   // the new project's
         Assert.Equal(0.25, ((HostObjAttributes)doc.GetElement(Of(doc, BuiltInCategory.OST_Walls)[0].GetTypeId())).GetCompoundStructure().GetLayers()[0].Width * 0.3048, 6);
         Assert.Single(Of(doc, BuiltInCategory.OST_Floors));
         var beam = Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming));
