@@ -922,7 +922,11 @@ namespace RevitApiDLL
                     }
                     else
                     {
-                        throw new NotSupportedException("Only LINE beams supported, yet!");
+                        // Arc beams reach this point only after their instance exists; the rest of
+                        // their setup is skipped and the loop goes on with the next member.
+                        Log.Warning($"Only LINE beams supported, yet! SzerkelemId:{szerkelemAdat.FSzerkelemId}");
+                        fImportObject.Form.IncActualProgress();
+                        continue;
                     }
                 }
 
@@ -965,11 +969,11 @@ namespace RevitApiDLL
                         if (szerkelemAdat.FBorda)
                         {
                             // Ribs use their first connected region and fall back to the second
-                            // one when the first is zero. Index 0 or an index past the region
-                            // count skips the rest of this member.
+                            // one when the first is zero. Index 0 or a region not found skips the
+                            // rest of this member.
                             int iRegio = szerkelemAdat.FKapcsRegio1 > 0 ? szerkelemAdat.FKapcsRegio1 : szerkelemAdat.FKapcsRegio2;
 
-                            if (iRegio == 0 || iRegio >= fImportObject.FAxRegiok.Count)
+                            if (iRegio == 0)
                             {
                                 continue;
                             }
