@@ -292,13 +292,13 @@ namespace RevitApiDLL
                 var family = this._instance.Symbol?.Family;
                 if (family == null) return false;
                 if (!family.IsEditable) return false;
-                // Opens the family document to learn its file path; families saved nowhere have an
-                // empty path and are rejected.
+                // Opens the family document to learn its file path and closes it again; families
+                // saved nowhere or on the network are rejected unless imported from ElroLia.
                 var famdoc = this._exportObj.ActiveDocument.Document.EditFamily(family);
                 this._pathName = famdoc.PathName;
+                famdoc.Close(false);
                 this._sectionName = this._instance.Name;
-                if (_pathName == "") return false;
-                if (IsNetworkPath(_pathName)) return false;
+                if ((_pathName == "" || IsNetworkPath(_pathName)) && _instance.LookupParameter("ImportedFromAxis") == null) return false;
 
                 userSelection = false;
                 SectionDataFile data = null;
