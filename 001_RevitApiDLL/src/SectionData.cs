@@ -417,7 +417,7 @@ namespace RevitApiDLL
             // with that alignment.
             if (size >= TextSize.Width)
             {
-                TextPont.AddToMe(ND.Multiply(-0.5 * Radius));
+                TextPont.AddToMe(ND.Multiply(0.5 * Radius));
                 TextPont.AddToMe(OD.Multiply(TextSize.Height * 1.2));
                 TextPont.AddToMe(ND.Multiply(0.5 * TextSize.Width));
                 SF.Alignment = StringAlignment.Center;
