@@ -10,8 +10,8 @@ namespace axData
 		public int RID { get; internal set; }
 
 		/// <summary>
-		/// The head is read from Owner on first access and cached; the setter ignores the value and
-		/// only asks Owner to save the cached head, so it does nothing before the head is loaded.
+		/// The head is read from Owner on first access and cached; the setter replaces the cached
+		/// head and asks Owner to save it, and a null value only clears the cache.
 		/// </summary>
 		public StoreRecordHead Head {
 			get {
@@ -21,6 +21,7 @@ namespace axData
 				return FHead;
 			}
 			internal set {
+				FHead = value;
 				if (FHead != null) Owner.SaveHead(this);
 			}
 		}
