@@ -478,9 +478,9 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
 
     public bool GetTypes(ref List<string> list) {
       list.Clear();
-      // Each stored type name goes through ConvertSectionName, which throws on any name it does
-      // not know.
-      list.AddRange(this.SectionTypes.Select(x => ConvertSectionName(x)).ToList());
+      // Each catalogue type name goes through ConvertSectionName, which throws on any name it
+      // does not know; the XML path stores its names already localized.
+      list.AddRange(this.AxisDataSourceType == AxisDataSourceType.OldXmlFormat ? this.SectionTypes : this.SectionTypes.Select(x => ConvertSectionName(x)).ToList());
 
       return list.Any();
     }
@@ -496,11 +496,12 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
       // here.
       this.SubTypeToComboIndexMap.Clear();
       int index = 0;
-      // Only types from the JSON path fill SectionSubTypeIds; for a type missing there this
-      // indexer throws.
-      foreach (AxisMaterialType a in this.SectionSubTypeIds[type]) {
-        this.SubTypeToComboIndexMap.Add(index++, a);
-      }
+      // Only types from the JSON path fill SectionSubTypeIds; for a type missing there the map
+      // stays empty.
+      if (this.SectionSubTypeIds.TryGetValue(type, out List<AxisMaterialType>? ids))
+        foreach (AxisMaterialType a in ids) {
+          this.SubTypeToComboIndexMap.Add(index++, a);
+        }
 
       return list.Any();
     }
