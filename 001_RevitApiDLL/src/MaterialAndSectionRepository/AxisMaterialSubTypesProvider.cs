@@ -49,7 +49,7 @@ namespace RevitApiDLL.MaterialAndSectionRepository
             // Refreshes from the web whenever HasToUpdate says so, even if a local file exists.
             // The missing-file check repeats one that HasToUpdate already makes.
             if (HasToUpdate() || !HasLocalFile())
-                res = await LoadFromWeb();
+                res = await LoadFromWeb() || (HasLocalFile() && await LoadFromLocalFile());
             else
                 res = await LoadFromLocalFile();
             return res;

@@ -44,7 +44,7 @@ namespace RevitApiDLL.MaterialAndSectionRepository
             // Refreshes from the web whenever HasToUpdate says so, even if a local file exists;
             // the missing-file check is already part of HasToUpdate.
             if (HasToUpdate() || !HasLocalFile())
-                res = await LoadFromWeb();
+                res = await LoadFromWeb() || (HasLocalFile() && await LoadFromLocalFile());
             else
                 res = await LoadFromLocalFile();
             return res;

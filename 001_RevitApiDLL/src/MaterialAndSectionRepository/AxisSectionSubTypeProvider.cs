@@ -27,7 +27,7 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
       bool res;
       // Unlike the sections provider, a stale cache is refetched as well as a missing one.
       if (this.HasToUpdate() || !this.HasLocalFile())
-        res = await LoadFromWeb();
+        res = await LoadFromWeb() || (HasLocalFile() && await LoadFromLocalFile());
       else
         res = await LoadFromLocalFile();
 

@@ -26,7 +26,7 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
       bool res;
       // Refetches when the cache is stale or missing; otherwise the local file is read.
       if (this.HasToUpdate() || !this.HasLocalFile())
-        res = await LoadFromWeb();
+        res = await LoadFromWeb() || (HasLocalFile() && await LoadFromLocalFile());
       else
         res = await LoadFromLocalFile();
 
