@@ -202,8 +202,8 @@ public class NativeSectionAnalyzer : ISectionAnalyzer
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "B", Value = width, Valid = true });
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "tf", Value = flangeThickness, Valid = true });
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "tw", Value = webThickness, Valid = true });
-                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r1", Value = flangeFillet, Valid = true });
-                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r2", Value = webFillet, Valid = true });
+                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r1", Value = webFillet, Valid = true });
+                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r2", Value = flangeFillet, Valid = true });
                 }
                 else
                     return null;
@@ -323,8 +323,8 @@ public class NativeSectionAnalyzer : ISectionAnalyzer
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "B", Value = width, Valid = true });
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "tf", Value = flangeThickness, Valid = true });
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "tw", Value = webThickness, Valid = true });
-                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r1", Value = flangeFillet, Valid = true });
-                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r2", Value = webFillet, Valid = true });
+                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r1", Value = webFillet, Valid = true });
+                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r2", Value = flangeFillet, Valid = true });
                 }
                 else
                     return null;
@@ -361,8 +361,8 @@ public class NativeSectionAnalyzer : ISectionAnalyzer
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "B", Value = width, Valid = true });
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "tf", Value = flangeThickness, Valid = true });
                     sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "tw", Value = webThickness, Valid = true });
-                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r1", Value = flangeFillet, Valid = true });
-                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r2", Value = webFillet, Valid = true });
+                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r1", Value = webFillet, Valid = true });
+                    sectionParameters.Parameters.Add(new SectionParameter() { IsSectionName = false, Name = "r2", Value = flangeFillet, Valid = true });
                 }
                 else
                     return null;
