@@ -107,7 +107,7 @@ namespace RevitApiDLL
             //workflow
             if (ExportObj == null || !ExportObj.WorkFlowCompatible)
                 return;
-            Guid g = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+            Guid g = new Guid(StringConst.workFlowParameterGuid);
             var param = FElem.get_Parameter(g);
             if (param != null)
                 AxisRevitWorkflowId = param.AsString();

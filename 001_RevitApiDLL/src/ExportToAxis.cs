@@ -127,7 +127,7 @@ namespace RevitApiDLL
     {
       var elements = Utils.GetStructuralElements(ActiveDocument.Document,
         _workFlow.WorkFlowCategories.ToArray());
-      var exportedFilesGuid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+      var exportedFilesGuid = new Guid(StringConst.workFlowParameterGuid);
 
       bool changed = false;
       using (var t = new Transaction(ActiveDocument.Document))

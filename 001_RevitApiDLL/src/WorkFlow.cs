@@ -198,7 +198,7 @@ namespace RevitApiDLL
             }
             // Elements whose import index appears in no imported record get no guid and no job.
             if (guid == "") return;
-            Guid paramGuid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+            Guid paramGuid = new Guid(StringConst.workFlowParameterGuid);
             Parameter workFlowParam = elem.get_Parameter(paramGuid);
 
             if (workFlowParam == null)
@@ -315,7 +315,7 @@ namespace RevitApiDLL
         /// <param name="prefix"></param>
         public void SaveExportedGuids(BinaryWriter writer, VersionRec version, string prefix)
         {
-            Guid guid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+            Guid guid = new Guid(StringConst.workFlowParameterGuid);
             // The count written here must equal the number of records written by the loop below.
             // Both apply the same filter, which is a non-null shared parameter. When the export
             // isn't workflow compatible, only a zero count is written.
@@ -362,7 +362,7 @@ namespace RevitApiDLL
         /// </summary>
         public void CollectExistingElements()
         {
-            Guid guid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+            Guid guid = new Guid(StringConst.workFlowParameterGuid);
             var structElems =
                 Utils.GetStructuralElements(_importObj.FActiveDocument, WorkFlowCategories.ToArray());
             foreach (Element elem in structElems)
@@ -398,7 +398,7 @@ namespace RevitApiDLL
         /// </summary>
         private void ClassifyExistingElements()
         {
-            Guid guid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+            Guid guid = new Guid(StringConst.workFlowParameterGuid);
             // Classify
 
             //These builds three dictionary
@@ -631,7 +631,7 @@ namespace RevitApiDLL
         public bool DeleteElementsToBeModified()
         {
             List<ElementId> elemIds = new List<ElementId>(JobsAfterImport.Keys.Count);
-            Guid guid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+            Guid guid = new Guid(StringConst.workFlowParameterGuid);
             //possible curv wall case for this workflow type, where we didnít want to delete the curved walls(WorkFlowType.UnchangedWithOldAxisObject) but the wrapping
             //element(in the projection will be) 
             var jobAfterImports = new List<Tuple<Element, JobAfterImport>>(JobsAfterImport.Keys.Count);
@@ -690,7 +690,7 @@ namespace RevitApiDLL
         {
             try
             {
-                Guid guid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+                Guid guid = new Guid(StringConst.workFlowParameterGuid);
                 // This writes parameters without its own transaction, so the caller must have one
                 // open. Any exception returns false, and assignments made before it stay in the
                 // transaction.

@@ -144,7 +144,7 @@ namespace RevitApiDLL
         private void InjectWorkFlowIDs()
         {
             FilteredElementCollector steels = Utils.GetStructuralElements(ActiveDocument.Document, _workFlow.WorkFlowCategories.ToArray());
-            Guid axisguid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
+            Guid axisguid = new Guid(StringConst.workFlowParameterGuid);
 
             bool setsomething = false;
             Transaction tr = new Transaction(ActiveDocument.Document);
