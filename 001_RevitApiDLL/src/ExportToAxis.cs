@@ -201,7 +201,7 @@ namespace RevitApiDLL
       }
       else if (unitTypeId == UnitTypeId.Feet)
       {
-        ProjectData.LengthScale = 304.8;
+        ProjectData.LengthScale = MathUtils.c_FeetToMm;
       }
       else
       {

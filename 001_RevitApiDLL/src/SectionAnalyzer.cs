@@ -351,7 +351,7 @@ namespace RevitApiDLL
                         par2.Name = s;
                         // Converts feet to millimetres: 1 ft = 304.8 mm. Listed names with no
                         // matching parameter are skipped.
-                        par2.Value = paramData.AsDouble() * 304.8;
+                        par2.Value = paramData.AsDouble() * MathUtils.c_FeetToMm;
                         par2.Valid = true;
                         par.Parameters.Add(par2);
                     }

@@ -229,7 +229,7 @@ namespace RevitApiDLL
             }
             else if (lengthOptions.GetUnitTypeId() == UnitTypeId.Feet)
             {
-                ProjectData.LengthScale = 304.8;  //304.8
+                ProjectData.LengthScale = MathUtils.c_FeetToMm;
             }
             else
             {

@@ -124,7 +124,7 @@ namespace RevitApiDLL.SectionAnalysis.Analyzers
                             // 0.5 ft becomes 152.4 mm.
                             SectionParameter sectionPar = new SectionParameter
                             {
-                                IsSectionName = false, Name = paramName, Value = param.AsDouble() * 304.8,
+                                IsSectionName = false, Name = paramName, Value = param.AsDouble() * MathUtils.c_FeetToMm,
                                 Valid = true
                             };
                             sectionPars.Parameters.Add(sectionPar);
