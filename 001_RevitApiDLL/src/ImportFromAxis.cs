@@ -1000,7 +1000,7 @@ namespace RevitApiDLL
 						floortype = doc.GetElement(Floor.GetDefaultFloorType(doc, false)) as FloorType;
 						string floorName = key.ToString($"Structural floor from ElroLia_{_floortypes.Count}");
 						floortype = floortype.Duplicate(floorName) as FloorType;
-						(floortype as HostObjAttributes).SetCompoundStructure(CreateCompoundStructure(matId, layerWidth));
+						floortype.SetCompoundStructure(CreateCompoundStructure(matId, layerWidth));
 						_floortypes.AddTypeOf(key, floortype);
 					}, $"CreateFloorType KEY:{key}");
 				}
@@ -1247,10 +1247,10 @@ namespace RevitApiDLL
 								// 1. Egyedi típus létrehozása és paraméter beállítása
 								floorType = floorType.Duplicate(newName) as FloorType;
 
-								var floorTypeCompStruct = (floorType as HostObjAttributes).GetCompoundStructure();
+								var floorTypeCompStruct = floorType.GetCompoundStructure();
 								floorTypeCompStruct.EndCap = EndCapCondition.NoEndCap;
 								floorTypeCompStruct.VariableLayerIndex = 0;
-								(floorType as HostObjAttributes).SetCompoundStructure(floorTypeCompStruct);
+								floorType.SetCompoundStructure(floorTypeCompStruct);
 							}, "TR");
 						}
 						catch (Exception e)
@@ -1433,7 +1433,7 @@ namespace RevitApiDLL
 
 						walltype = (walltype.Duplicate(wallName) as WallType);
 
-						(walltype as HostObjAttributes).SetCompoundStructure(CreateCompoundStructure(matId, layerWidth));
+						walltype.SetCompoundStructure(CreateCompoundStructure(matId, layerWidth));
 
 						_walltypes.AddTypeOf(key, walltype);
 					}, "TR");
@@ -1633,7 +1633,7 @@ namespace RevitApiDLL
 						floortype = doc.GetElement(Floor.GetDefaultFloorType(doc, false)) as FloorType;
 						floortype = floortype.Duplicate(floorName) as FloorType;
 
-						(floortype as HostObjAttributes).SetCompoundStructure(
+						floortype.SetCompoundStructure(
 							CreateCompoundStructure(matId, layerWidth));
 						_floortypes.AddTypeOf(key, floortype);
 
@@ -1935,7 +1935,7 @@ namespace RevitApiDLL
 
 			if (wall.WallType == null) return wall;
 
-			CompoundStructure newCStructure = (wall.WallType as HostObjAttributes).GetCompoundStructure();
+			CompoundStructure newCStructure = wall.WallType.GetCompoundStructure();
 
 			int layerIndex = newCStructure.GetFirstCoreLayerIndex();
 			var layers = newCStructure.GetLayers();
@@ -1945,7 +1945,7 @@ namespace RevitApiDLL
 				layerIndex++;
 			}
 
-			(wall.WallType as HostObjAttributes).SetCompoundStructure(newCStructure);
+			wall.WallType.SetCompoundStructure(newCStructure);
 
 			return wall;
 		}
