@@ -22,8 +22,8 @@ namespace RevitApiDLL
                 var lastCurve = new CurveArray();
                 foreach (Curve curve in curveArr)
                 {
-                    XYZ firstPoint, secondPoint, lastPoint;
-                    XYZ red = null;
+                    XYZ firstPoint, secondPoint, scaledStart;
+                    XYZ scaledEnd = null;
                     var arc = curve as Arc;
                     if (arc != null)
                     {
@@ -36,9 +36,9 @@ namespace RevitApiDLL
                             {
                                 firstPoint = points[i];
                                 secondPoint = points[i + 1];
-                                lastPoint = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
-                                red = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
-                                Line hlpline = Line.CreateBound(lastPoint, red);
+                                scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
+                                scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
+                                Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
                                 lastCurve.Append(hlpline);
                             }
                         }
@@ -72,9 +72,9 @@ namespace RevitApiDLL
                                 {
                                     firstPoint = points[i];
                                     secondPoint = points[i + 1];
-                                    lastPoint = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
-                                    red = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
-                                    Line hlpline = Line.CreateBound(lastPoint, red);
+                                    scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
+                                    scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
+                                    Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
                                     lastCurve.Append(hlpline);
                                 }
                             }
@@ -83,13 +83,13 @@ namespace RevitApiDLL
                         {
                             firstPoint = arc.GetEndPoint(0);
                             secondPoint = arc.GetEndPoint(1);
-                            lastPoint = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
-                            red = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
+                            scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
+                            scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
                             // Normalized parameter 0.5 gives the arc's midpoint, which fixes which
                             // side the three-point arc bulges to.
                             XYZ mid = arc.Evaluate(0.5, true);
                             mid = new XYZ(mid.X, mid.Y, Elevation).Multiply(Mult);
-                            lastCurve.Append(Arc.Create(lastPoint, red, mid));
+                            lastCurve.Append(Arc.Create(scaledStart, scaledEnd, mid));
                         }
                         else
                         {
@@ -98,9 +98,9 @@ namespace RevitApiDLL
                             {
                                 firstPoint = points[i];
                                 secondPoint = points[i + 1];
-                                lastPoint = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
-                                red = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
-                                Line hlpline = Line.CreateBound(lastPoint, red);
+                                scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
+                                scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
+                                Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
                                 lastCurve.Append(hlpline);
                             }
                         }
@@ -109,9 +109,9 @@ namespace RevitApiDLL
                     {
                         firstPoint = line.GetEndPoint(0);
                         secondPoint = line.GetEndPoint(1);
-                        lastPoint = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
-                        red = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
-                        Line hlpline = Line.CreateBound(lastPoint, red);
+                        scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
+                        scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
+                        Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
                         lastCurve.Append(hlpline);
                     }
                     else
@@ -125,9 +125,9 @@ namespace RevitApiDLL
                             {
                                 firstPoint = points[i];
                                 secondPoint = points[i + 1];
-                                lastPoint = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
-                                red = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
-                                Line hlpline = Line.CreateBound(lastPoint, red);
+                                scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
+                                scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
+                                Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
                                 lastCurve.Append(hlpline);
                             }
                         }
@@ -149,8 +149,8 @@ namespace RevitApiDLL
         public static CurveArray Multiply(this CurveArray original, double Mult = 1.0d, bool TesselateIfArc = true)
         {
             var lastCurve = new CurveArray();
-            XYZ firstPoint3, secondPoint3, lastPoint3;
-            XYZ red = null;
+            XYZ firstPoint3, secondPoint3, scaledStart3;
+            XYZ scaledEnd = null;
             XYZ plane = null;
 
             foreach (Curve curve in original)
@@ -170,9 +170,9 @@ namespace RevitApiDLL
                         {
                             firstPoint3 = points[i];
                             secondPoint3 = points[i + 1];
-                            lastPoint3 = firstPoint3.Multiply(Mult);
-                            red = secondPoint3.Multiply(Mult);
-                            Line hlpline = Line.CreateBound(lastPoint3, red);
+                            scaledStart3 = firstPoint3.Multiply(Mult);
+                            scaledEnd = secondPoint3.Multiply(Mult);
+                            Line hlpline = Line.CreateBound(scaledStart3, scaledEnd);
                             lastCurve.Append(hlpline);
                         }
                     }
@@ -197,20 +197,20 @@ namespace RevitApiDLL
                         {
                             firstPoint3 = arc.GetEndPoint(0);
                             secondPoint3 = arc.GetEndPoint(1);
-                            lastPoint3 = firstPoint3.Multiply(Mult);
-                            red = secondPoint3.Multiply(Mult);
+                            scaledStart3 = firstPoint3.Multiply(Mult);
+                            scaledEnd = secondPoint3.Multiply(Mult);
                             XYZ mid = arc.Evaluate(0.5, true);
                             mid = mid.Multiply(Mult);
                             try
                             {
-                                lastCurve.Append(Arc.Create(lastPoint3, red, mid));
+                                lastCurve.Append(Arc.Create(scaledStart3, scaledEnd, mid));
                             }
                             catch (Exception ex)
                             {
                                 // A failed three-point arc is logged and dropped, leaving a gap in
                                 // the output loop rather than aborting.
                                 Log.Exception(String.Format("Problem create arc by three points: {0}, {1}, {2}",
-                                    lastPoint3, red, mid), ex);
+                                    scaledStart3, scaledEnd, mid), ex);
                                 continue;
                             }
                         }
@@ -220,9 +220,9 @@ namespace RevitApiDLL
                 {
                     firstPoint3 = line.GetEndPoint(0);
                     secondPoint3 = line.GetEndPoint(1);
-                    lastPoint3 = firstPoint3.Multiply(Mult);
-                    red = secondPoint3.Multiply(Mult);
-                    Line hlpline = Line.CreateBound(lastPoint3, red);
+                    scaledStart3 = firstPoint3.Multiply(Mult);
+                    scaledEnd = secondPoint3.Multiply(Mult);
+                    Line hlpline = Line.CreateBound(scaledStart3, scaledEnd);
                     lastCurve.Append(hlpline);
                 }
                 else
