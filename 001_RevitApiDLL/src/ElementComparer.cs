@@ -31,10 +31,10 @@ namespace RevitApiDLL {
 
         public abstract CompareResult Compare();
 
-        protected ElementComparer(Element elem1, ImportAdat elem2, ImportFromAxis importObj, Document document, WorkFlow workFlowoOj) {
+        protected ElementComparer(Element elem1, ImportAdat elem2, ImportFromAxis importObj, Document document, WorkFlow workFlowObj) {
             ImportObj = importObj;
             Document = document;
-            WorkFlowObj = workFlowoOj;
+            WorkFlowObj = workFlowObj;
             Elem1 = elem1;
             Elem2 = elem2;
         }

@@ -586,11 +586,11 @@ namespace RevitApiDLL
         /// </summary>
         private bool VanIlyenNevuSymbol(string nev, ref FamilySymbol symbol)
         {
-            var sbols = new FilteredElementCollector(fImportObject.FActiveDocument).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList();
+            var symbols = new FilteredElementCollector(fImportObject.FActiveDocument).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList();
 
-            foreach (var symbq in sbols.Where(symbq => symbq.Name == nev))
+            foreach (var candidate in symbols.Where(candidate => candidate.Name == nev))
             {
-                symbol = symbq;
+                symbol = candidate;
                 return true;
             }
             return false;
@@ -978,9 +978,9 @@ namespace RevitApiDLL
                                 continue;
                             }
 
-                            if (fImportObject.FAxRegiok.TryGetValue(iRegio, out AxRegioAdat regioid))
+                            if (fImportObject.FAxRegiok.TryGetValue(iRegio, out AxRegioAdat regio))
                             {
-                                Vector3 regiodirz = regioid.FMatrix.dirZ();
+                                Vector3 regiodirz = regio.FMatrix.dirZ();
                                 XYZ regioVec = new XYZ(regiodirz.x, regiodirz.y, regiodirz.z);
 
                                 ((LocationCurve)famIpar.Location).Move(regioVec.Multiply(MathUtils.ConvMToFoot(size1)));
@@ -1188,13 +1188,13 @@ namespace RevitApiDLL
             CurveArrArray startcurvearrarray = GetStartContours();
 
             // Path: Major axis of the column/beam, line will never rotate so don't overthink it, enough to adjust system with respect to this
-            Plane curve;
+            Plane plane;
             CurveArray curves = new CurveArray();
 
             if (!oszlop) 
             {
                 // Beam sweeps are drawn in the XY plane, column sweeps in the YZ plane.
-                curve = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
+                plane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
                 Line line = Line.CreateBound(
                     new XYZ(MathUtils.ConvMmToFoot(1500 * -1), 0, 0),
                     new XYZ(MathUtils.ConvMmToFoot(1500), 0, 0)
@@ -1203,7 +1203,7 @@ namespace RevitApiDLL
             }
             else
             {
-                curve = Plane.CreateByNormalAndOrigin(XYZ.BasisX, XYZ.Zero);
+                plane = Plane.CreateByNormalAndOrigin(XYZ.BasisX, XYZ.Zero);
                 Line line = Line.CreateBound(
                     new XYZ(0, 0, 0),
                     new XYZ(0, 0, MathUtils.ConvMmToFoot(4000))
@@ -1214,7 +1214,7 @@ namespace RevitApiDLL
 
             doc.InSubTransaction((trans) =>
             {
-                SketchPlane sketch = SketchPlane.Create(doc, curve);
+                SketchPlane sketch = SketchPlane.Create(doc, plane);
 
                 // All contour loops of the start section go into one profile, so inner loops of
                 // hollow sections are kept.
@@ -1361,9 +1361,9 @@ namespace RevitApiDLL
                 if (paramnames == null) return;
 
                 // ADD REPORT PARAMETER FOR SECTION OPTION FOR CHECKING
-                FamilyParameter paramAxisName = doc.FamilyManager.AddParameter("AxisParamsList",
+                FamilyParameter paramAxisParamsList = doc.FamilyManager.AddParameter("AxisParamsList",
                         GroupTypeId.Text, SpecTypeId.String.Text, true);
-                doc.FamilyManager.Set(paramAxisName, string.Join(",", paramnames));
+                doc.FamilyManager.Set(paramAxisParamsList, string.Join(",", paramnames));
 
                 FamilyParameter paramImportStatus = doc.FamilyManager.AddParameter("ImportedFromAxis",
                                         GroupTypeId.General, SpecTypeId.Boolean.YesNo, true);
@@ -1407,9 +1407,9 @@ namespace RevitApiDLL
                 }
 
                 // ADD REPORT PARAMETER FOR SECTION OPTION FOR CHECKING
-                FamilyParameter paramAxisName = doc.FamilyManager.AddParameter("AxisParamsList_1",
+                FamilyParameter paramAxisParamsList = doc.FamilyManager.AddParameter("AxisParamsList_1",
                         GroupTypeId.Text, SpecTypeId.String.Text, true);
-                doc.FamilyManager.Set(paramAxisName, string.Join(",", paramnames));
+                doc.FamilyManager.Set(paramAxisParamsList, string.Join(",", paramnames));
 
                 FamilyParameter paramImportStatus = doc.FamilyManager.AddParameter("ImportedFromAxis",
                                         GroupTypeId.General, SpecTypeId.Boolean.YesNo, true);
@@ -1451,9 +1451,9 @@ namespace RevitApiDLL
                 }
 
                 // ADD REPORT PARAMETER FOR SECTION OPTION FOR CHECKING
-                paramAxisName = doc.FamilyManager.AddParameter("AxisParamsList_2",
+                paramAxisParamsList = doc.FamilyManager.AddParameter("AxisParamsList_2",
                         GroupTypeId.Text, SpecTypeId.String.Text, true);
-                doc.FamilyManager.Set(paramAxisName, string.Join(",", paramnames));
+                doc.FamilyManager.Set(paramAxisParamsList, string.Join(",", paramnames));
 
                 paramName = doc.FamilyManager.AddParameter("AxisSectionName_2",
                                         GroupTypeId.Text, SpecTypeId.String.Text, true);

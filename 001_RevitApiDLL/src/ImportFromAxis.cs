@@ -2514,8 +2514,8 @@ namespace RevitApiDLL
 						XYZ iranyVect = vonal.Direction;
 
 						XYZ mgIrVektor = null;
-						XYZ lastPnt = null;
-						int barDistOrigPerc = 0;
+						XYZ firstPnt = null;
+						int shapeId = 0;
 						XYZ barDistVector = null;
 						TReinforcementShape currRebarShape = null;
 
@@ -2535,16 +2535,16 @@ namespace RevitApiDLL
 
 								if (n == 0)
 								{
-									barDistOrigPerc = mappedItem.Item1;
-									currRebarShape = vasReteg.ReinforcementShapes[barDistOrigPerc];
+									shapeId = mappedItem.Item1;
+									currRebarShape = vasReteg.ReinforcementShapes[shapeId];
 
-									lastPnt = mappedItem.Item2;
+									firstPnt = mappedItem.Item2;
 								}
-								else if (useRebarDistribution && mappedItem.Item1 == barDistOrigPerc)
+								else if (useRebarDistribution && mappedItem.Item1 == shapeId)
 								{
 									if (n == 1) //dist:= distance as vector between 1st and 2nd.
 									{
-										barDistVector = mappedItem.Item2 - lastPnt;
+										barDistVector = mappedItem.Item2 - firstPnt;
 
 										distance = barDistVector.GetLength().ConvMToFoot();
 									}
@@ -2562,16 +2562,16 @@ namespace RevitApiDLL
 							}
 
 
-							var allPoints = currRebarShape.Curves;
-							Log.Debug($"shapeID[{mapRow}]={barDistOrigPerc} op:{lastPnt} type:{currRebarShape.GetType().Name}");
+							var curves = currRebarShape.Curves;
+							Log.Debug($"shapeID[{mapRow}]={shapeId} op:{firstPnt} type:{currRebarShape.GetType().Name}");
 
-							if (allPoints.Count == 0)
+							if (curves.Count == 0)
 							{
-								Log.Warning($"SKIP invalid curve! rebarShapeId={barDistOrigPerc}");
+								Log.Warning($"SKIP invalid curve! rebarShapeId={shapeId}");
 								continue; //skipp invalid curve
 							}
 
-							var tmp = allPoints[0];
+							var tmp = curves[0];
 							XYZ ca, rp;
 							if (tmp.IsBound)
 							{
@@ -2587,8 +2587,8 @@ namespace RevitApiDLL
 
 							// The shape is shifted so that its first point lands on the group's
 							// first placement, converted to feet.
-							transform2.Origin = (lastPnt - ca).AsFeet();
-							allPoints = allPoints.CreateTransformed(transform2);
+							transform2.Origin = (firstPnt - ca).AsFeet();
+							curves = curves.CreateTransformed(transform2);
 
 							if (n > 1)
 							{
@@ -2596,7 +2596,7 @@ namespace RevitApiDLL
 							}
 							else
 							{
-								iranyVect = vonal.Direction.CrossProduct(avgVect - lastPnt).Normalize();
+								iranyVect = vonal.Direction.CrossProduct(avgVect - firstPnt).Normalize();
 							}
 
 							if (currRebarShape is TStirrup)
@@ -2615,19 +2615,19 @@ namespace RevitApiDLL
 							}
 
 							Log.Debug(
-								$"Shape:{currRebarShape.GetType().Name}={barDistOrigPerc} normal:{iranyVect} count:{allPoints.Count}");
+								$"Shape:{currRebarShape.GetType().Name}={shapeId} normal:{iranyVect} count:{curves.Count}");
 							var rebarStyle = RebarStyle.Standard;
-							Log.LogCurve(allPoints);
+							Log.LogCurve(curves);
 							Rebar rebar = Rebar.CreateFromCurves(doc, rebarStyle, rebarType,
 								firstHook, lastHook, entity,
-								iranyVect, allPoints, firstOrientation, secondOrientation, true, true);
+								iranyVect, curves, firstOrientation, secondOrientation, true, true);
 
 
 							if (n > 1)
 							{
-								double laDiff = (mgIrVektor - lastPnt).GetLength().ConvMToFoot();
+								double laDiff = (mgIrVektor - firstPnt).GetLength().ConvMToFoot();
 								Log.Debug(
-									$"{currRebarShape.GetType().Name}.ShapeId={barDistOrigPerc} repeat:{n} times with distance:{distance}");
+									$"{currRebarShape.GetType().Name}.ShapeId={shapeId} repeat:{n} times with distance:{distance}");
 
 								var rsda = rebar.GetShapeDrivenAccessor();
 								// Spacing and array length must be given in feet.
@@ -2719,10 +2719,10 @@ namespace RevitApiDLL
 
                             XYZ direction = (XYZ)regio.FMatrix.dirZ();
 
-                            XYZ lastPnt = null;
+                            XYZ firstPnt = null;
                             XYZ barDistVector = null;
                             XYZ refVect = null;
-                            int barDistOrigPerc = 0;
+                            int shapeId = 0;
                             int n = 0;
                             double barDist = 0;
                             TReinforcementShape currRebarShape = null;
@@ -2739,15 +2739,15 @@ namespace RevitApiDLL
 
                                     if (n == 0)
                                     {
-                                        barDistOrigPerc = mappedItem.Item1;
-                                        currRebarShape = vasReteg.ReinforcementShapes[barDistOrigPerc];
-                                        lastPnt = mappedItem.Item2;
+                                        shapeId = mappedItem.Item1;
+                                        currRebarShape = vasReteg.ReinforcementShapes[shapeId];
+                                        firstPnt = mappedItem.Item2;
                                     }
-                                    else if (useRebarDistribution && mappedItem.Item1 == barDistOrigPerc)
+                                    else if (useRebarDistribution && mappedItem.Item1 == shapeId)
                                     {
                                         if (n == 1)
                                         {
-                                            barDistVector = mappedItem.Item2 - lastPnt;
+                                            barDistVector = mappedItem.Item2 - firstPnt;
                                             barDist = barDistVector.GetLength().ConvMToFoot();
                                         }
                                         else if ((refVect + barDistVector - mappedItem.Item2).GetLength() > item.Diameter)
@@ -2764,18 +2764,18 @@ namespace RevitApiDLL
                                 }
 
                                 if (n > 1) rowText += $"..{mapRow - 1}";
-                                Log.Debug($"shapeID[{rowText}]={barDistOrigPerc} op:{lastPnt} type:{currRebarShape.GetType().Name}" +
+                                Log.Debug($"shapeID[{rowText}]={shapeId} op:{firstPnt} type:{currRebarShape.GetType().Name}" +
                                           (n > 1 ? $" repeat:{n} spacing:{barDist}" : ""));
 
-                                var allPoints = currRebarShape.Curves;
+                                var curves = currRebarShape.Curves;
 
-                                if (allPoints.Count == 0)
+                                if (curves.Count == 0)
                                 {
-                                    Log.Warning($"SKIP invalid curve! rebarShapeId={barDistOrigPerc}");
+                                    Log.Warning($"SKIP invalid curve! rebarShapeId={shapeId}");
                                     continue; //skipp invalid curve
                                 }
 
-                                var tmp = allPoints[0];
+                                var tmp = curves[0];
                                 XYZ ca, rp;
                                 if (tmp.IsBound)
                                 {
@@ -2789,8 +2789,8 @@ namespace RevitApiDLL
                                     rp = tess[tess.Count - 1];
                                 }
 
-                                transform2.Origin = (lastPnt - ca).AsFeet();
-                                allPoints = allPoints.CreateTransformed(transform2);
+                                transform2.Origin = (firstPnt - ca).AsFeet();
+                                curves = curves.CreateTransformed(transform2);
 
                                 XYZ shapeVector = rp - ca;
                                 if (n > 1)
@@ -2832,22 +2832,22 @@ namespace RevitApiDLL
                                     }
                                     else
                                     {
-                                        Log.Warning($"{currRebarShape.GetType().Name}.ShapeId={barDistOrigPerc} Rebar dropped!");
+                                        Log.Warning($"{currRebarShape.GetType().Name}.ShapeId={shapeId} Rebar dropped!");
                                         break;
                                     }
                                 }
-                                Log.Debug($"{currRebarShape.GetType().Name}.ShapeId={barDistOrigPerc} normal:{direction} count:{allPoints.Count}");
+                                Log.Debug($"{currRebarShape.GetType().Name}.ShapeId={shapeId} normal:{direction} count:{curves.Count}");
                                 var rebarStyle = RebarStyle.Standard;
-                                Log.LogCurve(allPoints);
+                                Log.LogCurve(curves);
                                 Rebar rebar = Rebar.CreateFromCurves(doc, rebarStyle, rebarType,
                                     firstHook, lastHook, entity,
-                                    direction, allPoints, firstOrientation, secondOrientation, true, true);
+                                    direction, curves, firstOrientation, secondOrientation, true, true);
 
 
                                 if (n > 1)
                                 {
-                                    double laDiff = (refVect - lastPnt).GetLength().ConvMToFoot();
-                                    Log.Debug($"{currRebarShape.GetType().Name}.ShapeId={barDistOrigPerc} repeat:{n} times with distance:{barDist}");
+                                    double laDiff = (refVect - firstPnt).GetLength().ConvMToFoot();
+                                    Log.Debug($"{currRebarShape.GetType().Name}.ShapeId={shapeId} repeat:{n} times with distance:{barDist}");
 
                                     var rsda = rebar.GetShapeDrivenAccessor();
                                     rsda.SetLayoutAsMaximumSpacing(barDist, laDiff, true, true,
@@ -3045,8 +3045,8 @@ namespace RevitApiDLL
 				result.MaximumBendRadius = 1.0 * _diameter_in_feet;
 				if (hookAngle > 0)
 				{
-					RebarHookType er = RebarHookType.Create(FActiveDocument, 2.356194490192345, 1);
-					result.SetHookLength(er.Id, _diameter_in_feet * 5);
+					RebarHookType hookType = RebarHookType.Create(FActiveDocument, 2.356194490192345, 1);
+					result.SetHookLength(hookType.Id, _diameter_in_feet * 5);
 				}
 				// Added to the cache so that the next lookup finds it without collecting the bar
 				// types again.

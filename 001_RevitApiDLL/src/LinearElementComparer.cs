@@ -14,7 +14,7 @@ namespace RevitApiDLL
     /// </summary>
     public class LinearElementComparer : ElementComparer
     {
-        public LinearElementComparer(Element elem1, ImportAdat elem2, ImportFromAxis importObj, Document document, WorkFlow workFlowoOj) : base(elem1, elem2, importObj, document, workFlowoOj) { }
+        public LinearElementComparer(Element elem1, ImportAdat elem2, ImportFromAxis importObj, Document document, WorkFlow workFlowObj) : base(elem1, elem2, importObj, document, workFlowObj) { }
 
         /// <summary>
         /// All three parts are always evaluated before combining, so a later check can overwrite
@@ -179,16 +179,16 @@ namespace RevitApiDLL
             // Revit internal units.
             CurveArrArray axcurves = ImportObj.FAxSections[szerkelem.FSzelv1].ContoursFromSection(null, 0, false, MathUtils.ConvMToFoot(1));
             Matrix4x4 axm = Matrix4x4.Identity();
-            CompareResult csdPRev = EqualCurveArrays(revitcurves, axcurves, axm) ? CompareResult.Equal : CompareResult.Different;
+            CompareResult result = EqualCurveArrays(revitcurves, axcurves, axm) ? CompareResult.Equal : CompareResult.Different;
 
             // Only a mismatch triggers the slower family-document check below.
-            if (csdPRev == CompareResult.Equal) return csdPRev;
+            if (result == CompareResult.Equal) return result;
 
             FamilyInstance fi = megLevo.FElem as FamilyInstance;
-            if (fi == null) return csdPRev;
+            if (fi == null) return result;
             Family fam = fi.Symbol.Family;
-            if (fam == null) return csdPRev;
-            if (!fam.IsEditable) return csdPRev;
+            if (fam == null) return result;
+            if (!fam.IsEditable) return result;
             // EditFamily opens a separate family document; the finally block closes it without
             // saving on every path.
             Document famdocument = Document.EditFamily(fam);
@@ -204,7 +204,7 @@ namespace RevitApiDLL
                 if (directoryPath == templatedirectoryPath)
                 {
                     //ez valahonnan letöltött revit-speciális szerkezeti tartó; azt nem bántjuk
-                    return csdPRev;
+                    return result;
                 }
                 FilteredElementCollector extrusions = new FilteredElementCollector(famdocument).OfClass(typeof(Extrusion));
                 FilteredElementCollector sweeps = new FilteredElementCollector(famdocument).OfClass(typeof(Sweep));
@@ -264,8 +264,8 @@ namespace RevitApiDLL
                     }
                 }
                 // If no profile survived filtering, the earlier Different result stands.
-                if (revitcurves.Size > 0) csdPRev = EqualCurveArrays(revitcurves, axcurves, axm) ? CompareResult.Equal : CompareResult.Different;
-                return csdPRev;
+                if (revitcurves.Size > 0) result = EqualCurveArrays(revitcurves, axcurves, axm) ? CompareResult.Equal : CompareResult.Different;
+                return result;
             }
             finally
             {

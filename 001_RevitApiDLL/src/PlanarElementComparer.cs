@@ -10,7 +10,7 @@ namespace RevitApiDLL
     /// </summary>
     public class PlanarElementComparer : ElementComparer
     {
-        public PlanarElementComparer(Element elem1, ImportAdat elem2, ImportFromAxis importObj, Document document, WorkFlow workFlowoOj) : base(elem1, elem2, importObj, document, workFlowoOj) { }
+        public PlanarElementComparer(Element elem1, ImportAdat elem2, ImportFromAxis importObj, Document document, WorkFlow workFlowObj) : base(elem1, elem2, importObj, document, workFlowObj) { }
 
         private CompareResult MaterialCompare(AxRegioAdat regio, RegionData megLevo)
         {

@@ -19,7 +19,7 @@ namespace RevitApiDLL
             var newCurveArrArray = new CurveArrArray();
             foreach (CurveArray curveArr in original)
             {
-                var lastCurve = new CurveArray();
+                var newCurves = new CurveArray();
                 foreach (Curve curve in curveArr)
                 {
                     XYZ firstPoint, secondPoint, scaledStart;
@@ -39,7 +39,7 @@ namespace RevitApiDLL
                                 scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
                                 scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
                                 Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
-                                lastCurve.Append(hlpline);
+                                newCurves.Append(hlpline);
                             }
                         }
                         else if (arc.IsClosed)
@@ -62,7 +62,7 @@ namespace RevitApiDLL
                                     // accumulation cannot push the end angle past a full turn.
                                     if (d2 > 2 * Math.PI) d2 = 2 * Math.PI;
                                     Arc hlpLine = Arc.Create(center, arc.Radius * Mult, d, d2, arc.XDirection, arc.YDirection);
-                                    lastCurve.Append(hlpLine);
+                                    newCurves.Append(hlpLine);
                                 }
                             }
                             else
@@ -75,7 +75,7 @@ namespace RevitApiDLL
                                     scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
                                     scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
                                     Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
-                                    lastCurve.Append(hlpline);
+                                    newCurves.Append(hlpline);
                                 }
                             }
                         }
@@ -89,7 +89,7 @@ namespace RevitApiDLL
                             // side the three-point arc bulges to.
                             XYZ mid = arc.Evaluate(0.5, true);
                             mid = new XYZ(mid.X, mid.Y, Elevation).Multiply(Mult);
-                            lastCurve.Append(Arc.Create(scaledStart, scaledEnd, mid));
+                            newCurves.Append(Arc.Create(scaledStart, scaledEnd, mid));
                         }
                         else
                         {
@@ -101,7 +101,7 @@ namespace RevitApiDLL
                                 scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
                                 scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
                                 Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
-                                lastCurve.Append(hlpline);
+                                newCurves.Append(hlpline);
                             }
                         }
                     }
@@ -112,7 +112,7 @@ namespace RevitApiDLL
                         scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
                         scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
                         Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
-                        lastCurve.Append(hlpline);
+                        newCurves.Append(hlpline);
                     }
                     else
                     {
@@ -128,7 +128,7 @@ namespace RevitApiDLL
                                 scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
                                 scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
                                 Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
-                                lastCurve.Append(hlpline);
+                                newCurves.Append(hlpline);
                             }
                         }
                         catch (Exception ex)
@@ -137,7 +137,7 @@ namespace RevitApiDLL
                         }
                     }
                 }
-                newCurveArrArray.Append(lastCurve);
+                newCurveArrArray.Append(newCurves);
             }
             return newCurveArrArray;
         }
@@ -148,7 +148,7 @@ namespace RevitApiDLL
         /// </summary>
         public static CurveArray Multiply(this CurveArray original, double Mult = 1.0d, bool TesselateIfArc = true)
         {
-            var lastCurve = new CurveArray();
+            var newCurves = new CurveArray();
             XYZ firstPoint3, secondPoint3, scaledStart3;
             XYZ scaledEnd = null;
             XYZ plane = null;
@@ -173,7 +173,7 @@ namespace RevitApiDLL
                             scaledStart3 = firstPoint3.Multiply(Mult);
                             scaledEnd = secondPoint3.Multiply(Mult);
                             Line hlpline = Line.CreateBound(scaledStart3, scaledEnd);
-                            lastCurve.Append(hlpline);
+                            newCurves.Append(hlpline);
                         }
                     }
                     else
@@ -190,7 +190,7 @@ namespace RevitApiDLL
                                 double d2 = d + dDelta;
                                 if (d2 > 2 * Math.PI) d2 = 2 * Math.PI;
                                 Arc newArc = Arc.Create(center, arc.Radius * Mult, d, d2, arc.XDirection, arc.YDirection);
-                                lastCurve.Append(newArc);
+                                newCurves.Append(newArc);
                             }
                         }
                         else if (arc.IsBound)
@@ -203,7 +203,7 @@ namespace RevitApiDLL
                             mid = mid.Multiply(Mult);
                             try
                             {
-                                lastCurve.Append(Arc.Create(scaledStart3, scaledEnd, mid));
+                                newCurves.Append(Arc.Create(scaledStart3, scaledEnd, mid));
                             }
                             catch (Exception ex)
                             {
@@ -223,7 +223,7 @@ namespace RevitApiDLL
                     scaledStart3 = firstPoint3.Multiply(Mult);
                     scaledEnd = secondPoint3.Multiply(Mult);
                     Line hlpline = Line.CreateBound(scaledStart3, scaledEnd);
-                    lastCurve.Append(hlpline);
+                    newCurves.Append(hlpline);
                 }
                 else
                 {
@@ -231,7 +231,7 @@ namespace RevitApiDLL
                         string.Format("Line and Arc curve are supported only. Curve:{0}", curve.GetType()));
                 }
             }
-            return lastCurve;
+            return newCurves;
         }
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace RevitApiDLL
         {
             List.Clear();
 
-            float A = 0.0f, tpf = (float)(Ratio * tw), _H = (float)(Ratio * H), _B = (float)(Ratio * B), _r1 = (float)(Ratio * r1), _r2 = (float)(Ratio * r2);
+            float A = 0.0f, _tw = (float)(Ratio * tw), _H = (float)(Ratio * H), _B = (float)(Ratio * B), _r1 = (float)(Ratio * r1), _r2 = (float)(Ratio * r2);
             float vertMid = TopLeft.X + _B * 0.5f, horMid = TopLeft.Y + _H * 0.5f;
             double circleA = 0.0;
             double Beta = 0.0;
@@ -161,7 +161,7 @@ namespace RevitApiDLL
             SP = M2;
             AddNextLine(ref CP, ref SP, List);
 
-            SP.X = TopLeft.X + tpf;
+            SP.X = TopLeft.X + _tw;
             SP.Y = O2.Y;
             AddNextArc(ref CP, ref SP, O2, List, true);
             // From here on the same centres and tangent points serve the bottom flange, reflected

@@ -423,16 +423,16 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
         // why? the subtypes are identified with indexes depending on the combo box indexes
         // to get this relation we need this map
         foreach (int type in resultDictionary.Keys) {
-          List<(int TypeId, AxisMaterialType SubTypeId)> uu = resultDictionary[type];
+          List<(int TypeId, AxisMaterialType SubTypeId)> subTypePairs = resultDictionary[type];
 
           // subtypes enumerate an enum
-          List<AxisMaterialType> st_id = uu.Select(a => a.SubTypeId).Distinct().ToList();
+          List<AxisMaterialType> st_id = subTypePairs.Select(a => a.SubTypeId).Distinct().ToList();
           // Add throws on a duplicate key, and this dictionary is not cleared here, so a second
           // run on the same instance fails.
           this.SectionSubTypeIds.Add(type, st_id);
 
           // look up the names in a dictionary
-          List<string> st = uu
+          List<string> st = subTypePairs
             .Select(a => Owner.AxisSectionSubTypeProvider.SectionSubTypeDictionary![a.SubTypeId]).Distinct().ToList();
           this.SectionSubTypes.Add(type, st);
         }
@@ -514,11 +514,11 @@ namespace RevitApiDLL.MaterialAndSectionRepository {
 
 
       // Sections match on both type id and subtype; an empty result returns false.
-      List<string> matNames = this.Data
+      List<string> sectionNames = this.Data
         .Where(x => x.Type == sectId && x.SubType == sectSubId)
         .Select(x => x.Name).ToList();
 
-      list.AddRange(matNames);
+      list.AddRange(sectionNames);
 
       return list.Any();
     }
