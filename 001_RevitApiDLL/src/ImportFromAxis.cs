@@ -952,7 +952,7 @@ namespace RevitApiDLL
 				axmat.CreateNewMaterial = false;
 			}
 
-			return (mat as Element)?.Id;
+			return mat?.Id;
 		}
 
 		private CompoundStructure CreateCompoundStructure(ElementId matId, double vastagsag)

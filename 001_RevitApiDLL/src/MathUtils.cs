@@ -452,7 +452,7 @@ namespace RevitApiDLL
             if (Math.Abs(angle) < 0.00001) return arc;
 
             Transform t = Transform.CreateRotationAtPoint(arc.Normal, angle, arc.Center);
-            return ((Curve)arc).CreateTransformed(t) as Autodesk.Revit.DB.Arc;
+            return arc.CreateTransformed(t) as Autodesk.Revit.DB.Arc;
         }
 
         private static CurveArray FixCircles(IEnumerable polygons)

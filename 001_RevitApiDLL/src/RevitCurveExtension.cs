@@ -35,7 +35,7 @@ namespace RevitApiDLL
             /* Convert to list of points*/
             if (curve is Arc)
             {
-                IList<XYZ> xyz_list = ((Curve)curve).Tessellate();
+                IList<XYZ> xyz_list = curve.Tessellate();
                 // The loop stops one short of the last point and adds that point on the final
                 // pass. Each tessellated point is then added exactly once. If tessellation yields
                 // fewer than two points, nothing is added and the result is empty.

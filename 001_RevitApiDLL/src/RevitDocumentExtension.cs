@@ -370,7 +370,7 @@ namespace RevitApiDLL
 
             // The bar line is offset by 0.5 feet along the global X direction, not relative to the
             // beam orientation.
-            Curve offset2 = ((Curve)line).CreateOffset(0.5, cover_normal);
+            Curve offset2 = line.CreateOffset(0.5, cover_normal);
 
             IList<Curve> list = new List<Curve>();
             list.Add(offset2);

@@ -212,7 +212,7 @@ namespace RevitApiDLL
             Beta = 1.5 * Math.PI / 180.0;                        // taper of the web
             // The bottom of the web is moved inward by half the section height times tan(1.5
             // degrees). Example: h = 200 px gives about 2.6 px.
-            endperiod.X = endperiod.X - (h * 0.5f) * (float)Math.Tan((double)Beta);
+            endperiod.X = endperiod.X - (h * 0.5f) * (float)Math.Tan(Beta);
             endperiod.Y = TopLeft.Y + h;                         // Also vegpont
             AddNextLine(ref period, ref endperiod, List);        // Also vastagsag szakasza              
             // Mirroring the bottom-right web point about CX gives the bottom-left point, so the
