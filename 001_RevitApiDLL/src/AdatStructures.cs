@@ -255,8 +255,7 @@ namespace RevitApiDLL
 			// folder is created if it is missing.
 			string directory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\ElroLia\\";
 			Directory.CreateDirectory(directory);
-			string filename = Path.Combine(directory, namebase);
-			return filename;
+			return Path.Combine(directory, namebase);
 		}
 
 		internal static DefaultSupportParameters LoadFromFile()

@@ -100,8 +100,7 @@ namespace RevitApiDLL
 
         internal XYZ GetNormal()
         {
-            XYZ Result = (XYZ)CalcTransform().dirZ();
-            return Result;
+            return (XYZ)CalcTransform().dirZ();
         }
 
         /// <summary>

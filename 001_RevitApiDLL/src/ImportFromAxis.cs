@@ -1809,13 +1809,11 @@ namespace RevitApiDLL
 		{
 			if (onlyIfWall)
 			{
-				var regIft = FAxRegiok.Values.FirstOrDefault(regioAdat => regioAdat.FRegioId == id && regioAdat.FIsWall == true);
-				return regIft;
+				return FAxRegiok.Values.FirstOrDefault(regioAdat => regioAdat.FRegioId == id && regioAdat.FIsWall == true);
 			}
 			else
 			{
-				var regIft = FAxRegiok.Values.FirstOrDefault(regioAdat => regioAdat.FRegioId == id);
-				return regIft;
+				return FAxRegiok.Values.FirstOrDefault(regioAdat => regioAdat.FRegioId == id);
 			}
 		}
 
@@ -1853,9 +1851,7 @@ namespace RevitApiDLL
 					// The third point lies on the bisector of the two radii, flipped when the arc
 					// sweeps more than pi, which picks the correct side.
 					XYZ pontbol = v1.Add(v2).Normalize().Multiply((vgr.RAlfa <= Math.PI) ? radius : -radius).Add(kp);
-					Arc arc = Arc.Create(geom1, geom2, pontbol);
-
-					return arc;
+					return Arc.Create(geom1, geom2, pontbol);
 				case eVonalGeomTip.VgtEllipszis:
 					// Ellipses and Bezier curves are not converted, so callers receive null.
 					return null;

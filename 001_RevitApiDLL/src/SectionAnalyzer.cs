@@ -264,8 +264,7 @@ namespace RevitApiDLL
         {
             char[] chars = { ',' };
             var headerData = header.Split(chars);
-            var fileHeader = new FileHeader(headerData);
-            return fileHeader;
+            return new FileHeader(headerData);
         }
 
         /// <summary>

@@ -140,8 +140,7 @@ namespace RevitApiDLL
 			Transform trf2 = Transform.CreateRotationAtPoint(XYZ.BasisZ, position.Angle, XYZ.Zero);
 			// The rotation about Z by the project angle is applied first, then the translation to
 			// the east-west, north-south and elevation offsets.
-			Transform Ret = trf1.Multiply(trf2);
-			Trafo = Ret;
+			Trafo = trf1.Multiply(trf2);
 			return Trafo;
 		}
 
