@@ -62,7 +62,7 @@ namespace RevitApiDLL
 
             // A material with no name falls back to an index-based name, e.g. index 7 gives
             // "Material_7", so unnamed materials still map to one stable entry.
-            string wName = !string.IsNullOrEmpty(mat.RNev) ? mat.RNev : "Material_" + mat.FIndex;
+            string wName = !string.IsNullOrEmpty(mat.RNev) ? mat.RNev : StringConst.materialStr + mat.FIndex;
             if (Materials.TryGetValue(wName, out wMat))
                 return wMat;
             else
@@ -75,9 +75,9 @@ namespace RevitApiDLL
                     Action<Transaction> create = (trans) =>
                     {
                         wMat = FActiveDocument.GetElement(Autodesk.Revit.DB.Material.Create(wDoc, wName)) as Autodesk.Revit.DB.Material;
-                        wMat.ElroLia_ModifyParameter(BuiltInParameter.ALL_MODEL_TYPE_COMMENTS, "Material is created based on imported data from ElroLia");
-                        wMat.ElroLia_ModifyParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, "Material is created based on imported data from ElroLia");
-                        wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_BEHAVIOR, "Isotropic");
+                        wMat.ElroLia_ModifyParameter(BuiltInParameter.ALL_MODEL_TYPE_COMMENTS, StringConst.matCreatedBasedOnAxis);
+                        wMat.ElroLia_ModifyParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, StringConst.matCreatedBasedOnAxis);
+                        wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_BEHAVIOR, StringConst.isoTropic);
                         wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_YOUNG_MOD1, mat._rE1);
                         wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_YOUNG_MOD2, mat._rE2);
                         wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_YOUNG_MOD3, mat._rE3);
@@ -101,7 +101,7 @@ namespace RevitApiDLL
                                 break;
                             case AxisMaterialType.amtConcrete:
                                 wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_CONCRETE_COMPRESSION, mat.NyomoFesz);
-                                wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_LIGHT_WEIGHT, "false");
+                                wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_LIGHT_WEIGHT, StringConst.falseStr);
                                 break;
                             case AxisMaterialType.amtWood:
                                 wMat.ElroLia_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_SHEAR_PARALLEL, mat._rfvk);

@@ -33,13 +33,13 @@ namespace RevitApiDLL
                     // A wrong count is rejected here so the start, end and centre ids always come
                     // from a list of the expected size.
                     if (pointIDs.Count != 2)
-                        throw new RevitAxisExportException("2 points are expected for a line");
+                        throw new RevitAxisExportException(StringConst.twopointsneeded);
                     StartPointId = pointIDs[0];
                     EndPointId = pointIDs[1];
                     break;
                 case LineType.Circular:
                     if (pointIDs.Count != 3)
-                        throw new RevitAxisExportException("3 points are expected for a circular arc");
+                        throw new RevitAxisExportException(StringConst.threepointsneeded);
                     // For an arc the centre comes first in the list, ahead of the start and end
                     // points.
                     CenterPointId = pointIDs[0];
@@ -437,7 +437,7 @@ namespace RevitApiDLL
         public override void StorePoints()
         {
             // Trusses are not turned into point records; calling this always throws.
-            throw new RevitAxisExportException("Unhandled case");
+            throw new RevitAxisExportException(StringConst.unhandledcase);
         }
 
         public override void WriteData(BinaryWriter writer, VersionRec fileVersion, string prefix)
@@ -526,7 +526,7 @@ namespace RevitApiDLL
             writer.WriteBoolean(PartOfCombination, prefix, "PartOfCombination");
             // A case with no nature is written under a fixed placeholder name, so the string is
             // never null.
-            writer.WriteString(Nature != null ? Nature.Name : "Unknown nature", prefix, "Nature.Name");
+            writer.WriteString(Nature != null ? Nature.Name : StringConst.unknownnature, prefix, "Nature.Name");
             writer.WriteString(LoadCategory, prefix, "LoadCategory");
             int j = Actions.Count();
             writer.WriteInt32(j, prefix, "actionCount");
@@ -687,10 +687,10 @@ namespace RevitApiDLL
                         return v.ConvMToFoot();
                     }
 
-                    throw new RevitAxisExportException("Unhandled load type");
+                    throw new RevitAxisExportException(StringConst.unhandledloadtype);
 
                 default:
-                    throw new RevitAxisExportException("Unhandled load type");
+                    throw new RevitAxisExportException(StringConst.unhandledloadtype);
             }
         }
 

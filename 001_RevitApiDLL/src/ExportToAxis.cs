@@ -235,7 +235,7 @@ namespace RevitApiDLL
       }
 
       string temp =
-          Path.Combine(Path.GetTempPath(), "Revit_ElroLia_Export");
+          Path.Combine(Path.GetTempPath(), StringConst.revitElroLiaExport);
       Directory.CreateDirectory(temp);
 
       ProjectData.PreviewPath = Path.Combine(

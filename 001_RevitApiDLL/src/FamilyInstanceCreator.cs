@@ -22,7 +22,7 @@ namespace RevitApiDLL
     {
         // Constants
         private readonly string _path = System.IO.Path.Combine(
-            System.IO.Path.GetTempPath(), "ElroLia_Revit_Export");
+            System.IO.Path.GetTempPath(), StringConst.elroLiaRevitExport);
         
         private const string c_Family_Template_Ext = ".rft"; // Revit Family Template
         private const string c_Rfa_Ext = ".rfa"; // Revit Family 
@@ -74,7 +74,7 @@ namespace RevitApiDLL
         private AxRegioAdat fRegioAdat;
 
         // Family name as passed in by caller or assigned in Init
-        private string _family_name = "Element";
+        private string _family_name = StringConst.element;
 
         protected readonly Logger Log = Logger.GetChannel("FamilyInstanceCreator", eLogLevel.Debug);
 
@@ -313,7 +313,7 @@ namespace RevitApiDLL
         void CopyTemplates()
         {
             // Copy rfts if not exist
-            string templatePath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\Templates";
+            string templatePath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + StringConst.templatesFolder;
             if (!Directory.Exists(_path))
             {
                 Directory.CreateDirectory(_path);
@@ -419,11 +419,11 @@ namespace RevitApiDLL
             {
                 if (structuralType == StructuralType.Footing)
                 {
-                    Log.Info("Create structural footing element" + $" RegioId:{fRegioAdat?.FRegioId}");
+                    Log.Info(StringConst.createFootingElem + $" RegioId:{fRegioAdat?.FRegioId}");
                 }
                 else
                 {
-                    Log.Info("Create structural linear element" + $" SzerkelemId:{fSzerkelem?.FSzerkelemId}");
+                    Log.Info(StringConst.createStrucElem + $" SzerkelemId:{fSzerkelem?.FSzerkelemId}");
                 }
 
                 string tipstr = "";
@@ -440,7 +440,7 @@ namespace RevitApiDLL
                         if (!alaptest)
                         {
                             typeElem = this.CreateSweep(fdoc, structuralType == StructuralType.Column);
-                            tipstr = structuralType == StructuralType.Column ? "_col" : "_beam";
+                            tipstr = structuralType == StructuralType.Column ? StringConst.col : StringConst.beam;
                         }
                         else
                         {
@@ -456,13 +456,13 @@ namespace RevitApiDLL
                     {
                         // TAPERING
                         typeElem = this.CreateSweep(fdoc, structuralType == StructuralType.Column);
-                        tipstr = structuralType == StructuralType.Column ? "_col" : "_beam";
+                        tipstr = structuralType == StructuralType.Column ? StringConst.col : StringConst.beam;
                     }
 
                     // Footings get no section dimensions
                     if (!alaptest) this.CreateDimensions(fdoc, fSzerkelem.FSzelv1, fSzerkelem.FSzelv2);
 
-                }, "Create structural linear element" + $" SzerkelemId:{ fSzerkelem?.FSzerkelemId}");
+                }, StringConst.createStrucElem + $" SzerkelemId:{ fSzerkelem?.FSzerkelemId}");
                 
 
                 // Save the result
@@ -1273,7 +1273,7 @@ namespace RevitApiDLL
 
             // The footing template must contain a sketch plane named "Ref. Level", or the lookup
             // throws.
-            sketch = FindElement(doc, typeof(SketchPlane), "Ref. Level") as SketchPlane;
+            sketch = FindElement(doc, typeof(SketchPlane), StringConst.refLevel) as SketchPlane;
 
             return factory.NewExtrusion(true, curveArrayArray, sketch, height);
         }
@@ -1361,24 +1361,24 @@ namespace RevitApiDLL
                 if (paramnames == null) return;
 
                 // ADD REPORT PARAMETER FOR SECTION OPTION FOR CHECKING
-                FamilyParameter paramAxisParamsList = doc.FamilyManager.AddParameter("AxisParamsList",
+                FamilyParameter paramAxisParamsList = doc.FamilyManager.AddParameter(StringConst.axisParamList,
                         GroupTypeId.Text, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramAxisParamsList, string.Join(",", paramnames));
 
-                FamilyParameter paramImportStatus = doc.FamilyManager.AddParameter("ImportedFromAxis",
+                FamilyParameter paramImportStatus = doc.FamilyManager.AddParameter(StringConst.importedFromAxis,
                                         GroupTypeId.General, SpecTypeId.Boolean.YesNo, true);
                 doc.FamilyManager.Set(paramImportStatus, 1);
 
-                FamilyParameter paramName = doc.FamilyManager.AddParameter("AxisSectionName",
+                FamilyParameter paramName = doc.FamilyManager.AddParameter(StringConst.axisSectionName,
                                         GroupTypeId.Text, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramName, fImportObject.FAxSections[szelv1].Name);
 
-                FamilyParameter paramType = doc.FamilyManager.AddParameter("AxisSectionType",
+                FamilyParameter paramType = doc.FamilyManager.AddParameter(StringConst.axisSectionType,
                                         GroupTypeId.General, SpecTypeId.Int.Integer, true);
                 doc.FamilyManager.Set(paramType, SzelvenyAlak_To_FoTipus(fImportObject.FAxSections[szelv1].Szelvenyrec.RTipus));
 
                 var subtypename = FindAxisSubType(fImportObject.FAxSections[szelv1].Name, fImportObject.FAxSections[szelv1].Szelvenyrec.RTipus);
-                FamilyParameter paramSubType = doc.FamilyManager.AddParameter("AxisSectionSubType",
+                FamilyParameter paramSubType = doc.FamilyManager.AddParameter(StringConst.axisSectionSubType,
                                         GroupTypeId.General, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramSubType, subtypename);
 
@@ -1407,28 +1407,28 @@ namespace RevitApiDLL
                 }
 
                 // ADD REPORT PARAMETER FOR SECTION OPTION FOR CHECKING
-                FamilyParameter paramAxisParamsList = doc.FamilyManager.AddParameter("AxisParamsList_1",
+                FamilyParameter paramAxisParamsList = doc.FamilyManager.AddParameter(StringConst.axisParamList1,
                         GroupTypeId.Text, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramAxisParamsList, string.Join(",", paramnames));
 
-                FamilyParameter paramImportStatus = doc.FamilyManager.AddParameter("ImportedFromAxis",
+                FamilyParameter paramImportStatus = doc.FamilyManager.AddParameter(StringConst.importedFromAxis,
                                         GroupTypeId.General, SpecTypeId.Boolean.YesNo, true);
                 doc.FamilyManager.Set(paramImportStatus, 1);
 
-                FamilyParameter paramTaperStatus = doc.FamilyManager.AddParameter("TaperingElement",
+                FamilyParameter paramTaperStatus = doc.FamilyManager.AddParameter(StringConst.taperingElement,
                                         GroupTypeId.General, SpecTypeId.Boolean.YesNo, true);
                 doc.FamilyManager.Set(paramTaperStatus, 1);
                 
-                FamilyParameter paramName = doc.FamilyManager.AddParameter("AxisSectionName_1",
+                FamilyParameter paramName = doc.FamilyManager.AddParameter(StringConst.axisSectionName1,
                                         GroupTypeId.Text, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramName, fImportObject.FAxSections[szelv1].Name);
 
-                FamilyParameter paramType = doc.FamilyManager.AddParameter("AxisSectionType_1",
+                FamilyParameter paramType = doc.FamilyManager.AddParameter(StringConst.axisSectionType1,
                                         GroupTypeId.General, SpecTypeId.Int.Integer, true);
                 doc.FamilyManager.Set(paramType, SzelvenyAlak_To_FoTipus(fImportObject.FAxSections[szelv1].Szelvenyrec.RTipus));
                 
                 var subtypename = FindAxisSubType(fImportObject.FAxSections[szelv1].Name, fImportObject.FAxSections[szelv1].Szelvenyrec.RTipus);
-                FamilyParameter paramSubtype = doc.FamilyManager.AddParameter("AxisSectionSubType_1",
+                FamilyParameter paramSubtype = doc.FamilyManager.AddParameter(StringConst.axisSectionSubType1,
                                         GroupTypeId.General, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramSubtype, subtypename);
                 
@@ -1451,21 +1451,21 @@ namespace RevitApiDLL
                 }
 
                 // ADD REPORT PARAMETER FOR SECTION OPTION FOR CHECKING
-                paramAxisParamsList = doc.FamilyManager.AddParameter("AxisParamsList_2",
+                paramAxisParamsList = doc.FamilyManager.AddParameter(StringConst.axisParamList2,
                         GroupTypeId.Text, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramAxisParamsList, string.Join(",", paramnames));
 
-                paramName = doc.FamilyManager.AddParameter("AxisSectionName_2",
+                paramName = doc.FamilyManager.AddParameter(StringConst.axisSectionName2,
                                         GroupTypeId.Text, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramName, fImportObject.FAxSections[szelv2].Name);
 
-                paramType = doc.FamilyManager.AddParameter("AxisSectionType_2",
+                paramType = doc.FamilyManager.AddParameter(StringConst.axisSectionType2,
                                         GroupTypeId.General, SpecTypeId.Int.Integer, true);
                 doc.FamilyManager.Set(paramType, SzelvenyAlak_To_FoTipus(fImportObject.FAxSections[szelv2].Szelvenyrec.RTipus));
 
                 subtypename = FindAxisSubType(fImportObject.FAxSections[szelv2].Name, fImportObject.FAxSections[szelv2].Szelvenyrec.RTipus);
 
-                paramSubtype = doc.FamilyManager.AddParameter("AxisSectionSubType_2",
+                paramSubtype = doc.FamilyManager.AddParameter(StringConst.axisSectionSubType2,
                                         GroupTypeId.General, SpecTypeId.String.Text, true);
                 doc.FamilyManager.Set(paramSubtype, subtypename);
 

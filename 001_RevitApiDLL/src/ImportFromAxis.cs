@@ -221,7 +221,7 @@ namespace RevitApiDLL
                 FAxLevels.Clear();
 				// BaseLevel at elevation 0 occupies index 0 ahead of the levels read from the
 				// file, so region level indices count from 1.
-				FAxLevels.Add(new AxLevelData("BaseLevel", 0.0));
+				FAxLevels.Add(new AxLevelData(StringConst.baseLevel, 0.0));
 				FAxLevels.LoadFromStream(sw, "Levels", _fReadVersion, (int index) =>
 				{
 					// All three fields must be read even though the ID is not used, otherwise the
@@ -527,7 +527,7 @@ namespace RevitApiDLL
 					}
 					catch (Exception e)
 					{
-						Log.Exception("Importing support elements", e);
+						Log.Exception(StringConst.importingSupportElements, e);
 						return false;
 					}
 					// Reinforcement runs after all hosts exist, because rebar is attached to the
@@ -548,7 +548,7 @@ namespace RevitApiDLL
 							{
 								throw new Exception("Failed to InjectWorkFlowGuidOfNewElements");
 							}
-						}, "Importing WorkFlowGuids");
+						}, StringConst.importingWorkFlowGuid);
 					}
 					catch (Exception e)
 					{
@@ -633,7 +633,7 @@ namespace RevitApiDLL
 							var elemsToDelete = GetAllModelElements(doc);
 							Utils.Unpin(elemsToDelete, doc);
 							doc.Delete(elemsToDelete);
-						}, "Clear project");
+						}, StringConst.clearProject);
 
 					}
 					catch (Exception e)
@@ -2172,7 +2172,7 @@ namespace RevitApiDLL
 			// feet.
 			XYZ p2 = p.Add(new XYZ(0, 0, -FDefSupportParameters.RNodalSupportHeight));
 			
-			string namebase = $"{"def_foundation_"} Width={FDefSupportParameters.RNodalSupportWidth * 1000:N3}";
+			string namebase = $"{StringConst.defFoundation} Width={FDefSupportParameters.RNodalSupportWidth * 1000:N3}";
 
 			FilteredElementCollector collector = new FilteredElementCollector(doc).OfClass(typeof(Family));
 			// The footing family is found by a name built from its width, so equal widths reuse

@@ -171,8 +171,7 @@ namespace RevitApiDLL
             // folder already exists.
             var dir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ElroLia\";
             Directory.CreateDirectory(dir);
-            var fileName = Path.Combine(dir, "MaterialSettingsForm.json");
-            return fileName;
+            return Path.Combine(dir, StringConst.materialSettingsForm);
         }
 
         private void LoadSettingsFromJson(string fileName)

@@ -62,9 +62,9 @@ namespace RevitApiDLL
                 return CompareResult.DontKnow;
             }
 
-            // 3.280839895013123 is feet per metre, putting the analysis contours into Revit
-            // internal units at the region's own matrix and z level.
-            CurveArrArray axcurves = regio.FKontur.ContoursFromSection(regio.FMatrix, regio.FzKoord, false, 3.280839895013123);
+            // Feet per metre puts the analysis contours into Revit internal units at the region's
+            // own matrix and z level.
+            CurveArrArray axcurves = regio.FKontur.ContoursFromSection(regio.FMatrix, regio.FzKoord, false, MathUtils.c_MToFoot);
             CurveArrArray revitcurves = new CurveArrArray();
             foreach (var loop in megLevo.Loops)
             {

@@ -297,29 +297,29 @@ namespace RevitApiDLL
                 this._pathName = famdoc.PathName;
                 famdoc.Close(false);
                 this._sectionName = this._instance.Name;
-                if ((_pathName == "" || IsNetworkPath(_pathName)) && _instance.LookupParameter("ImportedFromAxis") == null) return false;
+                if ((_pathName == "" || IsNetworkPath(_pathName)) && _instance.LookupParameter(StringConst.importedFromAxis) == null) return false;
 
                 userSelection = false;
                 SectionDataFile data = null;
                 // Only the presence of this parameter matters, not its value.
-                if (_instance.LookupParameter("ImportedFromAxis") != null) //elég hogy ez létezzen
+                if (_instance.LookupParameter(StringConst.importedFromAxis) != null) //elég hogy ez létezzen
                 {
                     axisbolImportalva = true;
                     string paramtype;
                     string paramsub;
                     string paramname;
                     // Tapered imports store the start section under names ending in "_1".
-                    if (_instance.LookupParameter("TaperingElement") != null)
+                    if (_instance.LookupParameter(StringConst.taperingElement) != null)
                     {
-                        paramtype = "AxisSectionType_1";
-                        paramsub = "AxisSectionSubType_1";
-                        paramname = "AxisSectionName_1";
+                        paramtype = StringConst.axisSectionType1;
+                        paramsub = StringConst.axisSectionSubType1;
+                        paramname = StringConst.axisSectionName1;
                     }
                     else
                     {
-                        paramtype = "AxisSectionType";
-                        paramsub = "AxisSectionSubType";
-                        paramname = "AxisSectionName";
+                        paramtype = StringConst.axisSectionType;
+                        paramsub = StringConst.axisSectionSubType;
+                        paramname = StringConst.axisSectionName;
                     }
                     axisfotipus = this._instance.LookupParameter(paramtype).AsInteger();
                     axisaltipus = this._instance.LookupParameter(paramsub).AsString();
@@ -332,7 +332,7 @@ namespace RevitApiDLL
                         return true;
                     }
 
-                    var paramList = this._instance.LookupParameter("AxisParamsList");
+                    var paramList = this._instance.LookupParameter(StringConst.axisParamList);
                     if (paramList == null) return false;
                     SectionParameters par = new SectionParameters();
                     string paramOrderList = paramList.AsString();

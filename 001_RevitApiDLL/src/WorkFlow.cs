@@ -120,7 +120,7 @@ namespace RevitApiDLL
             _workflowDefinition = null;
             _formerSharedParametersFile = "";
             //Needs to be parallel, as ExportWorkFlow can run without ImportWorkFlow
-            if (_exportObj != null && _importObj != null || (_exportObj == null && _importObj == null)) throw new Exception("Unhandled case");
+            if (_exportObj != null && _importObj != null || (_exportObj == null && _importObj == null)) throw new Exception(StringConst.unhandledcase);
             FillWorkFlowCategories();
 
 
@@ -154,7 +154,7 @@ namespace RevitApiDLL
                 FailureHandlingOptions failureHandlingOptions = tr.GetFailureHandlingOptions();
                 failureHandlingOptions.SetFailuresPreprocessor(new WarningSwallowerImport());
                 tr.SetFailureHandlingOptions(failureHandlingOptions);
-                tr.Start("Injecting workflow parameters");
+                tr.Start(StringConst.injectWorkFlowParams);
                 foreach (var row in _importedElements)
                     if (row.Value.ElemTipus == EWorkFlowElementType.Member ||
                         row.Value.ElemTipus == EWorkFlowElementType.PlanarElement)
@@ -593,7 +593,7 @@ namespace RevitApiDLL
             Transaction trans = new Transaction(_importObj.FActiveDocument);
             try
             {
-                trans.Start("Deleting objects from project");
+                trans.Start(StringConst.deletingObjects);
                 // Pinned elements are unpinned first, otherwise deleting them fails. Any failure
                 // rolls back the whole batch and returns false.
                 Utils.Unpin(identifiedForDeletion, _importObj.FActiveDocument);
@@ -668,7 +668,7 @@ namespace RevitApiDLL
             Transaction trans = new Transaction(_importObj.FActiveDocument);
             try
             {
-                trans.Start("Deleting objects from project");
+                trans.Start(StringConst.deletingObjects);
                 Utils.Unpin(elemIds, _importObj.FActiveDocument);
                 _importObj.FActiveDocument.Delete(elemIds);
                 trans.Commit();
@@ -768,13 +768,13 @@ namespace RevitApiDLL
             DefinitionFile defFile = uiApp.Application.OpenSharedParameterFile();
 
 
-            if (defFile.Groups.Any(group => group.Name == "Axis_WorkFlow"))
+            if (defFile.Groups.Any(group => group.Name == StringConst.workflowgroup))
             {
-                _workflowGroup = defFile.Groups["Axis_WorkFlow"];
+                _workflowGroup = defFile.Groups[StringConst.workflowgroup];
 
                 foreach (Definition df in _workflowGroup.Definitions)
                 {
-                    if (df.Name != "AxisRevitWorkflowID")
+                    if (df.Name != StringConst.workflowparameter)
                     {
                         continue;
                     }
@@ -827,7 +827,7 @@ namespace RevitApiDLL
                 Transaction tr = new Transaction(uiApp.ActiveUIDocument.Document);
                 try
                 {
-                    tr.Start("Injecting project parameters");
+                    tr.Start(StringConst.injectProjectParams);
                     BindingMap map = uiApp.ActiveUIDocument.Document.ParameterBindings;
                     // If the parameter is already bound, there is nothing to do and it counts as
                     // success.
