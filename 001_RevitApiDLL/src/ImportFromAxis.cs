@@ -537,7 +537,6 @@ namespace RevitApiDLL
 						ImportReinforcements(importType);
 					}
 
-					doc = doc ?? FActiveDocument;
 					try
 					{
 						// GUIDs are written onto new elements so that a later refresh can match

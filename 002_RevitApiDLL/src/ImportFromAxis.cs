@@ -2384,8 +2384,6 @@ namespace RevitApiDLL
                     ImportReinforcements(importType);
                 #endregion
 
-                if (doc == null)
-                    doc = FActiveDocument;
                 try
                 {
                     doc.InTransaction(trans =>
