@@ -105,6 +105,8 @@ public class ImportTests
         return (data.Application.ActiveUIDocument?.Document, command.MainForm);
     }
 
+    static readonly string SamplePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../host/sample.model");
+
     static Element[] Of(Document doc, BuiltInCategory category) =>
         new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().ToArray();
 
@@ -137,7 +139,7 @@ public class ImportTests
     public void ImportAsNewProjectCreatesTheHall(bool projectOpen)
     {
         string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".model");
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../host/sample.model"), copy);
+        File.Copy(SamplePath, copy);
         var (doc, form) = Import(WriteHall(), projectOpen ? new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(copy) : null);
 
         Assert.Equal(ImportResult.erOK, form.ImportState);
@@ -162,7 +164,7 @@ public class ImportTests
     [Fact]
     public void OverwriteDeletesWhatWasThereFirst()
     {
-        var sample = new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../host/sample.model"));
+        var sample = new Autodesk.Revit.ApplicationServices.Application().OpenDocumentFile(SamplePath);
         var (doc, _) = Import(WriteHall(), sample, "rbOverWriteImp");
 
         Assert.Same(sample, doc);
