@@ -538,7 +538,8 @@ namespace RevitApiDLL
 
         /// <summary>
         /// button1 has DialogResult OK, so the form closes after this handler returns even on paths
-        /// that do not call Close. Any exception is logged and swallowed.
+        /// that do not call Close. Any exception is logged and ends the export or import as an
+        /// unknown error.
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
@@ -702,6 +703,8 @@ namespace RevitApiDLL
             catch (Exception exp)
             {
                 Log.Exception("button1_Click(OK)", exp);
+                if (tabControl1.SelectedIndex == 0) ExportState = ExportResult.erUnkownError;
+                else ImportState = ImportResult.erUnkownError;
             }
             finally
             {

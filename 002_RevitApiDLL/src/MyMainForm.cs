@@ -760,6 +760,8 @@ public class MyMainForm : Form
 		catch (Exception ex)
 		{
 			this.Log.Exception("button1_Click(OK)", ex);
+			if (this.tabControl1.SelectedIndex == 0) this.ExportState = ExportResult.erUnkownError;
+			else this.ImportState = ImportResult.erUnkownError;
 		}
 		finally
 		{

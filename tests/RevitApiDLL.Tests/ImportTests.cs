@@ -76,7 +76,7 @@ public class ImportTests
                 {
                     ((TabControl)C("tabControl1")).SelectedIndex = 1;
                     ((OpenFileDialog)typeof(MyMainForm).GetField("openFileDialog1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).FileName = file;
-                    ((Button)C("btnImportFile")).PerformClick();
+                    if (file != null) ((Button)C("btnImportFile")).PerformClick();
                     if (importType == null) { main.Close(); continue; }
                     ((RadioButton)C(importType)).Checked = true;
                     ((Button)C("button1")).PerformClick();
@@ -122,6 +122,15 @@ public class ImportTests
         MyMainForm.GetAllNodes(form.ImportTreeView.Nodes[0], nodes);
         Assert.Equal(new[] { BuiltInCategory.OST_StructuralColumns, BuiltInCategory.OST_StructuralFraming, BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors,
             (BuiltInCategory)eEffTag.Support, (BuiltInCategory)(-2009016) }, nodes.Where(n => n.Checked && n.Tag != null).Select(n => (BuiltInCategory)n.Tag).ToArray());
+    }
+
+    [Fact]
+    public void OkWithNoFileChosenIsAFailure()
+    {
+        string cwd = Environment.CurrentDirectory;
+        Environment.CurrentDirectory = Path.GetTempPath();   // the log of an empty file name goes to the working folder
+        try { Assert.Equal(ImportResult.erUnkownError, Import(null, null).form.ImportState); }
+        finally { Environment.CurrentDirectory = cwd; }
     }
 
     [Fact]
