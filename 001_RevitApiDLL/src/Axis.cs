@@ -23,7 +23,7 @@ namespace RevitApiDLL
   /// </summary>
   public class ContFootingWrapper
   {
-    public ContFootingWrapper(string ownerId, Wall wall, WallFoundation footing)
+    public ContFootingWrapper(string ownerId, Wall wall, Element footing)
     {
       OwnerId = ownerId;
       FWall = wall;
@@ -32,7 +32,7 @@ namespace RevitApiDLL
 
     public string OwnerId;
     public Wall FWall;
-    public WallFoundation Footing;
+    public Element Footing;
   }
 
   /// <summary>

@@ -98,7 +98,7 @@ namespace RevitApiDLL
         var el = item.Document.GetElement(id);
         if (el is FamilyInstance && (el as FamilyInstance).StructuralType == StructuralType.Footing)
         {
-          var cf = new ContFootingWrapper(item.UniqueId, item as Wall, el as WallFoundation);
+          var cf = new ContFootingWrapper(item.UniqueId, item as Wall, el);
           res.Add(cf);
         }
         else if (el is WallFoundation)

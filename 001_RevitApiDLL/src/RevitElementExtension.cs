@@ -158,15 +158,15 @@ namespace RevitApiDLL
 
                 if (fElement == null) continue;
 
-                // A footing FamilyInstance is not a WallFoundation, so the "as" cast passes null
-                // into the wrapper for this case.
+                // A footing FamilyInstance is not a WallFoundation, so the wrapper takes it as the
+                // element it is.
                 if(fElement is global::Autodesk.Revit.DB.FamilyInstance
                     && (fElement as global::Autodesk.Revit.DB.FamilyInstance).StructuralType == Autodesk.Revit.DB.Structure.StructuralType.Footing)
                 {
                     ContFootingWrapper WrapperItem = new ContFootingWrapper(
                         item.UniqueId,
                         item as Wall,
-                        fElement as Autodesk.Revit.DB.WallFoundation);
+                        fElement);
                     retVal.Add(WrapperItem);
                 }
                 else

@@ -114,6 +114,16 @@ public class ExportTests
     }
 
     [Fact]
+    public void FootingHostedByAWallIsAlsoALinearSupportUnderIt()
+    {
+        var file = Path.GetTempFileName();
+        var run = Export(Model + "Footing id=68 symbol=35 level=1 x=0 y=8 z=0 material=10 host=45\n", file);
+        Assert.Equal(Result.Succeeded, run.Result);
+        Assert.Equal(new[] { "estNodal", "estNodal", "estLinear", "estLinear", "estLinear", "estSurface" },
+            new ExportFile(file).Models.Where(m => m.Section == 4).Select(m => ((ESupportType)m.Kind).ToString()));
+    }
+
+    [Fact]
     public void LoadsAreWrittenInTheirCasesBesideTheCombination()
     {
         var loads = Frame.Value.File.Loads;
