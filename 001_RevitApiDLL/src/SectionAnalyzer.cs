@@ -54,7 +54,6 @@ namespace RevitApiDLL
         {
             switch (start)
             {
-                case ESectionType.ERectangular_Hollow:
                 case ESectionType.ESemiCirc_Hollow:
                 case ESectionType.EParallelogram:
                 case ESectionType.ETrapezoid:
@@ -66,18 +65,17 @@ namespace RevitApiDLL
                 case ESectionType.ERectangular_Solid:
                     this.SectionTypeResult = StructuralSectionShape.RectangularBar;
                     break;
-                case ESectionType.ECircular_Hollow:
+                case ESectionType.ERectangular_Hollow:
                     this.SectionTypeResult = StructuralSectionShape.RectangleHSS;
                     break;
-                case ESectionType.EL:
+                case ESectionType.ECircular_Hollow:
                     this.SectionTypeResult = StructuralSectionShape.PipeStandard;
                     break;
-                case ESectionType.EI_HEB:
+                case ESectionType.EL:
                     this.SectionTypeResult = StructuralSectionShape.LAngle;
                     break;
+                case ESectionType.EI_HEB:
                 case ESectionType.EI_IPE:
-                    this.SectionTypeResult = StructuralSectionShape.CParallelFlange;
-                    break;
                 case ESectionType.EI_HEA:
                     this.SectionTypeResult = StructuralSectionShape.IParallelFlange;
                     break;

@@ -27,19 +27,19 @@ namespace REX.ContentGenerator.Converters
             var family = symbol?.Family;
             if (family == null) return null;
             ESectionType type;
-            // Each shape gets the REX type that the add-in's SectionAnalyzer.ConvertSectionType reads back as that shape.
+            // Each shape gets the REX section type of its kind (IPE for parallel, HEB for wide flanges).
             switch (family.StructuralSectionShape)
             {
                 case StructuralSectionShape.RectangleParameterized:
                 case StructuralSectionShape.RectangularBar: type = ESectionType.ERectangular_Solid; break;
                 case StructuralSectionShape.RoundBar: type = ESectionType.ECircular_Solid; break;
-                case StructuralSectionShape.RectangleHSS: type = ESectionType.ECircular_Hollow; break;
+                case StructuralSectionShape.RectangleHSS: type = ESectionType.ERectangular_Hollow; break;
                 case StructuralSectionShape.PipeStandard:
-                case StructuralSectionShape.RoundHSS: type = ESectionType.EL; break;
-                case StructuralSectionShape.LAngle: type = ESectionType.EI_HEB; break;
-                case StructuralSectionShape.IParallelFlange:
+                case StructuralSectionShape.RoundHSS: type = ESectionType.ECircular_Hollow; break;
+                case StructuralSectionShape.LAngle: type = ESectionType.EL; break;
+                case StructuralSectionShape.IParallelFlange: type = ESectionType.EI_IPE; break;
+                case StructuralSectionShape.IWideFlange: type = ESectionType.EI_HEB; break;
                 case StructuralSectionShape.ISlopedFlange:
-                case StructuralSectionShape.IWideFlange:
                 case StructuralSectionShape.IWelded: type = ESectionType.EI_HEA; break;
                 default: return new REXFamilyType();
             }
@@ -47,7 +47,7 @@ namespace REX.ContentGenerator.Converters
             var dims = new REXSectionParamDimensions { b = Dim("b"), d = Dim("d"), h = Dim("h"), tf = Dim("tf"), tw = Dim("tw"), t = Dim("t") };
             if (dims.b <= 0 && dims.d <= 0 && dims.h <= 0) return new REXFamilyType();   // a type without sizes: no parametric section
             // The content generator gives an I section's height between the flanges.
-            if (type == ESectionType.EI_HEA)
+            if (type == ESectionType.EI_IPE || type == ESectionType.EI_HEA || type == ESectionType.EI_HEB)
                 dims.h -= 2 * (dims.tf > 0 ? dims.tf : dims.t);
             return new REXFamilyType_ParamSection(new REXSectionParamDescription(type, dims));
         }

@@ -65,21 +65,23 @@ namespace REX.ContentGenerator.Families
             switch (SectionType)
             {
                 case ESectionType.ECircular_Solid:
-                case ESectionType.EL:
+                case ESectionType.ECircular_Hollow:
                     shape.Add(Circle(m.d / 2, m.d / 2));
-                    if (withHoles && SectionType == ESectionType.EL)
+                    if (withHoles && SectionType == ESectionType.ECircular_Hollow)
                         shape.Add(Circle(m.d / 2, m.d / 2 - (m.t > 0 ? m.t : tw)));
                     return new Contour_Section(shape, m.d / 2, m.d / 2);
-                case ESectionType.EI_HEB:
+                case ESectionType.EL:
                     shape.Add(Poly(0, 0, m.b, 0, m.b, tf, tw, tf, tw, m.h, 0, m.h));
                     return new Contour_Section(shape, m.b / 2, m.h / 2);
+                case ESectionType.EI_IPE:
                 case ESectionType.EI_HEA:
+                case ESectionType.EI_HEB:
                     double H = m.h + 2 * tf, l = (m.b - tw) / 2, r = l + tw;
                     shape.Add(Poly(0, 0, m.b, 0, m.b, tf, r, tf, r, H - tf, m.b, H - tf, m.b, H, 0, H, 0, H - tf, l, H - tf, l, tf, 0, tf));
                     return new Contour_Section(shape, m.b / 2, H / 2);
                 default:
                     shape.Add(Poly(0, 0, m.b, 0, m.b, m.h, 0, m.h));
-                    if (withHoles && SectionType == ESectionType.ECircular_Hollow)
+                    if (withHoles && SectionType == ESectionType.ERectangular_Hollow)
                         shape.Add(Poly(tw, tw, m.b - tw, tw, m.b - tw, m.h - tw, tw, m.h - tw));
                     return new Contour_Section(shape, m.b / 2, m.h / 2);
             }

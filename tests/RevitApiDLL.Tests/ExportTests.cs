@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure.StructuralSections;
 using Autodesk.Revit.UI;
 using RevitApiDLL;
 using RevitApiDLL.Resources;
@@ -148,6 +149,28 @@ public class ExportTests
         string Written(string name) => System.Text.RegularExpressions.Regex.Match(log, $@"WriteXYZ\({System.Text.RegularExpressions.Regex.Escape(name)}\)=>\(([^)]*)\)").Groups[1].Value;
         Assert.All(new[] { ("Location.Point", "13,5,3"), ("_point", "13,5,3"), ("_sp", "16,0,3"), ("_ep", "16,5,3"), ("P[0]", "10,0,3") }, p =>
             Assert.Equal(p.Item2, string.Join(",", Written(p.Item1).Split(',').Select(v => Math.Round(double.Parse(v, System.Globalization.CultureInfo.InvariantCulture), 3)))));
+    }
+
+    /// <summary>The beams' family is drawn in the shape given; the section is recognised by the section converter.</summary>
+    [Theory]
+    [InlineData("PipeStandard", "d=1 t=0.03", StructuralSectionShape.PipeStandard, "D,t")]
+    [InlineData("LAngle", "b=0.3 h=0.3 t=0.03", StructuralSectionShape.LAngle, "H,B,tw,tf,r1,r2")]
+    [InlineData("IWideFlange", "b=0.5 h=0.5 tf=0.05 tw=0.03", StructuralSectionShape.IParallelFlange, "H,B,tw,tf,r")]
+    [InlineData("IParallelFlange", "b=0.5 h=1 tf=0.035 tw=0.023", StructuralSectionShape.IParallelFlange, "H,B,tw,tf,r")]
+    [InlineData("RectangleHSS", "b=0.5 h=1 t=0.03", StructuralSectionShape.RectangleHSS, "H,B,tw,r1,r2")]
+    public void BeamSectionIsWrittenInTheShapeOfItsFamily(string shape, string sizes, StructuralSectionShape written, string parameters)
+    {
+        var file = Path.GetTempFileName();
+        string model = Model.Replace("shape=IParallelFlange", "shape=" + shape)
+            .Replace("b=0.492125984251969 h=0.984251968503937 tf=0.035104986876640 tw=0.023293963254593", sizes);
+        string prefs = ExportToAxis.SectionRecognitionDbFile;
+        ExportToAxis.SectionRecognitionDbFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");   // no choice kept from another run
+        try { Assert.Equal(Result.Succeeded, Export(model, file, options: form => Find<CheckBox>(form, "cbLogDetail").Checked = true).Result); }
+        finally { ExportToAxis.SectionRecognitionDbFile = prefs; }
+        var beam = File.ReadAllLines(file + ".log").Select(l => l.Split(new[] { "$BeamData.SectionData." }, StringSplitOptions.None)).Where(l => l.Length == 2).ToList();
+        var fields = beam.Where(l => l[0] == beam[0][0]).Select(l => l[1]).ToList();      // the first beam's
+        Assert.Contains($"WriteInt32(SectionType)=>{(int)written}", fields);
+        Assert.Equal(parameters, string.Join(",", fields.Where(f => f.Contains("].WriteString(Name)=>")).Skip(1).Select(f => f.Substring(f.IndexOf("=>") + 2))));
     }
 
     [Fact]
