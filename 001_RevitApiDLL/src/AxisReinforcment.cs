@@ -359,9 +359,10 @@ namespace RevitApiDLL
                 XYZ v1 = startPoint.Subtract(centralPoint);
                 XYZ v2 = endPoint.Subtract(centralPoint);
                 // alpha above pi means the arc is longer than a half circle, so the midpoint is
-                // put on the opposite side of the chord bisector.
+                // put on the opposite side of the chord bisector. A half circle's radii cancel, so
+                // its midpoint lies a quarter turn on about the normal.
                 double vSgn = (alpha <= Math.PI) ? radius : -radius;
-                XYZ v = v1.Add(v2).Normalize();
+                XYZ v = (v1.Add(v2).IsZeroLength() ? normal.CrossProduct(v1) : v1.Add(v2)).Normalize();
                 XYZ pointOnArc = v.Multiply(vSgn).Add(centralPoint);
 
                 try

@@ -1848,8 +1848,10 @@ namespace RevitApiDLL
 					XYZ v1 = geom1.Subtract(kp); //radius1
 					XYZ v2 = geom2.Subtract(kp); //radius2
 					// The third point lies on the bisector of the two radii, flipped when the arc
-					// sweeps more than pi, which picks the correct side.
-					XYZ pontbol = v1.Add(v2).Normalize().Multiply((vgr.RAlfa <= Math.PI) ? radius : -radius).Add(kp);
+					// sweeps more than pi, which picks the correct side. A half circle's radii
+					// cancel, so its third point lies a quarter turn on about the normal.
+					XYZ felezo = v1.Add(v2).IsZeroLength() ? vgr.RNormV.CrossProduct(v1) : v1.Add(v2);
+					XYZ pontbol = felezo.Normalize().Multiply((vgr.RAlfa <= Math.PI) ? radius : -radius).Add(kp);
 					return Arc.Create(geom1, geom2, pontbol);
 				case eVonalGeomTip.VgtEllipszis:
 					// Ellipses and Bezier curves are not converted, so callers receive null.

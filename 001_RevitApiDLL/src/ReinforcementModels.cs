@@ -417,9 +417,9 @@ namespace RevitApiDLL
                     // Angles above π put the point the arc passes through on the far side of the
                     // centre, which gives the major arc.
                     double dist = (angle <= Math.PI) ? p1_side : -p1_side;
-                    // Opposite end vectors add up to zero, so the normalize step is skipped to
-                    // avoid dividing by a zero length.
-                    var tmp = v2.Add(v3); if (!tmp.IsZeroLength()) tmp = tmp.Normalize();
+                    // Opposite end vectors add up to zero for a half circle, whose midpoint then
+                    // lies a quarter turn on about the normal.
+                    var tmp = v2.Add(v3); tmp = (tmp.IsZeroLength() ? normal.CrossProduct(v2) : tmp).Normalize();
                     // midpoints is the centre moved one radius along the bisector of the two end
                     // directions, so it lies on the arc.
                     XYZ midpoints = tmp.Multiply(dist).Add(p);

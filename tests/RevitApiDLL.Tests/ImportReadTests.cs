@@ -111,11 +111,11 @@ public class ImportFile : BinaryWriter
         Write(materials.Length);
         foreach (var m in materials) { S(m.name); Write((int)m.type); D(new double[15]); D(m.fc); D(new double[5]); }
     }
-    /// <summary>A member on the line from vertex r1 to r2; a column's local x is vertical.</summary>
-    public void Member(int id, bool column, int level, int r1, int r2, int section, int material)
+    /// <summary>A member on the line from vertex r1 to r2 (an arc: its centre, normal and angle); a column's local x is vertical.</summary>
+    public void Member(int id, bool column, int level, int r1, int r2, int section, int material, double[] arc = null)
     {
         I(id); Write(column); I(level); D(column ? new double[] { 0, 0, 1, 1, 0, 0, 0, 1, 0 } : new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }); S("");
-        Write((byte)0); I(r1, r2); D(new double[7]);
+        Write((byte)(arc == null ? eVonalGeomTip.VgtEgyenes : eVonalGeomTip.VgtIv)); I(r1, r2); D(arc ?? new double[7]);
         I(section, section, material); Write((byte)1); I(0, 0); Write(false); Write(false); Write(false); Write((byte)0); D(new double[6]);
         Write((byte)eReferenciaTipus.RefNincs); D(new double[4]);
         for (int i = 0; i < 14; i++) { Write(0); D(0); }

@@ -17,7 +17,7 @@ public class ImportTests
     /// reinforcement, two columns at (2,2) and (4,2) with a beam over them, a point support under
     /// the first column, a line support with a 0.4 m wall under the first wall.
     /// </summary>
-    static string WriteHall(int version = 7, double beamHeight = 0.5, bool workflow = false)
+    static string WriteHall(int version = 7, double beamHeight = 0.5, bool workflow = false, double[] beamArc = null)
     {
         string path = Path.GetTempFileName();
         using (var w = new ImportFile(path))
@@ -30,7 +30,7 @@ public class ImportTests
             w.Sections(("R30x30", 0.3, 0.3), ($"R30x{beamHeight * 100:0}", 0.3, beamHeight));
             w.Materials(("C30/37", AxisMaterialType.amtConcrete, 30));
             // members and regions are numbered from 0 in file order; the workflow records and the rebar name them so
-            w.Write(3); w.Member(0, true, 1, 1, 2, 1, 1); w.Member(1, true, 1, 3, 4, 1, 1); w.Member(2, false, 2, 2, 4, 2, 1);
+            w.Write(3); w.Member(0, true, 1, 1, 2, 1, 1); w.Member(1, true, 1, 3, 4, 1, 1); w.Member(2, false, 2, 2, 4, 2, 1, beamArc);
             double[] alongX = { 1, 0, 0, 0, 0, 1, 0, -1, 0 }, alongY = { 0, 1, 0, 0, 0, 1, 1, 0, 0 };
             w.Write(5);
             w.Region(0, true, alongX, 0, 0.25, 1, 1, 0, 0, 6, 0, 6, 3, 0, 3);
@@ -168,6 +168,15 @@ public class ImportTests
         Assert.Equal(0.6, ((HostObjAttributes)doc.GetElement(strip.GetTypeId())).GetCompoundStructure().GetLayers()[0].Width * 0.3048, 6);
         Assert.Equal(0.2, new FilteredElementCollector(doc).OfClass(typeof(AnalyticalPanel)).Cast<AnalyticalPanel>().Single(p => p.StructuralRole == AnalyticalStructuralRole.StructuralRoleFloor).Thickness * 0.3048, 6);
         Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AreaReinforcement)));
+    }
+
+    [Fact]
+    public void HalfCircleBeamRunsCounterClockwiseAboutItsNormal()
+    {
+        var (doc, _) = Import(WriteHall(beamArc: new[] { 3, 2, 3, 0, 0, 1, Math.PI }), null);
+
+        var arc = (Arc)((LocationCurve)Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming)).Location).Curve;
+        Assert.Equal(1, arc.Evaluate(0.5, true).Y * 0.3048, 6);
     }
 
     [Fact]
