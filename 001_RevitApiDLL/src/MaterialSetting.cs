@@ -334,11 +334,16 @@ namespace RevitApiDLL
         /// <summary>
         /// Rows are merged by element name: one row per distinct FElem.Name, whose ListData tag
         /// holds every element with that name. The names list grows in step with lw.Items, so a
-        /// position in names is also the row's position in the list view.
+        /// position in names is also the row's position in the list view; a column sort the user
+        /// chose is set aside while the rows are added and applied again after.
         /// </summary>
         public void FillListView()
         {
             var lw = listView1;
+            var sorter = lw.ListViewItemSorter;
+            var sorting = lw.Sorting;
+            lw.ListViewItemSorter = null;
+            lw.Sorting = SortOrder.None;
             lw.Items.Clear();
             lw.Groups.Clear();
             lw.BeginUpdate();
@@ -468,6 +473,8 @@ namespace RevitApiDLL
             finally
             {
                 lw.EndUpdate();
+                lw.Sorting = sorting;
+                lw.ListViewItemSorter = sorter;
             }
         }
 

@@ -190,6 +190,30 @@ public class ExportTests
     }
 
     [Fact]
+    public void MaterialAppliedToARowOfTheSortedListReachesItsElementsOnly()
+    {
+        var file = Path.GetTempFileName();
+        string chosen = null;
+        var result = Export(Model.Replace(" material=11", ""), file, dialog: f =>
+        {
+            var list = Find<ListView>(f, "listView1");
+            var materials = Find<ComboBox>(f, "cbMaterial");
+            var columnClick = typeof(MaterialSetting).GetMethod("listView1_ColumnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            for (int i = 0; i < 2; i++) columnClick.Invoke(f, new object[] { list, new ColumnClickEventArgs(0) });   // sorted by number, descending
+            foreach (ListViewItem item in list.Items) item.Selected = true;
+            materials.SelectedIndex = 0;
+            Find<Button>(f, "buttonApply").PerformClick();
+            foreach (ListViewItem item in list.Items) item.Selected = item.SubItems[1].Text == "IPE300";
+            materials.SelectedIndex = 1;
+            chosen = materials.Text;
+            Find<Button>(f, "buttonApply").PerformClick();
+            Find<Button>(f, "button1").PerformClick();
+        }).Result;
+        Assert.Equal(Result.Succeeded, result);
+        Assert.All(new ExportFile(file).Models.Where(m => m.Section == 3), m => Assert.Equal(m.Kind == (int)BuiltInCategory.OST_StructuralFraming, m.Text.Contains(chosen)));
+    }
+
+    [Fact]
     public void ElementLeftWithoutMaterialStopsTheExport()
     {
         var file = Path.GetTempFileName();
