@@ -6,9 +6,9 @@ namespace RevitApiDLL
   public static class CurveArrArrayExtension
   {
     /// <summary>
-    /// Keeps one output loop per input loop and flattens every curve to z = Elevation. Points are
-    /// built at Elevation before Mult is applied, so Elevation is scaled too: with Elevation 3 and
-    /// Mult 2, z becomes 6.
+    /// Keeps one output loop per input loop and flattens every curve but a vertical line to
+    /// z = Elevation. Points are built at Elevation before Mult is applied, so Elevation is scaled
+    /// too: with Elevation 3 and Mult 2, z becomes 6.
     /// </summary>
     public static CurveArrArray ProjectOnXY(this CurveArrArray original, double Mult = 1.0, bool TesselateIfArc = true, double Elevation = 0.0)
     {
@@ -29,6 +29,8 @@ namespace RevitApiDLL
             q = curve.GetEndPoint(1);
             pprim = new XYZ(p.X, p.Y, Elevation).Multiply(Mult);
             qprim = new XYZ(q.X, q.Y, Elevation).Multiply(Mult);
+            // A vertical line projects to a single point, which makes no line.
+            if (pprim.IsAlmostEqualTo(qprim)) continue;
             Line line = Line.CreateBound(pprim, qprim);
             newArray.Append(line);
           }

@@ -111,6 +111,8 @@ namespace RevitApiDLL
                         secondPoint = line.GetEndPoint(1);
                         scaledStart = new XYZ(firstPoint.X, firstPoint.Y, Elevation).Multiply(Mult);
                         scaledEnd = new XYZ(secondPoint.X, secondPoint.Y, Elevation).Multiply(Mult);
+                        // A vertical line projects to a single point, which makes no line.
+                        if (scaledStart.IsAlmostEqualTo(scaledEnd)) continue;
                         Line hlpline = Line.CreateBound(scaledStart, scaledEnd);
                         newCurves.Append(hlpline);
                     }

@@ -73,4 +73,17 @@ public class GeometryTests
         Assert.Equal(4, points.Count);
         Assert.True(points[2].IsAlmostEqualTo(new XYZ(0.3048, 0.3048, 0)));
     }
+
+    /// <summary>A foundation slab's outline is projected onto its level; a vertical edge becomes a point and no line.</summary>
+    [Fact]
+    public void ProjectionOnTheLevelLeavesOutVerticalEdges()
+    {
+        var c = new[] { XYZ.Zero, new XYZ(2, 0, 0), new XYZ(2, 0, 3), new XYZ(0, 0, 3) };
+        var loop = new CurveArray();
+        for (int i = 0; i < 4; i++)
+            loop.Append(Line.CreateBound(c[i], c[(i + 1) % 4]));
+        var loops = new CurveArrArray();
+        loops.Append(loop);
+        Assert.Equal(2, RevitCurveArrArrayExtension.ProjectOnXY(loops, 1, false, 1)[0].Size);
+    }
 }
