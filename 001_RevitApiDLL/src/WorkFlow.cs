@@ -176,6 +176,7 @@ namespace RevitApiDLL
             catch (Exception)
             {
                 tr.RollBack();
+                throw;
             }
         }
 
@@ -196,8 +197,9 @@ namespace RevitApiDLL
                 guid = item.Key;
                 break;
             }
-            // Elements whose import index appears in no imported record get no guid and no job.
-            if (guid == "") return;
+            // Elements whose import index appears in no imported record, and members left out of
+            // the import (no element), get no guid and no job.
+            if (guid == "" || elem == null) return;
             Guid paramGuid = new Guid(StringConst.workFlowParameterGuid);
             Parameter workFlowParam = elem.get_Parameter(paramGuid);
 

@@ -58,10 +58,10 @@ public class ImportTests
 
     /// <summary>
     /// Runs the command as the host does (doc null: no open document), picks the file on the Import tab
-    /// and imports it as the radio button named says (null: closes the window); each dialog of the run
-    /// is answered by its OK.
+    /// and imports it as the radio button named says (null: closes the window), with the category
+    /// <paramref name="leftOut"/> unticked; each dialog of the run is answered by its OK.
     /// </summary>
-    static (Document doc, MyMainForm form) Import(string file, Document doc, string importType = "rbCreateNew")
+    static (Document doc, MyMainForm form) Import(string file, Document doc, string importType = "rbCreateNew", BuiltInCategory? leftOut = null)
     {
         Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath());   // the host's (Windows) temp folder
         var data = new ExternalCommandData(doc);
@@ -78,6 +78,9 @@ public class ImportTests
                     ((OpenFileDialog)typeof(MyMainForm).GetField("openFileDialog1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).FileName = file;
                     if (file != null) ((Button)C("btnImportFile")).PerformClick();
                     if (importType == null) { main.Close(); continue; }
+                    var nodes = new List<TreeNode>();
+                    MyMainForm.GetAllNodes(main.ImportTreeView.Nodes[0], nodes);
+                    foreach (var node in nodes.Where(n => n.Tag is BuiltInCategory c && c == leftOut)) node.Checked = false;
                     ((RadioButton)C(importType)).Checked = true;
                     ((Button)C("button1")).PerformClick();
                 }
@@ -177,6 +180,17 @@ public class ImportTests
 
         var arc = (Arc)((LocationCurve)Assert.Single(Of(doc, BuiltInCategory.OST_StructuralFraming)).Location).Curve;
         Assert.Equal(1, arc.Evaluate(0.5, true).Y * 0.3048, 6);
+    }
+
+    [Fact]
+    public void WorkflowImportWithTheBeamsLeftOutGivesTheWallsTheirGuids()
+    {
+        var (doc, form) = Import(WriteHall(workflow: true), null, leftOut: BuiltInCategory.OST_StructuralFraming);
+
+        Assert.Equal(ImportResult.erOK, form.ImportState);
+        Assert.Empty(Of(doc, BuiltInCategory.OST_StructuralFraming));
+        Assert.Equal(new[] { "guid21", "guid22", "guid23", "guid24" },
+            Of(doc, BuiltInCategory.OST_Walls).Select(w => w.get_Parameter(new Guid(StringConst.workFlowParameterGuid)).AsString()));
     }
 
     [Fact]
