@@ -983,7 +983,7 @@ namespace RevitApiDLL
                                 Vector3 regiodirz = regio.FMatrix.dirZ();
                                 XYZ regioVec = new XYZ(regiodirz.x, regiodirz.y, regiodirz.z);
 
-                                ((LocationCurve)famIpar.Location).Move(regioVec.Multiply(MathUtils.ConvMToFoot(size1)));
+                                famIpar.Location.Move(regioVec.Multiply(MathUtils.ConvMToFoot(size1)));
                             }
                             else
                             {
@@ -998,7 +998,7 @@ namespace RevitApiDLL
                             // The eccentricity is converted from the bar's local frame into global
                             // coordinates before the move.
                             transMat.LocToGlob(ref excVec);
-                            ((LocationCurve)famIpar.Location).Move(excVec);
+                            famIpar.Location.Move(excVec);
                         }
                     }
                 }

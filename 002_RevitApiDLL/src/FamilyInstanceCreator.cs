@@ -898,7 +898,7 @@ namespace RevitApiDLL
 
 							Vector3 vz = regioItem.FMatrix.dirZ();
 							XYZ normal_bydatadim = new XYZ(vz.x, vz.y, vz.z);
-							LocationCurve locatt = ( LocationCurve) newInstance.Location;
+							Location locatt = newInstance.Location;
 							// A rib column is moved along its region's normal by the Z
 							// eccentricity, converted to feet.
 							locatt.Move(normal_bydatadim.Multiply(z1.ConvMToFoot()));
@@ -911,7 +911,7 @@ namespace RevitApiDLL
 													(szerkelemAdat.FExc1.Y * 1000).ConvMmToFoot(),
 													(szerkelemAdat.FExc1.Z * 1000).ConvMmToFoot());
 								globalmatrix.LocToGlob(ref additionaldim);
-								LocationCurve locatt = (LocationCurve)newInstance.Location;
+								Location locatt = newInstance.Location;
 								locatt.Move(additionaldim);
 							}
 						}

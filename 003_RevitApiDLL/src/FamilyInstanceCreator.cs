@@ -911,7 +911,7 @@ namespace RevitApiDLL
 							{
 								var dirXX = aggAREgio.FMatrix.dirZ();
 								var augNormXYZose = new XYZ(dirXX.x, dirXX.y, dirXX.z);
-								var orixGorbe = instance.Location as LocationCurve;
+								var orixGorbe = instance.Location;
 								orixGorbe.Move(augNormXYZose.Multiply(MathUtils.ConvMToFoot(fexc1)));
 							}
 							else
@@ -929,7 +929,7 @@ namespace RevitApiDLL
 														MathUtils.ConvMmToFoot(SzerkelemAdat.FExc1.Y * 1000.0),
 														MathUtils.ConvMmToFoot(SzerkelemAdat.FExc1.Z * 1000.0));
 								geomMatrix.LocToGlob(ref vexc1);
-								var orixGorbe = instance.Location as LocationCurve;
+								var orixGorbe = instance.Location;
 								orixGorbe.Move(vexc1);
 							}
 						}
