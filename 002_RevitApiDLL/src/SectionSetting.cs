@@ -688,9 +688,9 @@ namespace RevitApiDLL
           list.Add(td);
         }
 
-        // The combo is sorted, so its index follows display name and not enum order;
-        // SelectSectionShape therefore searches by Value.
-        cbSectionShapes.DataSource = list;
+        // The list is sorted by display name (a bound combo box cannot sort itself), so its index
+        // follows display name and not enum order; SelectSectionShape therefore searches by Value.
+        cbSectionShapes.DataSource = list.OrderBy(s => s.Name).ToList();
         cbSectionShapes.DisplayMember = "Name";
         cbSectionShapes.ValueMember = "Value";
           
@@ -1649,7 +1649,6 @@ namespace RevitApiDLL
       resources.ApplyResources(this.cbSectionShapes, "cbSectionShapes");
       this.cbSectionShapes.FormattingEnabled = true;
       this.cbSectionShapes.Name = "cbSectionShapes";
-      this.cbSectionShapes.Sorted = true;
       this.cbSectionShapes.SelectedIndexChanged += new EventHandler(this.cbSectionShapes_SelectedIndexChanged);
       // 
       // label5
