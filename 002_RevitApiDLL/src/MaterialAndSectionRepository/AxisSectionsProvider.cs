@@ -343,9 +343,9 @@ public class AxisSectionsProvider : AxisDataProvider
         if (attributes != null)
         {
           string typeName = attributes["TypeName"].Value;
-          // Unknown names resolve to 0, the default key, which can collide with a real type id 0.
-          int typeId = Owner.AxisSectionTypesProvider.TypeIdByName(typeName);
-          // In the XML path the combo index equals the node position in the document.
+          // The legacy names are not those of the type dictionary (each would resolve to 0 and the
+          // second Add would throw), so the id is the node position, as the combo index is.
+          int typeId = index;
           TypeToComboIndexMap.Add(index, typeId);
           IEnumerable<string> subTypePairs = GetValueBySubTypeNode(index);
           SectionSubTypes.Add(typeId, subTypePairs.ToList());
