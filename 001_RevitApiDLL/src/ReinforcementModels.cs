@@ -357,8 +357,8 @@ namespace RevitApiDLL
         public List<Curve> Curves { get; private set; } = new List<Curve>();
 
         /// <summary>
-        /// Guide curves come first, then contour points. Each point is three doubles plus an angle
-        /// and must be read so the stream stays aligned.
+        /// Guide curves come first, then contour points. Each point is three doubles plus an angle;
+        /// the points are kept in ContourPoints, the angle is read only to keep the stream aligned.
         /// </summary>
         public void LoadFromStream(BinaryReader reader, int version)
         {
@@ -373,6 +373,7 @@ namespace RevitApiDLL
             {
                 Vector3 point = new(reader.ReadDouble(), reader.ReadDouble(), reader.ReadDouble());
                 double angle = reader.ReadDouble();
+                ContourPoints.Add(new TContourPoint(point, new TChamfer()));
             }
         }
 
