@@ -362,7 +362,8 @@ namespace RevitApiDLL
                 // put on the opposite side of the chord bisector. A half circle's radii cancel, so
                 // its midpoint lies a quarter turn on about the normal.
                 double vSgn = (alpha <= Math.PI) ? radius : -radius;
-                XYZ v = (v1.Add(v2).IsZeroLength() ? normal.CrossProduct(v1) : v1.Add(v2)).Normalize();
+                XYZ v = v1.Add(v2);
+                v = (v.IsZeroLength() ? normal.CrossProduct(v1) : v).Normalize();
                 XYZ pointOnArc = v.Multiply(vSgn).Add(centralPoint);
 
                 try

@@ -1850,7 +1850,8 @@ namespace RevitApiDLL
 					// The third point lies on the bisector of the two radii, flipped when the arc
 					// sweeps more than pi, which picks the correct side. A half circle's radii
 					// cancel, so its third point lies a quarter turn on about the normal.
-					XYZ felezo = v1.Add(v2).IsZeroLength() ? vgr.RNormV.CrossProduct(v1) : v1.Add(v2);
+					XYZ felezo = v1.Add(v2);
+					if (felezo.IsZeroLength()) felezo = vgr.RNormV.CrossProduct(v1);
 					XYZ pontbol = felezo.Normalize().Multiply((vgr.RAlfa <= Math.PI) ? radius : -radius).Add(kp);
 					return Arc.Create(geom1, geom2, pontbol);
 				case eVonalGeomTip.VgtEllipszis:

@@ -1674,7 +1674,8 @@ namespace RevitApiDLL
                         var Pstart = start.Subtract(center);
                         var Pend = end.Subtract(center);
                         // A half circle's radii cancel; its midpoint lies a quarter turn on about RNormV.
-                        var normSum = (Pstart.Add(Pend).IsZeroLength() ? vgr.RNormV.CrossProduct(Pstart) : Pstart.Add(Pend)).Normalize();
+                        var normSum = Pstart.Add(Pend);
+                        normSum = (normSum.IsZeroLength() ? vgr.RNormV.CrossProduct(Pstart) : normSum).Normalize();
 
                         // The midpoint is placed along the bisector of the two radii, on the far
                         // side when the arc angle RAlfa is greater than π, so arcs larger than a
